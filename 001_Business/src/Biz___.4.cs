@@ -1,0 +1,9 @@
+namespace Business
+{
+    /// <summary>
+    /// Has no members yet.
+    /// </summary>
+    public class Biz_门店
+    {
+    }
+}

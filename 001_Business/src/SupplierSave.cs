@@ -1,0 +1,202 @@
+namespace Business
+{
+    /// <summary>
+    /// Supplier shape used for saving; it holds one fewer opening-balance group than Supplier and
+    /// has no last-purchase date.
+    /// </summary>
+    public class SupplierSave:Xamarin.Forms.BindableObject
+    {
+       
+        /// <summary>
+        /// This public field and the public auto-properties below are the storage behind the
+        /// change-raising properties, so assigning them directly skips PropertyChanged and the
+        /// screen is not told.
+        /// </summary>
+        public int _供应商ID;
+		public string _供应商分类 {get;set;}
+        public string _拼音码 {get;set;}
+        public string _名称 {get;set;}
+        public string _地址 {get;set;}
+        public string _联系人 {get;set;}
+        public string _联系电话 {get;set;}
+        public decimal _期初应付额 {get;set;}
+        /// <summary>
+        /// Payable and prepayment stay private; they can change only through 应付额 and 预付款, which
+        /// always raise PropertyChanged.
+        /// </summary>
+        private decimal _应付额;
+        /// <summary>
+        /// Flags are int here, matching Supplier and SupplierQuery rather than SupplierChoose.
+        /// </summary>
+        public int _已停用 {get;set;}
+        public int _默认供应商 {get;set;}
+        public string _供应商备注 {get;set;}
+        private decimal _预付款;
+
+        public string _账号 {get;set;}
+        public string _税号 {get;set;}
+        public decimal _期初预付额 {get;set;}
+        public int _默认资产分类ID {get;set;}
+        public string _联系电话2 {get;set;}
+        public decimal _采购折扣 {get;set;}
+		/// <summary>
+		/// Each property forwards to its underscore member and then raises PropertyChanged under
+		/// the property name, not the member name.
+		/// </summary>
+		public int 供应商ID
+        {
+            get => _供应商ID; set
+            {
+                _供应商ID = value;
+                OnPropertyChanged(nameof(供应商ID));
+            }
+        }
+        public string 供应商分类
+        {
+            get => _供应商分类; set
+            {
+                _供应商分类 = value;
+                OnPropertyChanged(nameof(供应商分类));
+            }
+        }
+        public string 拼音码
+        {
+            get => _拼音码; set
+            {
+                _拼音码 = value;
+                OnPropertyChanged(nameof(拼音码));
+            }
+        }
+        public string 名称
+        {
+            get => _名称; set
+            {
+                _名称 = value;
+                OnPropertyChanged(nameof(名称));
+            }
+        }
+        public string 地址
+        {
+            get => _地址; set
+            {
+                _地址 = value;
+                OnPropertyChanged(nameof(地址));
+            }
+        }
+        public string 联系人
+        {
+            get => _联系人; set
+            {
+                _联系人 = value;
+                OnPropertyChanged(nameof(联系人));
+            }
+        }
+        public string 联系电话
+        {
+            get => _联系电话; set
+            {
+                _联系电话 = value;
+                OnPropertyChanged(nameof(联系电话));
+            }
+        }
+        public decimal 期初应付额
+        {
+            get => _期初应付额; set
+            {
+                _期初应付额 = value;
+                OnPropertyChanged(nameof(期初应付额));
+            }
+        }
+        public int 已停用
+        {
+            get => _已停用; set
+            {
+                _已停用 = value;
+                OnPropertyChanged(nameof(已停用));
+            }
+        }
+        public int 默认供应商
+        {
+            get => _默认供应商; set
+            {
+                _默认供应商 = value;
+                OnPropertyChanged(nameof(默认供应商));
+            }
+        }
+        public string 供应商备注
+        {
+            get => _供应商备注; set
+            {
+                _供应商备注 = value;
+                OnPropertyChanged(nameof(供应商备注));
+            }
+        }
+        public string 账号
+        {
+            get => _账号; set
+            {
+                _账号 = value;
+                OnPropertyChanged(nameof(账号));
+            }
+        }
+        public string 税号
+        {
+            get => _税号; set
+            {
+                _税号 = value;
+                OnPropertyChanged(nameof(税号));
+            }
+        }
+        public decimal 期初预付额
+        {
+            get => _期初预付额; set
+            {
+                _期初预付额 = value;
+                OnPropertyChanged(nameof(期初预付额));
+            }
+        }
+        public int 默认资产分类ID
+        {
+            get => _默认资产分类ID; set
+            {
+                _默认资产分类ID = value;
+                OnPropertyChanged(nameof(默认资产分类ID));
+            }
+        }
+        public string 联系电话2
+        {
+            get => _联系电话2; set
+            {
+                _联系电话2 = value;
+                OnPropertyChanged(nameof(联系电话2));
+            }
+        }
+        public decimal 采购折扣
+        {
+            get => _采购折扣; set
+            {
+                _采购折扣 = value;
+                OnPropertyChanged(nameof(采购折扣));
+            }
+        }
+        /// <summary>
+        /// Declared last yet behaves like the rest; member order has no effect on binding.
+        /// </summary>
+        public decimal 应付额
+        {
+            get => _应付额; set
+            {
+                _应付额 = value;
+                OnPropertyChanged(nameof(应付额));
+            }
+        }
+        public decimal 预付款
+        {
+            get => _预付款; set
+            {
+                _预付款 = value;
+                OnPropertyChanged(nameof(预付款));
+            }
+        }
+    }
+}

@@ -1,0 +1,14 @@
+using SkiaSharp;
+using Xamarin.Forms;
+namespace Frame
+{
+    /// <summary>
+    /// An Image subclass that adds nothing to Image.
+    /// </summary>
+    public class MyImage : Image
+    {
+        public MyImage()
+        {
+        }
+    }
+}
