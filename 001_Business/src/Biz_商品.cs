@@ -1,4 +1,3 @@
-using Contract;
 using System;
 using System.Collections.Generic;
 using System.Linq;

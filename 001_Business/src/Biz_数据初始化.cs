@@ -1,5 +1,4 @@
 using Frame;
-using Frame.Models;
 using System;
 using System.Collections.Generic;
 

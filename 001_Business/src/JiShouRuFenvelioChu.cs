@@ -1,5 +1,4 @@
 using System;
-using Contract;
 using Xamarin.Forms;
 
 namespace Business

@@ -1,0 +1,6 @@
+namespace Business
+{
+    public class Biz_库存_组装
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Business
+{
+    public class Biz_销售_促销
+    {
+    }
+}
