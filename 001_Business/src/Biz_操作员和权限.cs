@@ -71,6 +71,8 @@ namespace Business
             菜单(41, "积分兑现设置", "Stock.SetJiFenDuiXianViewModel, Stock", MenuButtonType.设置, MenuButtonType2.销售商务, 182),
             菜单(42, "购买软件", "Stock.GouMaiRuanJianViewModel, Stock", MenuButtonType.设置, MenuButtonType2.其他业务, 0),
             菜单(43, "更多功能", "Stock.CustomerMenuViewModel, Stock", MenuButtonType.其他, MenuButtonType2.其他业务, 0),
+            菜单(44, "采购入库", "Stock.PiaoInViewModel, Stock", MenuButtonType.制单, MenuButtonType2.采购单据, 184),
+            菜单(45, "采购退货", "Stock.PiaoInTuiHuoViewModel, Stock", MenuButtonType.制单, MenuButtonType2.采购单据, 244),
         };
 
         static MenuButtonRight 菜单(int id, string title, string viewModel, MenuButtonType type, MenuButtonType2 type2, int serviceRightID)

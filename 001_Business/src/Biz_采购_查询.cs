@@ -119,7 +119,12 @@ namespace Business
     /// </summary>
     public class PiaoInZhangInSupplierQuery : BindableObject
     {
+        private Query_PiaoIn _piao;
         private IList<Query_ZhangIn> _zhang;
+        private SupplierQuery _supplier;
+
+        public Query_PiaoIn piao { get { return _piao; } set { _piao = value; OnPropertyChanged("piao"); } }
+        public SupplierQuery supplier { get { return _supplier; } set { _supplier = value; OnPropertyChanged("supplier"); } }
 
         public IList<Query_ZhangIn> zhang { get { return _zhang; } set { _zhang = value; OnPropertyChanged("zhang"); } }
     }

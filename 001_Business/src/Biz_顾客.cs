@@ -104,9 +104,9 @@ namespace Business
         public BizResult<IList<CustomerQuery>> Query_顾客查询(
             string 搜索关键词, int 页号, int 页长
             , bool 是否默认顾客
-            , string 应收预收关系,bool 是否使用
-            , int CustomerTypeId,string 所属区域
-            , double Max积分,double Min积分)
+            , string 应收预收关系,bool 是否使用 = true
+            , int CustomerTypeId = 0,string 所属区域 = ""
+            , double Max积分 = 0,double Min积分 = 0)
         {
             // Starts empty, meaning no region filter.
             string quYu = "";

@@ -153,6 +153,11 @@ namespace Business
             get { return _图片; }
             set { _图片 = value; OnPropertyChanged("图片"); }
         }
+
+        public object Clone()
+        {
+            return MemberwiseClone();
+        }
     }
 
     public class Query_ZhangIn_HuiZong : BindableObject
@@ -670,6 +675,21 @@ namespace Business
             get { return _欠款额; }
             set { _欠款额 = value; OnPropertyChanged("欠款额"); }
         }
+
+        private int _供应商ID;
+        public int 供应商ID { get { return _供应商ID; } set { _供应商ID = value; OnPropertyChanged("供应商ID"); } }
+        private int _仓库ID;
+        public int 仓库ID { get { return _仓库ID; } set { _仓库ID = value; OnPropertyChanged("仓库ID"); } }
+        private string _入库方式;
+        public string 入库方式 { get { return _入库方式; } set { _入库方式 = value; OnPropertyChanged("入库方式"); } }
+        private string _采购员;
+        public string 采购员 { get { return _采购员; } set { _采购员 = value; OnPropertyChanged("采购员"); } }
+        private string _单据号;
+        public string 单据号 { get { return _单据号; } set { _单据号 = value; OnPropertyChanged("单据号"); } }
+        private string _收款人;
+        public string 收款人 { get { return _收款人; } set { _收款人 = value; OnPropertyChanged("收款人"); } }
+        private string _付款人;
+        public string 付款人 { get { return _付款人; } set { _付款人 = value; OnPropertyChanged("付款人"); } }
 
         public object Clone()
         {

@@ -310,6 +310,54 @@ namespace Business
 
     public class ZhangOutQueryHuiZong_MingXi : BindableObject
     {
+        private string _票号;
+        public string 票号
+        {
+            get { return _票号; }
+            set { _票号 = value; OnPropertyChanged("票号"); }
+        }
+
+        private DateTime _日期;
+        public DateTime 日期
+        {
+            get { return _日期; }
+            set { _日期 = value; OnPropertyChanged("日期"); }
+        }
+
+        private string _顾客名称;
+        public string 顾客名称
+        {
+            get { return _顾客名称; }
+            set { _顾客名称 = value; OnPropertyChanged("顾客名称"); }
+        }
+
+        private decimal _数量;
+        public decimal 数量
+        {
+            get { return _数量; }
+            set { _数量 = value; OnPropertyChanged("数量"); }
+        }
+
+        private string _单位;
+        public string 单位
+        {
+            get { return _单位; }
+            set { _单位 = value; OnPropertyChanged("单位"); }
+        }
+
+        private decimal _卖价;
+        public decimal 卖价
+        {
+            get { return _卖价; }
+            set { _卖价 = value; OnPropertyChanged("卖价"); }
+        }
+
+        private decimal _销售金额;
+        public decimal 销售金额
+        {
+            get { return _销售金额; }
+            set { _销售金额 = value; OnPropertyChanged("销售金额"); }
+        }
     }
 
     public class ZhangOutQueryHuiZong_HeJi : BindableObject
