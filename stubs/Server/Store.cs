@@ -17,10 +17,10 @@ namespace StandIn
 
         sealed class Fail : Exception { public Fail(string message) : base(message) { } }
 
-        sealed class Noun { public string Coll, Id, Type, Lines, LineId, Wrap, Approved; }
+        sealed class Noun { public string Coll, Id, Type, Lines, LineId, Wrap, Approved, Draft; }
 
         // noun | collection | ID field ("" = a single record, "-" = none) | field the type filter reads
-        //      | line collection | line ID | what _ByID answers (record, lines, customer/supplier) | state after approval
+        //      | line collection | line ID | what _ByID answers (record, lines, customer/supplier) | state after approval | state of a new ticket (草稿)
         static readonly Dictionary<string, Noun> Nouns = new[]
         {
             "customer|Customer|顾客ID||||customer", "customertype|CustomerType|顾客类型ID", "customertree|CustomerTree|分类编号",
@@ -32,15 +32,15 @@ namespace StandIn
             "piaooutorder|PiaoOutOrder|订单票ID|状态|ZhangOutOrder|订单帐ID|piaoOutOrder,zhangOutOrder,customer|已审核",
             "zhangoutorder|ZhangOutOrder|订单帐ID|状态",
             "piaoin|PiaoIn|入库票ID|票状态|ZhangIn|入库帐ID|piao,zhang,supplier|已审核",
-            "lossoverflow|PiaoIn|入库票ID|票状态|ZhangIn|入库帐ID|piao,zhang|已审核", "zhangin|ZhangIn|入库帐ID|票状态",
+            "lossoverflow|PiaoIn|入库票ID|票状态|ZhangIn|入库帐ID|piao,zhang|收货完毕|新建", "zhangin|ZhangIn|入库帐ID|票状态",
             "pandian|PanDian|盘点ID|状态|PanDianDetail|盘点明细ID||已审核", "pandiandetail|PanDianDetail|盘点明细ID",
             "nowlib|NowLib|库存ID", "nowlibyujing|Goods|商品ID", "setjifen|SetJiFen|设置ID", "jifenbianhua|JiFenBianHua|兑现记录ID",
             "financezichan|FinanceZiChan|资产分类ID|资产类别", "shoukuanfangshi|FinanceZiChan|资产分类ID", "fukuanfangshi|FinanceZiChan|资产分类ID",
-            "jingyingfenlei|JingYingFenLei|经营分类ID|收入或支出", "zijinliushui|ZiJinLiuShui|费用记录ID", "zijinmingxi|ZiJinMingXi|",
+            "jingyingfenlei|JingYingFenLei|经营分类ID|收入或支出", "zijinliushui|ZiJinLiuShui|费用记录ID", "jishourufenveliochu|ZiJinLiuShui|费用记录ID", "jiliuzhuan|ZiJinLiuShui|费用记录ID", "zijinmingxi|ZiJinMingXi|",
             "yingshou|ShouFuKuan|收付款ID", "yingfu|ShouFuKuan|收付款ID", "yushou|ShouFuKuan|收付款ID", "shoukuanjilu|ShouFuKuan|收付款ID",
             "daysalereport|DaySaleReport|-", "monthsalereport|MonthSaleReport|-",
         }.Select(s => s.Split('|')).ToDictionary(a => a[0], a => new Noun
-        { Coll = a[1], Id = a[2], Type = At(a, 3), Lines = At(a, 4), LineId = At(a, 5), Wrap = At(a, 6), Approved = At(a, 7) });
+        { Coll = a[1], Id = a[2], Type = At(a, 3), Lines = At(a, 4), LineId = At(a, 5), Wrap = At(a, 6), Approved = At(a, 7), Draft = At(a, 8) });
 
         // Endpoints whose names don't follow verb_Noun, with the name they are served as.
         static readonly Dictionary<string, string> Odd = new Dictionary<string, string>
@@ -74,9 +74,12 @@ namespace StandIn
             "总数量=数量,入库总金额=入库金额,付款总额=付款额,总金额=金额,零售总金额=零售金额,进价总金额=金额,总利润=利润,库存数量=数量,不含作废的总金额=金额,总条数=记录数";
         // What a stored ticket or line takes from the records it names: ID field>collection>field[=source field],...
         const string Joins = "商品ID>Goods>品名,规格,单位,品牌,条码,拼音码,分类编号,商家编码,副单位,商品备注,零售价,启用序列号;" +
-            "顾客ID>Customer>顾客名称,顾客地址,联系电话,顾客备注,顾客所属区域=所属区域;供应商ID>Supplier>供应商名称=名称,名称;仓库ID>Lib>仓库名称,仓库=仓库名称";
+            "顾客ID>Customer>顾客名称,顾客地址,联系电话,顾客备注,顾客所属区域=所属区域;供应商ID>Supplier>供应商名称=名称,名称;仓库ID>Lib>仓库名称,仓库=仓库名称;" +
+            "经营分类ID>JingYingFenLei>经营分类=名称,收入或支出;资产分类ID>FinanceZiChan>资产分类=名称";
         const string Cleared = "银行设置=FinanceZiChan,顾客类型=CustomerType,积分设置=SetJiFen,经营分类=JingYingFenLei,基本资料=SmallItems,供应商=Supplier," +
             "顾客=Customer,员工=Employee,商品分类=GoodsType,仓库=Lib,商品=Goods,商品图片=GoodsPic";
+        // A stored line's amount when it posts none (line collection>amount=quantity*price); its ticket's amount, when 0, is their sum.
+        const string Amounts = "ZhangOutOrder>订单金额=数量*售价";
 
         readonly Dictionary<string, List<JObject>> data = new Dictionary<string, List<JObject>>();
 
@@ -95,7 +98,7 @@ namespace StandIn
             if (!string.IsNullOrEmpty(file))
                 foreach (var p in Parse(File.ReadAllText(file)).Properties().Where(x => x.Value is JArray))
                     store.C(p.Name).AddRange(p.Value.Cast<JObject>());
-            foreach (var kv in store.data)
+            foreach (var kv in store.data.ToList())
                 foreach (var r in kv.Value) store.Join(r, Nouns.Values.FirstOrDefault(n => n.Coll == kv.Key)?.Id);
             return store;
         }
@@ -159,6 +162,8 @@ namespace StandIn
                         var set = Find(Nouns["setjifen"], p["setID"]);
                         return Points(p, 0, Num(set["消耗积分"]) * Num(p["shuLiang"]), (string)set["兑现商品"]);
                     }
+                case "query_PanDianDetail": return CountLines(p);
+                case "save_PanDianDetail": return SaveCounts(p);
                 case "cancel_ZiJinLiuShui": Find(Nouns["zijinliushui"], p["feiYongID"])["已作废"] = "是"; return true;
                 case "ClearData":
                     foreach (var t in S(p, "types").Split(','))
@@ -227,13 +232,13 @@ namespace StandIn
             {
                 var v = x.Value;
                 string s = v.Type == JTokenType.Null ? "" : v.ToString(), f;
-                if (s == "" || s == "0") continue;
+                if (s == "" || s == "0" || s == "未知") continue;
                 if (Keywords.Contains(x.Name))
                     q = q.Where(r => r.Properties().Any(y => y.Value.Type == JTokenType.String && ((string)y.Value).IndexOf(s, StringComparison.OrdinalIgnoreCase) >= 0));
                 else if (x.Name == "type" || x.Name == "TeJiaTingYong") { if (n.Type != null) q = q.Where(r => TypeIs(r[n.Type], s)); }
                 else if (x.Name == "isQianKuanPiao") { if (s == "True") q = q.Where(r => Num(r["欠款额"]) != 0); }
                 else if (Fields.TryGetValue(x.Name, out f))
-                    q = q.Where(r => r[f] == null || (f == "分类编号" ? ((string)r[f] ?? "").StartsWith(s) : Same(r[f], v)));
+                    q = q.Where(r => r[f] == null || (f == "分类编号" ? ((string)r[f] ?? "").StartsWith(s) : Same(r[f], v) || (r[f].Type == JTokenType.String && ((string)r[f]).EndsWith(s))));
             }
             DateTime from = Date(p["startTime"]), to = Date(p["endTime"]);
             if (from.Year > 1)
@@ -284,21 +289,25 @@ namespace StandIn
                 foreach (var line in arr.OfType<JObject>())
                 {
                     var l = (JObject)line.DeepClone();
+                    foreach (var a in Amounts.Split(',').Select(a => a.Split('>', '=', '*')).Where(a => a[0] == n.Lines && l[a[1]] == null))
+                        l[a[1]] = Num(l[a[2]]) * Num(l[a[3]]);
                     l[n.Id] = rec[n.Id].DeepClone();
                     if (Num(l[n.LineId]) == 0) l[n.LineId] = NextId(lines, n.LineId);
                     foreach (var h in rec.Properties()) if (l[h.Name] == null) l[h.Name] = h.Value.DeepClone();
                     Join(l, n.LineId);
                     lines.Add(l);
                 }
+                foreach (var a in Amounts.Split(',').Select(a => a.Split('>', '=')).Where(a => a[0] == n.Lines && Num(rec[a[1]]) == 0))
+                    rec[a[1]] = lines.Where(l => Same(l[n.Id], rec[n.Id])).Sum(l => Num(l[a[1]]));
             }
             return answerId ? rec[n.Id].DeepClone() : true;
         }
 
         static void NewTicket(Noun n, JObject rec)
         {
-            rec[n.Type] = "草稿";
-            if (rec["日期"] == null) rec["日期"] = DateTime.Now.ToString("s");
-            if (rec["票号"] == null) rec["票号"] = DateTime.Now.ToString("yyyyMMdd") + "-" + rec[n.Id];
+            rec[n.Type] = n.Draft ?? "草稿";
+            if (Date(rec["日期"]).Year <= 1) rec["日期"] = DateTime.Now.ToString("s");
+            if (string.IsNullOrEmpty((string)rec["票号"])) rec["票号"] = DateTime.Now.ToString("yyyyMMdd") + "-" + rec[n.Id];
         }
 
         JToken Delete(Noun n, JObject p)
@@ -314,7 +323,7 @@ namespace StandIn
         {
             if (n.Approved == null) return Save(n, p, false);
             var rec = Find(n, p.Properties().FirstOrDefault()?.Value);
-            string state = yes ? n.Approved : "草稿";
+            string state = yes ? n.Approved : n.Draft ?? "草稿";
             rec[n.Type] = state;
             if (n.Lines != null)
                 foreach (var l in C(n.Lines).Where(l => Same(l[n.Id], rec[n.Id]))) l[n.Type] = state;
@@ -466,6 +475,54 @@ namespace StandIn
             if (last != null) return last["卖价"]?.DeepClone();
             var field = (string)Get(C("Customer"), "顾客ID", p["customerID"])?["选定价格"];
             return (goods[string.IsNullOrEmpty(field) ? "零售价" : field] ?? goods["零售价"])?.DeepClone();
+        }
+
+        /// <summary>A stocktake's lines for one warehouse: its stock (NowLib, per goods, or per supplier / batch when the count tells them
+        /// apart) with the quantity counted so far (PanDianDetail) and the difference.</summary>
+        JToken CountLines(JObject p)
+        {
+            var count = Find(Nouns["pandian"], p["panDianID"]);
+            bool bySupplier = Num(count["是否区分供应商"]) == 1, byBatch = Num(count["是否区分批号"]) == 1;
+            var counted = C("PanDianDetail").Where(l => Same(l["盘点ID"], p["panDianID"]) && Same(l["仓库ID"], p["libID"])).ToList();
+            return new JArray(C("NowLib").Where(r => Same(r["仓库ID"], p["libID"]))
+                .GroupBy(r => r["商品ID"] + "|" + (bySupplier ? r["供应商ID"] : null) + "|" + (byBatch ? r["批号"] : null)).Select(g =>
+                {
+                    var r = g.First();
+                    var o = new JObject
+                    {
+                        ["商品ID"] = r["商品ID"].DeepClone(), ["供应商ID"] = bySupplier ? r["供应商ID"].DeepClone() : 0, ["批号"] = byBatch ? r["批号"]?.DeepClone() : "",
+                        ["仓库ID"] = r["仓库ID"].DeepClone(), ["库存数量"] = g.Sum(x => Num(x["数量"])), ["是否区分供应商"] = bySupplier ? 1 : 0, ["是否区分批号"] = byBatch ? 1 : 0,
+                    };
+                    Join(o, null);
+                    var c = counted.FirstOrDefault(l => Same(l["商品ID"], o["商品ID"]) && Num(l["供应商ID"]) == Num(o["供应商ID"]) && (string)l["批号"] == (string)o["批号"]);
+                    if (c != null)
+                    {
+                        o["盘点数量"] = c["盘点数量"].DeepClone();
+                        o["差异数量"] = Num(c["盘点数量"]) - Num(o["库存数量"]);
+                    }
+                    return o;
+                }));
+        }
+
+        /// <summary>Adds each posted count (the change since the last save) to the stored one.</summary>
+        JToken SaveCounts(JObject p)
+        {
+            Find(Nouns["pandian"], p["panDianID"]);
+            var lines = C("PanDianDetail");
+            foreach (var d in ((JArray)p["details"]).OfType<JObject>())
+            {
+                var l = lines.FirstOrDefault(x => Same(x["盘点ID"], p["panDianID"]) && Same(x["仓库ID"], p["libID"]) && Same(x["商品ID"], d["商品ID"])
+                    && Num(x["供应商ID"]) == Num(d["供应商ID"]) && (string)x["批号"] == ((string)d["批号"] ?? ""));
+                if (l == null)
+                    lines.Add(l = new JObject
+                    {
+                        ["盘点明细ID"] = NextId(lines, "盘点明细ID"), ["盘点ID"] = p["panDianID"].DeepClone(), ["仓库ID"] = p["libID"].DeepClone(),
+                        ["商品ID"] = d["商品ID"].DeepClone(), ["供应商ID"] = Num(d["供应商ID"]), ["批号"] = (string)d["批号"] ?? "", ["盘点数量"] = 0m,
+                    });
+                l["盘点数量"] = Num(l["盘点数量"]) + Num(d["盘点数量"]);
+                l["操作员"] = S(p, "operatorName");
+            }
+            return true;
         }
 
         JToken Points(JObject p, decimal add, decimal spend, string item)

@@ -1,0 +1,287 @@
+using System.Collections;
+using System.Linq;
+using System.Threading;
+using Business;
+using Frame;
+using Newtonsoft.Json.Linq;
+using Stock;
+using Xamarin.Forms;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// Stock: loss and overflow tickets, stocktake, current stock with its detail and serial numbers, warnings, serial trace.
+    /// </summary>
+    public class StockTests
+    {
+        /// <summary>Opens an entry of a MainView tab as the user taps it (the tab's list fills when the tab shows).</summary>
+        static void OpenMenu(AppDriver d, string tab, string title)
+        {
+            var main = (MainView)Application.Current.MainPage;
+            var page = main.Children.First(p => p.Title == tab);
+            main.CurrentPage = page;
+            ((IPageController)page).SendAppearing();
+            var list = d.Find<ListView>(root: page);
+            var items = list.ItemsSource.Cast<MenuButtonRight>().ToList();
+            list.NotifyRowTapped(items.FindIndex(m => m.Title == title), null);
+            Assert.True(d.WaitUntil(() => d.Top.BindingContext is ViewModelBase vm && vm.Title == title), "not opened: " + title);
+        }
+
+        /// <summary>A new window opens at most once a second (Service_界面跳转 drops quicker ones as double taps).</summary>
+        static void Pause() => Thread.Sleep(1100);
+
+        static void Select(ListView list, object item) => list.SelectedItem = item;
+
+        static IList Items(ListView list) => (IList)list.ItemsSource ?? new object[0];
+
+        static void Type(AppDriver d, string name, string text, Element root = null) => d.Named<Entry>(name, root).Text = text;
+
+        /// <summary>The small dialog open on the top page.</summary>
+        static View Dialog(AppDriver d)
+        {
+            var title = d.Find<TopTitleButtonView>();
+            return AppDriver.Descendants(title).OfType<ContentView>().First(c => c.Parent?.Parent == title).Content;
+        }
+
+        /// <summary>Searches the goods picker for a keyword and picks the first goods.</summary>
+        static void PickGoods(AppDriver d, string keyword)
+        {
+            var search = d.Find<SearchView>();
+            search.TextValue = keyword;
+            d.Click("搜索", search);
+            var goods = d.Find<ListView>(l => l.RowHeight == 150);
+            Assert.True(d.WaitUntil(() => Items(goods).Count > 0));
+            Select(goods, Items(goods)[0]);
+        }
+
+        [Fact]
+        public void J33_报损单_从选择商品到审核()
+        {
+            using (var d = AppDriver.SignIn())
+            {
+                OpenMenu(d, "开单", "报损管理");
+                Pause();
+                d.Click("新增报损单");
+                Assert.True(d.WaitUntil(() => d.Top is EditLossView));
+                Pause();
+                d.Click("添加商品");
+                Assert.True(d.WaitUntil(() => d.Top is LossOverFlowSelectGoodsView));
+                PickGoods(d, "KQS");
+                Type(d, "txt_数量", "-3", Dialog(d));
+                d.Click("确定", Dialog(d));
+                Assert.Equal("购物车(1)", d.Find<Button>(b => b.Text != null && b.Text.StartsWith("购物车")).Text);
+                d.Click("选好了");
+                Assert.True(d.WaitUntil(() => d.Top is EditLossView));
+                Assert.Equal("总金额：-3", d.Find<Label>(l => l.Text != null && l.Text.StartsWith("总金额")).Text);
+                d.Click("审核");
+                Assert.True(d.Showed("审核成功"));
+                Assert.True(d.WaitUntil(() => d.Top is ReportLossView));
+
+                var piao = (JObject)d.Records("PiaoIn").Single();
+                Assert.Equal("报损", (string)piao["入库方式"]);
+                Assert.Equal("收货完毕", (string)piao["票状态"]);
+                var line = (JObject)d.Records("ZhangIn").Single();
+                Assert.Equal(-3m, (decimal)line["数量"]);
+                Assert.Equal(-3m, (decimal)line["金额"]);
+                Assert.True(d.WaitUntil(() => Items(d.Named<ListView>("listview_Olds")).Count == 1));
+            }
+        }
+
+        [Fact]
+        public void J33_报损单_草稿再打开_数量与空单的规则()
+        {
+            using (var d = AppDriver.SignIn())
+            {
+                OpenMenu(d, "开单", "报损管理");
+                Pause();
+                d.Click("新增报损单");
+                Assert.True(d.WaitUntil(() => d.Top is EditLossView));
+                d.Click("保存");
+                Assert.True(d.Showed("请添加商品"));
+                Pause();
+                d.Click("添加商品");
+                Assert.True(d.WaitUntil(() => d.Top is LossOverFlowSelectGoodsView));
+                PickGoods(d, "KQS");
+                Type(d, "txt_数量", "2", Dialog(d));
+                d.Click("确定", Dialog(d));
+                Assert.True(d.Showed("数量应小于零"));
+                Type(d, "txt_数量", "-1", Dialog(d));
+                d.Click("确定", Dialog(d));
+                d.Click("选好了");
+                Assert.True(d.WaitUntil(() => d.Top is EditLossView));
+                d.Click("保存");
+                Assert.True(d.Showed("保存成功"));
+                Assert.True(d.WaitUntil(() => d.Top is ReportLossView));
+                Assert.Equal("新建", (string)d.Records("PiaoIn").Single()["票状态"]);
+
+                // The draft opens again with its line, locked for this device.
+                var news = d.Named<ListView>("listview_News");
+                Assert.True(d.WaitUntil(() => Items(news).Count == 1));
+                Pause();
+                Select(news, Items(news)[0]);
+                Assert.True(d.WaitUntil(() => d.Top is EditLossView));
+                Assert.Single(Items(d.Named<ListView>("listview_Zhang")));
+                Assert.Single(d.Records("Busy"));
+            }
+        }
+
+        [Fact]
+        public void J34_报溢单_从菜单到审核()
+        {
+            using (var d = AppDriver.SignIn())
+            {
+                OpenMenu(d, "开单", "报溢管理");
+                Assert.True(d.Top is EditSpilloverView);
+                Pause();
+                d.Click("添加商品");
+                Assert.True(d.WaitUntil(() => d.Top is LossOverFlowSelectGoodsView));
+                PickGoods(d, "XFS");
+                Type(d, "txt_数量", "0", Dialog(d));
+                d.Click("确定", Dialog(d));
+                Assert.True(d.Showed("数量应大于零"));
+                Type(d, "txt_数量", "2", Dialog(d));
+                d.Click("确定", Dialog(d));
+                d.Click("选好了");
+                Assert.True(d.WaitUntil(() => d.Top is EditSpilloverView));
+                d.Click("审核");
+                Assert.True(d.Showed("审核成功"));
+
+                var piao = (JObject)d.Records("PiaoIn").Single();
+                Assert.Equal("报溢", (string)piao["入库方式"]);
+                Assert.Equal("收货完毕", (string)piao["票状态"]);
+                var line = (JObject)d.Records("ZhangIn").Single();
+                Assert.Equal(2m, (decimal)line["数量"]);
+                Assert.Equal(30m, (decimal)line["金额"]);
+            }
+        }
+
+        /// <summary>Creates a count for 总仓 from the stocktake list and opens its editor.</summary>
+        static void NewCount(AppDriver d)
+        {
+            OpenMenu(d, "开单", "库存盘点");
+            d.Click("新增盘点");
+            d.Click("确定", Dialog(d));
+            var libs = d.Named<ListView>("listview", Dialog(d));
+            Pause();
+            Select(libs, Items(libs).Cast<Lib>().First(l => l.仓库名称 == "总仓"));
+            Assert.True(d.WaitUntil(() => d.Top is PianDianEditorView));
+        }
+
+        [Fact]
+        public void J35_盘点_新建_盘点_看差异_审核()
+        {
+            using (var d = AppDriver.SignIn())
+            {
+                NewCount(d);
+                var search = d.Find<SearchView>();
+                search.TextValue = "KQS";
+                d.Click("搜索", search);
+                Type(d, "txt_盘点数量", "95", Dialog(d));
+                d.Click("确定", Dialog(d));
+                Assert.Equal("差异：-5", d.Find<Label>(l => l.Text != null && l.Text.StartsWith("差异") && !(l.BindingContext is QueryPanDianDetail)).Text);
+                Pause();
+                d.Click("审核");
+                Assert.True(d.WaitUntil(() => d.Top is PanDianShenHeView));
+                var diff = d.Named<ListView>("listview");
+                Assert.True(d.WaitUntil(() => Items(diff).Count == 1));
+                Assert.Equal("矿泉水", ((QueryPanDianDetail)Items(diff)[0]).品名);
+                d.Click("审核");
+                Assert.True(d.Showed("审核成功！"));
+                Assert.True(d.WaitUntil(() => d.Top is PanDianMangerView));
+
+                Assert.Equal("已审核", (string)d.Records("PanDian").Single()["状态"]);
+                Assert.Equal(95m, (decimal)d.Records("PanDianDetail").Single()["盘点数量"]);
+                Assert.Empty(Items(d.Named<ListView>("listview")));
+            }
+        }
+
+        [Fact]
+        public void J35_盘点_搜不到商品_再次盘点累加_删除()
+        {
+            using (var d = AppDriver.SignIn())
+            {
+                NewCount(d);
+                var search = d.Find<SearchView>();
+                search.TextValue = "没有的商品";
+                d.Click("搜索", search);
+                Assert.True(d.Showed("没有搜索到关于没有的商品的商品"));
+                search.TextValue = "LC";
+                d.Click("搜索", search);
+                Type(d, "txt_盘点数量", "10", Dialog(d));
+                d.Click("确定", Dialog(d));
+                d.Click("搜索", search);
+                Type(d, "txt_盘点数量", "5", Dialog(d));
+                d.Click("确定", Dialog(d));
+                var row = (QueryPanDianDetail)Items(d.Named<ListView>("listview")).Cast<object>().Single();
+                Assert.Equal(15m, row.盘点数量);
+
+                // Leaving saves the count; the menu's delete removes the whole count.
+                Service_界面跳转.CloseWindows().Wait();
+                Assert.Equal(15m, (decimal)d.Records("PanDianDetail").Single()["盘点数量"]);
+                var counts = d.Named<ListView>("listview");
+                Assert.True(d.WaitUntil(() => Items(counts).Count == 1));
+                Pause();
+                Select(counts, Items(counts)[0]);
+                Select(d.Named<ListView>("listview", Dialog(d)), Items(d.Named<ListView>("listview", Dialog(d)))[0]);
+                Assert.True(d.WaitUntil(() => d.Top is PianDianEditorView));
+                d.Click("whitedelete.png");
+                Assert.True(d.Showed("删除盘点单成功"));
+                Assert.Empty(d.Records("PanDian"));
+            }
+        }
+
+        [Fact]
+        public void J36_库存查询_详情_序列号()
+        {
+            using (var d = AppDriver.SignIn())
+            {
+                d.Server.Store.Handle("save_NowLib", JObject.FromObject(new { nowLib = new { 商品ID = 3, 仓库ID = 2, 供应商ID = 1, 批号 = "", 序列号 = "XFS-0001", 进价 = 15, 数量 = 1, 金额 = 15 } }));
+                OpenMenu(d, "查询", "库存查询");
+                var list = d.Find<ListView>(l => l.ItemsSource is IList);
+                Assert.True(d.WaitUntil(() => Items(list).Count == 3));
+                var water = Items(list).Cast<NowLib_Query_HuiZong>().First(g => g.品名 == "矿泉水");
+                Assert.Equal(120m, water.数量);
+                Pause();
+                Select(list, Items(list).Cast<NowLib_Query_HuiZong>().First(g => g.品名 == "洗发水"));
+                Assert.True(d.WaitUntil(() => d.Top is KuCunQueryDetailView));
+                var rows = d.Named<ListView>("listview");
+                Assert.Equal(2, Items(rows).Count);
+
+                Select(rows, Items(rows).Cast<NowLib_Query>().First(r => r.仓库ID == 1));
+                Assert.True(d.Showed("没有查到此商品的序列号"));
+                Select(rows, Items(rows).Cast<NowLib_Query>().First(r => r.仓库ID == 2));
+                Assert.Equal(new[] { "XFS-0001" }, Items(d.Named<ListView>("list", Dialog(d))).Cast<string>());
+            }
+        }
+
+        [Fact]
+        public void J37_库存预警()
+        {
+            using (var d = AppDriver.SignIn())
+            {
+                OpenMenu(d, "查询", "预警提醒");
+                var list = d.Named<ListView>("listview");
+                Assert.True(d.WaitUntil(() => Items(list).Count == 1));
+                Assert.Equal("洗发水", ((NowLibYuJing)Items(list)[0]).品名);
+            }
+        }
+
+        [Fact]
+        public void J38_序列号流通()
+        {
+            using (var d = AppDriver.SignIn())
+            {
+                d.Server.Store.Handle("save_ZhangOut", JObject.FromObject(new { zhangOut = new { 商品ID = 1, 序列号 = "SN-0001", 票号 = "20260101-1", 原因 = "销售出库", 卖价 = 2, 数量 = 1 } }));
+                d.Server.Store.Handle("save_ZhangOut", JObject.FromObject(new { zhangOut = new { 商品ID = 2, 序列号 = "SN-0002", 票号 = "20260101-2", 原因 = "销售出库", 卖价 = 3.5, 数量 = 1 } }));
+                OpenMenu(d, "查询", "序列号管理");
+                var search = d.Find<SearchView>();
+                search.TextValue = "SN-0001";
+                d.Click("搜索", search);
+                var list = d.Named<ListView>("listview");
+                Assert.True(d.WaitUntil(() => Items(list).Count == 1));
+                Assert.Equal("矿泉水", ((SerialLiuTong)Items(list)[0]).品名);
+            }
+        }
+    }
+}
