@@ -12,7 +12,7 @@ namespace Frame
     {
         public static Base_GlobalSet _instant = new Base_GlobalSet();
 
-        static string FilePath => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Base_GlobalSet.json");
+        static string FilePath => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "Base_GlobalSet.json");
         readonly Dictionary<string, string> values;
 
         Base_GlobalSet()

@@ -15,7 +15,7 @@ namespace Frame
         static global_Set _instance;
         public static global_Set Instance => _instance ?? (_instance = new global_Set());
 
-        static string FilePath => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "global_Set.json");
+        static string FilePath => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "global_Set.json");
         readonly JObject kept;
 
         global_Set()
@@ -49,6 +49,7 @@ namespace Frame
         public int ChainModeLibID { get => Kept<int>(); set => Keep(value); }
         public PrinterConfig printerConfig { get => Kept<PrinterConfig>(); set => Keep(value); }
         public bool IsHistoryPrice { get => Kept<bool>(); set => Keep(value); }
+        public string 入库价格输入方式_Now { get => Kept<string>(""); set => Keep(value); }
         public bool NoFirstOpenCustomer { get => Kept<bool>(); set => Keep(value); }
         public bool NoFirstOpenSupplier { get => Kept<bool>(); set => Keep(value); }
         public bool NoFirstOpenGoods { get => Kept<bool>(); set => Keep(value); }
