@@ -1,3 +1,4 @@
+using System;
 using System.Collections;
 using System.Linq;
 using System.Threading;
@@ -41,21 +42,35 @@ namespace Tests
             list.SelectedItem = ((IEnumerable)list.ItemsSource).Cast<object>().First(match);
         }
 
-        /// <summary>On an open ticket editor: picks the supplier, adds goods from the goods picker (quantity given), closes the picker.</summary>
-        static void FillTicket(AppDriver d, string supplier, string goods, string quantity)
+        /// <summary>On a ticket editor: taps 供应商 and picks one in the supplier dialog.</summary>
+        static void ChooseSupplier(AppDriver d, string supplier)
         {
-            var editor = d.Top;
             AppDriver.Tap(d.Find<Grid>(g => g.GestureRecognizers.OfType<TapGestureRecognizer>().Any(t => t.Command != null)));
             d.Named<Entry>("Entry_拼音码").Text = supplier;
             d.Click("查询");
             Pick(d.Named<ListView>("listview_Supplier"), s => ((SupplierChoose)s).名称 == supplier);
+        }
+
+        /// <summary>On a ticket editor: 添加商品, searches the goods and taps one (then its stock record), which opens the line dialog.</summary>
+        static void OpenLine(AppDriver d, string goods, string stockBatch = null)
+        {
             var picker = Window(d, () => d.Click("添加商品"));
             var search = d.Find<SearchView>();
             search.TextValue = goods;
             search.SearchCommand.Execute(null);
             Assert.True(d.WaitUntil(() => ((SelectGoodsViewModel)picker.BindingContext).Goods?.Count > 0));
             Pick(d.Find<ListView>(l => l.ItemsSource is IEnumerable e && e.OfType<GoodsChoose>().Any()), g => ((GoodsChoose)g).品名 == goods);
-            Assert.True(d.WaitUntil(() => d.Find<Entry>(e => e.StyleId == "Entry_数量") != null));
+            if (stockBatch != null)
+                Pick(d.Named<ListView>("listview_NowLib"), n => ((NowLib_Query)n).序列号 == stockBatch);
+            Assert.True(d.WaitUntil(() => d.Named<Entry>("Entry_数量") != null));
+        }
+
+        /// <summary>On an open ticket editor: supplier, one goods line with the quantity, back from the goods picker.</summary>
+        static void FillTicket(AppDriver d, string supplier, string goods, string quantity, string stockBatch = null)
+        {
+            var editor = d.Top;
+            ChooseSupplier(d, supplier);
+            OpenLine(d, goods, stockBatch);
             d.Named<Entry>("Entry_数量").Text = quantity;
             d.Click("确定");
             d.Click("选好了");
@@ -75,10 +90,114 @@ namespace Tests
                 Assert.Equal(5m, vm.入库金额);
                 d.Click("审核");
                 Assert.True(d.Showed("审核成功"));
-                var piao = d.Records("PiaoIn").Single();
+                var piao = d.Records("PiaoIn").Last();
                 Assert.Equal("已审核", (string)piao["票状态"]);
                 Assert.Equal(5m, (decimal)piao["欠款额"]);
-                Assert.Equal(5m, (decimal)d.Records("ZhangIn").Single()["数量"]);
+                Assert.Equal(5m, (decimal)d.Records("ZhangIn").Single(z => (int)z["入库票ID"] == (int)piao["入库票ID"])["数量"]);
+            }
+        }
+
+        [Fact]
+        public void J32_PurchaseReturn_PickStockRecordApprove()
+        {
+            using (var d = AppDriver.SignIn())
+            {
+                Open<KaiDanView>(d, "采购退货");
+                var editor = Window(d, () => d.Click("新增"));
+                Assert.IsType<EditPiaoInTuiHuoView>(editor);
+                // 手机 has two stock records in 总仓: the stock chooser comes first; a return line starts at -1
+                FillTicket(d, "默认供应商", "手机", "-1", "SN1002");
+                d.Click("审核");
+                Assert.True(d.Showed("审核成功"));
+                var piao = d.Records("PiaoIn").Last();
+                Assert.Equal("采购退货", (string)piao["入库方式"]);
+                Assert.Equal(-800m, (decimal)piao["入库金额"]);
+            }
+        }
+        [Fact]
+        public void J44_PurchaseTicketQuery_Detail()
+        {
+            using (var d = AppDriver.SignIn())
+            {
+                var vm = (QueryPiaoInViewModel)Open<ChaXunView>(d, "采购入库查询").BindingContext;
+                d.Find<DatePicker>().Date = new DateTime(2026, 11, 1);
+                Assert.True(d.WaitUntil(() => vm.piaoInQueries.Any(p => p.入库票ID == 101)));
+                var detail = Window(d, () => Pick(d.Find<ListView>(l => l.ItemsSource == vm.piaoInQueries), p => ((Query_PiaoIn)p).入库票ID == 101));
+                Assert.True(d.WaitUntil(() => ((QueryPiaoInDetialViewModel)detail.BindingContext).Query_ZhangIns.Single().品名 == "绿茶"));
+            }
+        }
+
+        [Fact]
+        public void J45_PurchaseSummaryByGoods_DrillDown()
+        {
+            using (var d = AppDriver.SignIn())
+            {
+                var vm = (QueryZhangInViewModel)Open<ChaXunView>(d, "采购统计").BindingContext;
+                d.Find<DatePicker>().Date = new DateTime(2026, 11, 1);
+                Assert.True(d.WaitUntil(() => vm.zhangInQueries.Any(z => z.品名 == "绿茶" && z.数量 == 250m)));
+                var detail = Window(d, () => Pick(d.Find<ListView>(l => l.ItemsSource == vm.zhangInQueries), z => ((Query_ZhangIn_HuiZong)z).品名 == "绿茶"));
+                Assert.True(d.WaitUntil(() => ((QueryZhangInDetialViewModel)detail.BindingContext).zhangInQuery_PiaoIns.Single().票号 == "20261118-101"));
+            }
+        }
+
+        [Fact]
+        public void J46_PurchaseLines_FilterBySupplier()
+        {
+            using (var d = AppDriver.SignIn())
+            {
+                var vm = (QueryZhangInMingXiViewModel)Open<ChaXunView>(d, "采购明细查询").BindingContext;
+                d.Find<DatePicker>().Date = new DateTime(2026, 11, 1);
+                Assert.True(d.WaitUntil(() => vm.ZhangInQueries?.Single().供应商名称 == "清泉饮品批发"));
+                d.Find<Entry>().Text = "没有这个供应商";
+                d.Click("查询");
+                Assert.True(d.Showed("没有更多数据"));
+                Assert.Empty(vm.ZhangInQueries);
+            }
+        }
+        [Fact]
+        public void J31_DraftSavedOnClose_ReopensFromList()
+        {
+            using (var d = AppDriver.SignIn())
+            {
+                var list = Open<KaiDanView>(d, "采购入库");
+                Window(d, () => d.Click("新增"));
+                FillTicket(d, "清泉饮品批发", "绿茶", "3");
+                d.Top.SendBackButtonPressed();
+                Assert.True(d.WaitUntil(() => d.Top == list));
+                Assert.Equal("草稿", (string)d.Records("PiaoIn").Last()["票状态"]);
+                var editor = Window(d, () => Pick(d.Find<ListView>(), p => ((Query_PiaoIn)p).票状态 == "草稿"));
+                var vm = (EditPiaoViewModel)editor.BindingContext;
+                Assert.True(vm.Is草稿票);
+                Assert.Equal(6m, vm.入库金额);
+                Assert.Equal("清泉饮品批发", vm.Supplier.名称);
+            }
+        }
+
+        [Fact]
+        public void LineRules_SupplierFirst_PurchaseQuantityAboveZero_ReturnQuantityBelowZero()
+        {
+            using (var d = AppDriver.SignIn())
+            {
+                Open<KaiDanView>(d, "采购入库");
+                Window(d, () => d.Click("新增"));
+                d.Click("添加商品");
+                Assert.True(d.Showed("请先选择供应商"));
+                ChooseSupplier(d, "清泉饮品批发");
+                OpenLine(d, "矿泉水");
+                d.Named<Entry>("Entry_数量").Text = "0";
+                d.Click("确定");
+                Assert.True(d.Showed("数量应大于零"));
+                Assert.Empty(((SelectGoodsViewModel)d.Top.BindingContext).ZhangIns);
+            }
+            using (var d = AppDriver.SignIn())
+            {
+                Open<KaiDanView>(d, "采购退货");
+                Window(d, () => d.Click("新增"));
+                ChooseSupplier(d, "清泉饮品批发");
+                OpenLine(d, "矿泉水");
+                d.Named<Entry>("Entry_数量").Text = "2";
+                d.Click("确定");
+                Assert.True(d.Showed("数量应小于零"));
             }
         }
     }

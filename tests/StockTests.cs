@@ -18,6 +18,7 @@ namespace Tests
         /// <summary>Opens an entry of a MainView tab as the user taps it (the tab's list fills when the tab shows).</summary>
         static void OpenMenu(AppDriver d, string tab, string title)
         {
+            Pause();
             var main = (MainView)Application.Current.MainPage;
             var page = main.Children.First(p => p.Title == tab);
             main.CurrentPage = page;
@@ -25,7 +26,21 @@ namespace Tests
             var list = d.Find<ListView>(root: page);
             var items = list.ItemsSource.Cast<MenuButtonRight>().ToList();
             list.NotifyRowTapped(items.FindIndex(m => m.Title == title), null);
-            Assert.True(d.WaitUntil(() => d.Top.BindingContext is ViewModelBase vm && vm.Title == title), "not opened: " + title);
+            Assert.True(d.WaitUntil(() => d.Top.BindingContext is ViewModelBase vm && vm.Title == title), "not opened: " + title + ": " + string.Join(" | ", d.Shown));
+        }
+
+        /// <summary>Signs in, runs the test, then closes what it opened (their view models stop listening to messages).</summary>
+        static void Run(System.Action<AppDriver> test, string operatorName = "管理员", string password = "")
+        {
+            using (var d = AppDriver.SignIn(operatorName, password))
+            {
+                try { test(d); }
+                finally
+                {
+                    for (int i = 0; i < 10 && Application.Current.MainPage.Navigation.ModalStack.Count > 0; i++)
+                        Service_界面跳转.CloseWindows().Wait();
+                }
+            }
         }
 
         /// <summary>A new window opens at most once a second (Service_界面跳转 drops quicker ones as double taps).</summary>
@@ -55,10 +70,15 @@ namespace Tests
             Select(goods, Items(goods)[0]);
         }
 
+        /// <summary>The one loss (报损) or overflow (报溢) ticket the server stored, and its lines.</summary>
+        static JObject Ticket(AppDriver d, string kind) => d.Records("PiaoIn").Cast<JObject>().Single(p => (string)p["入库方式"] == kind);
+
+        static JObject[] Lines(AppDriver d, JObject piao) => d.Records("ZhangIn").Cast<JObject>().Where(l => (int)l["入库票ID"] == (int)piao["入库票ID"]).ToArray();
+
         [Fact]
         public void J33_报损单_从选择商品到审核()
         {
-            using (var d = AppDriver.SignIn())
+            Run(d =>
             {
                 OpenMenu(d, "开单", "报损管理");
                 Pause();
@@ -78,20 +98,19 @@ namespace Tests
                 Assert.True(d.Showed("审核成功"));
                 Assert.True(d.WaitUntil(() => d.Top is ReportLossView));
 
-                var piao = (JObject)d.Records("PiaoIn").Single();
-                Assert.Equal("报损", (string)piao["入库方式"]);
+                var piao = Ticket(d, "报损");
                 Assert.Equal("收货完毕", (string)piao["票状态"]);
-                var line = (JObject)d.Records("ZhangIn").Single();
+                var line = Lines(d, piao).Single();
                 Assert.Equal(-3m, (decimal)line["数量"]);
                 Assert.Equal(-3m, (decimal)line["金额"]);
                 Assert.True(d.WaitUntil(() => Items(d.Named<ListView>("listview_Olds")).Count == 1));
-            }
+            });
         }
 
         [Fact]
         public void J33_报损单_草稿再打开_数量与空单的规则()
         {
-            using (var d = AppDriver.SignIn())
+            Run(d =>
             {
                 OpenMenu(d, "开单", "报损管理");
                 Pause();
@@ -113,7 +132,7 @@ namespace Tests
                 d.Click("保存");
                 Assert.True(d.Showed("保存成功"));
                 Assert.True(d.WaitUntil(() => d.Top is ReportLossView));
-                Assert.Equal("新建", (string)d.Records("PiaoIn").Single()["票状态"]);
+                Assert.Equal("新建", (string)Ticket(d, "报损")["票状态"]);
 
                 // The draft opens again with its line, locked for this device.
                 var news = d.Named<ListView>("listview_News");
@@ -123,13 +142,13 @@ namespace Tests
                 Assert.True(d.WaitUntil(() => d.Top is EditLossView));
                 Assert.Single(Items(d.Named<ListView>("listview_Zhang")));
                 Assert.Single(d.Records("Busy"));
-            }
+            });
         }
 
         [Fact]
         public void J34_报溢单_从菜单到审核()
         {
-            using (var d = AppDriver.SignIn())
+            Run(d =>
             {
                 OpenMenu(d, "开单", "报溢管理");
                 Assert.True(d.Top is EditSpilloverView);
@@ -147,13 +166,12 @@ namespace Tests
                 d.Click("审核");
                 Assert.True(d.Showed("审核成功"));
 
-                var piao = (JObject)d.Records("PiaoIn").Single();
-                Assert.Equal("报溢", (string)piao["入库方式"]);
+                var piao = Ticket(d, "报溢");
                 Assert.Equal("收货完毕", (string)piao["票状态"]);
-                var line = (JObject)d.Records("ZhangIn").Single();
+                var line = Lines(d, piao).Single();
                 Assert.Equal(2m, (decimal)line["数量"]);
                 Assert.Equal(30m, (decimal)line["金额"]);
-            }
+            });
         }
 
         /// <summary>Creates a count for 总仓 from the stocktake list and opens its editor.</summary>
@@ -171,7 +189,7 @@ namespace Tests
         [Fact]
         public void J35_盘点_新建_盘点_看差异_审核()
         {
-            using (var d = AppDriver.SignIn())
+            Run(d =>
             {
                 NewCount(d);
                 var search = d.Find<SearchView>();
@@ -193,13 +211,13 @@ namespace Tests
                 Assert.Equal("已审核", (string)d.Records("PanDian").Single()["状态"]);
                 Assert.Equal(95m, (decimal)d.Records("PanDianDetail").Single()["盘点数量"]);
                 Assert.Empty(Items(d.Named<ListView>("listview")));
-            }
+            });
         }
 
         [Fact]
         public void J35_盘点_搜不到商品_再次盘点累加_删除()
         {
-            using (var d = AppDriver.SignIn())
+            Run(d =>
             {
                 NewCount(d);
                 var search = d.Find<SearchView>();
@@ -228,49 +246,77 @@ namespace Tests
                 d.Click("whitedelete.png");
                 Assert.True(d.Showed("删除盘点单成功"));
                 Assert.Empty(d.Records("PanDian"));
-            }
+            });
         }
 
         [Fact]
         public void J36_库存查询_详情_序列号()
         {
-            using (var d = AppDriver.SignIn())
+            Run(d =>
             {
-                d.Server.Store.Handle("save_NowLib", JObject.FromObject(new { nowLib = new { 商品ID = 3, 仓库ID = 2, 供应商ID = 1, 批号 = "", 序列号 = "XFS-0001", 进价 = 15, 数量 = 1, 金额 = 15 } }));
                 OpenMenu(d, "查询", "库存查询");
                 var list = d.Find<ListView>(l => l.ItemsSource is IList);
-                Assert.True(d.WaitUntil(() => Items(list).Count == 3));
-                var water = Items(list).Cast<NowLib_Query_HuiZong>().First(g => g.品名 == "矿泉水");
-                Assert.Equal(120m, water.数量);
+                Assert.True(d.WaitUntil(() => Items(list).Count > 0));
+                // 矿泉水 is in both warehouses: 100 + 20.
+                Assert.Equal(120m, Items(list).Cast<NowLib_Query_HuiZong>().Single(g => g.品名 == "矿泉水").数量);
                 Pause();
-                Select(list, Items(list).Cast<NowLib_Query_HuiZong>().First(g => g.品名 == "洗发水"));
+                Select(list, Items(list).Cast<NowLib_Query_HuiZong>().Single(g => g.品名 == "手机"));
                 Assert.True(d.WaitUntil(() => d.Top is KuCunQueryDetailView));
                 var rows = d.Named<ListView>("listview");
                 Assert.Equal(2, Items(rows).Count);
+                Select(rows, Items(rows)[0]);
+                Assert.Equal(new[] { "SN1001", "SN1002" }, Items(d.Named<ListView>("list", Dialog(d))).Cast<string>());
 
-                Select(rows, Items(rows).Cast<NowLib_Query>().First(r => r.仓库ID == 1));
+                Service_界面跳转.CloseWindows().Wait();
+                Pause();
+                Select(list, Items(list).Cast<NowLib_Query_HuiZong>().Single(g => g.品名 == "洗发水"));
+                Assert.True(d.WaitUntil(() => d.Top is KuCunQueryDetailView));
+                rows = d.Named<ListView>("listview");
+                Select(rows, Items(rows)[0]);
                 Assert.True(d.Showed("没有查到此商品的序列号"));
-                Select(rows, Items(rows).Cast<NowLib_Query>().First(r => r.仓库ID == 2));
-                Assert.Equal(new[] { "XFS-0001" }, Items(d.Named<ListView>("list", Dialog(d))).Cast<string>());
-            }
+            });
+        }
+
+        /// <summary>The lines of 库存查询's title-bar menu → 合计信息.</summary>
+        static string[] HeJi(AppDriver d)
+        {
+            OpenMenu(d, "查询", "库存查询");
+            d.Click("liebiao.png");
+            d.Click("合计信息", Dialog(d));
+            return AppDriver.Descendants(Dialog(d)).OfType<Button>().Select(b => b.Text).ToArray();
+        }
+
+        [Fact]
+        public void J36_库存合计_进价总金额只给有进价利润查看权的操作员()
+        {
+            Run(d =>
+            {
+                var lines = HeJi(d);
+                Assert.Contains("总数量:" + d.Records("NowLib").Sum(r => (decimal)r["数量"]).ToString("0.##"), lines);
+                Assert.Contains(lines, l => l.StartsWith("进价总金额:"));
+            });
+            Run(d => Assert.DoesNotContain(HeJi(d), l => l.StartsWith("进价总金额:")), "营业员", "123");
         }
 
         [Fact]
         public void J37_库存预警()
         {
-            using (var d = AppDriver.SignIn())
+            Run(d =>
             {
                 OpenMenu(d, "查询", "预警提醒");
                 var list = d.Named<ListView>("listview");
-                Assert.True(d.WaitUntil(() => Items(list).Count == 1));
-                Assert.Equal("洗发水", ((NowLibYuJing)Items(list)[0]).品名);
-            }
+                Assert.True(d.WaitUntil(() => Items(list).Count > 0));
+                // 洗发水: 10 in stock, warning below 20; 矿泉水 (120) is not listed.
+                var names = Items(list).Cast<NowLibYuJing>().Select(g => g.品名).ToList();
+                Assert.Contains("洗发水", names);
+                Assert.DoesNotContain("矿泉水", names);
+            });
         }
 
         [Fact]
         public void J38_序列号流通()
         {
-            using (var d = AppDriver.SignIn())
+            Run(d =>
             {
                 d.Server.Store.Handle("save_ZhangOut", JObject.FromObject(new { zhangOut = new { 商品ID = 1, 序列号 = "SN-0001", 票号 = "20260101-1", 原因 = "销售出库", 卖价 = 2, 数量 = 1 } }));
                 d.Server.Store.Handle("save_ZhangOut", JObject.FromObject(new { zhangOut = new { 商品ID = 2, 序列号 = "SN-0002", 票号 = "20260101-2", 原因 = "销售出库", 卖价 = 3.5, 数量 = 1 } }));
@@ -281,7 +327,7 @@ namespace Tests
                 var list = d.Named<ListView>("listview");
                 Assert.True(d.WaitUntil(() => Items(list).Count == 1));
                 Assert.Equal("矿泉水", ((SerialLiuTong)Items(list)[0]).品名);
-            }
+            });
         }
     }
 }

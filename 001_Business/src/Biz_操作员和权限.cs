@@ -45,8 +45,8 @@ namespace Business
             菜单(15, "应付管理", "Stock.YingFu_SupplierManagerViewModel, Stock", MenuButtonType.制单, MenuButtonType2.财务管理, 314),
             菜单(16, "预收管理", "Stock.YuShou_GukeManagerViewModel, Stock", MenuButtonType.制单, MenuButtonType2.财务管理, 313),
             菜单(17, "资金管理", "Stock.ZiJinGuanLiViewModel, Stock", MenuButtonType.制单, MenuButtonType2.财务管理, 246),
-            菜单(18, "记收入", "Stock.IncomeOrPayViewModel, Stock", MenuButtonType.制单, MenuButtonType2.财务管理, 246),
-            菜单(19, "记支出", "Stock.IncomeOrPayViewModel, Stock", MenuButtonType.制单, MenuButtonType2.财务管理, 246),
+            菜单(18, "记收入", "Stock.JingYingFenLeiListViewModel, Stock", MenuButtonType.制单, MenuButtonType2.财务管理, 246),
+            菜单(19, "记支出", "Stock.JingYingFenLeiListViewModel, Stock", MenuButtonType.制单, MenuButtonType2.财务管理, 246),
             菜单(20, "库存查询", "Stock.QueryNowLibViewModel, Stock", MenuButtonType.查询, MenuButtonType2.库存管理, 284),
             菜单(21, "预警提醒", "Stock.NowLibWarningViewModel, Stock", MenuButtonType.查询, MenuButtonType2.库存管理, 329),
             菜单(22, "销售出库查询", "Stock.QueryPiaoOutViewModel, Stock", MenuButtonType.查询, MenuButtonType2.销售商务, 254),
@@ -73,6 +73,7 @@ namespace Business
             菜单(43, "更多功能", "Stock.CustomerMenuViewModel, Stock", MenuButtonType.其他, MenuButtonType2.其他业务, 0),
             菜单(44, "采购入库", "Stock.PiaoInViewModel, Stock", MenuButtonType.制单, MenuButtonType2.采购单据, 184),
             菜单(45, "采购退货", "Stock.PiaoInTuiHuoViewModel, Stock", MenuButtonType.制单, MenuButtonType2.采购单据, 244),
+            菜单(50, "报溢管理", "Stock.EditSpilloverViewModel, Stock", MenuButtonType.制单, MenuButtonType2.库存管理, 230),
         };
 
         static MenuButtonRight 菜单(int id, string title, string viewModel, MenuButtonType type, MenuButtonType2 type2, int serviceRightID)

@@ -20,7 +20,18 @@ namespace Business
         {
             var storage = ToolHepler.Get_接口对应的实例<IExternalStorage>();
             var directory = storage == null ? "" : storage.GetDirectoryPath() ?? "";
-            return Path.Combine(directory, "GoodsPic", 商品ID + "_" + 图片ID + "_" + 图片长度 + (isThumbnail ? "_s" : "") + ".jpg");
+            var path = Path.Combine(directory, "GoodsPic", 商品ID + "_" + 图片ID + "_" + 图片长度 + (isThumbnail ? "_s" : "") + ".jpg");
+            // 本机还没有这张图时从服务器取来（Base64）存下
+            if (图片ID != 0 && !File.Exists(path))
+            {
+                var result = Biz_所有业务.doc_商品.Query_商品图片(商品ID, isThumbnail);
+                if (string.IsNullOrEmpty(result.ErrorMessage) && !string.IsNullOrEmpty(result.Result_Data))
+                {
+                    Directory.CreateDirectory(Path.GetDirectoryName(path));
+                    File.WriteAllBytes(path, System.Convert.FromBase64String(result.Result_Data));
+                }
+            }
+            return path;
         }
     }
 }

@@ -108,6 +108,22 @@ namespace Business
                 new object[] { 费用ID });
         }
 
+        public BizResult<bool> Save_记收入支出(JiShouRuFenvelioChu 收入支出)
+        {
+            if (收入支出 == null) return new BizResult<bool>("传入参数为空");
+            return myNetwork.request_BizResult<bool>("save_JiShouRuFenvelioChu",
+                "jiShouRuZhiChu",
+                new object[] { 收入支出 });
+        }
+
+        public BizResult<bool> Save_记流转(JiLiuZhuan 流转)
+        {
+            if (流转 == null) return new BizResult<bool>("传入参数为空");
+            return myNetwork.request_BizResult<bool>("save_JiLiuZhuan",
+                "jiLiuZhuan",
+                new object[] { 流转 });
+        }
+
         #region 客户端方法
         public FinanceZiChan GetFinanceZiChan(IList<FinanceZiChan> list, int 资产分类ID)
         {

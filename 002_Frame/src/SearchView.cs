@@ -37,7 +37,7 @@ namespace Frame
 
         void Search()
         {
-            if (SearchCommand?.CanExecute(TextValue) == true) SearchCommand.Execute(TextValue);
+            if (SearchCommand?.CanExecute(null) == true) SearchCommand.Execute(null);
         }
     }
 }

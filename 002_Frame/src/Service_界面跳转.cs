@@ -24,7 +24,7 @@ namespace Frame
         /// Guards only the type-based ShowWindows in this class. ShowWindows(ContentPage) has no
         /// guard.
         /// </summary>
-        private static DateTime dt_Window = DateTime.Now;
+        private static DateTime dt_Window = DateTime.MinValue;
 
         /// <summary>
         /// 下级跳转浅蓝色小窗口
@@ -218,9 +218,9 @@ namespace Frame
             {
                 //先找到当前页面的基类TopTitleButtonView对象
                 TopTitleButtonView topTitleView = null;
-                // Same lookup as ShowDialog, so it throws, and the toast appears, when the modal
-                // stack is empty.
-                Layout layout = (Layout)((BaseContentPage)Application.Current.MainPage.Navigation.ModalStack.Last()).Content;
+                // Same lookup as ShowDialog(Type): the root page when the modal stack is empty.
+                IReadOnlyList<Page> stackPages = Application.Current.MainPage.Navigation.ModalStack;
+                Layout layout = (Layout)((BaseContentPage)(stackPages.Count > 0 ? stackPages.Last() : Application.Current.MainPage)).Content;
                 for (int i = 0; i < layout.Children.Count; i++)
                 {
                     if (layout.Children[i].GetType() == typeof(TopTitleButtonView))

@@ -64,7 +64,7 @@ namespace Frame
             return Enum.GetNames(enumType).ToList();
         }
 
-        public static T GetEnum<T>(string name) where T : struct
+        public static T GetEnum<T>(this string name) where T : struct
         {
             T value;
             return Enum.TryParse(name, out value) ? value : default(T);

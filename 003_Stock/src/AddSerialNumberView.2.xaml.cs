@@ -7,14 +7,8 @@ using Xamarin.Forms.Xaml;
 
 namespace Stock
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class AddSerialNumberView : Frame.BaseContentPage
 	{
-		public AddSerialNumberView()
-		{
-			InitializeComponent();
-		}
-
 		private void InitializeComponent()
 		{
 			var alreadySelectBtnStyle = new Style(typeof(Button));
@@ -114,7 +108,7 @@ namespace Stock
 
 			SerialSelectList.SetBinding(ListView.ItemsSourceProperty, "SerialSelectItems");
 			SerialSelectList.ItemSelected += ListView_ItemSelected;
-			SerialSelectList.ItemTemplate = new DataTemplate(new SerialSelectTemplate { root = this }.LoadDataTemplate);
+			SerialSelectList.ItemTemplate = CreateSerialSelectTemplate();
 			selectPanel.Children.Add(SerialSelectList);
 
 			var confirmSelectButton = new Button
@@ -195,7 +189,7 @@ namespace Stock
 
 			SerialAddList.ItemSelected += SerialAddList_ItemSelected;
 			SerialAddList.SetBinding(ListView.ItemsSourceProperty, "SerialAddItems");
-			SerialAddList.ItemTemplate = new DataTemplate(new SerialAddTemplate { root = this }.LoadDataTemplate);
+			SerialAddList.ItemTemplate = CreateSerialAddTemplate();
 			AddSerialLayout.Children.Add(SerialAddList);
 
 			var summaryGrid = new Grid
@@ -280,7 +274,7 @@ namespace Stock
 
 			SelectSerialLayout.Children.Add(GRLayout);
 
-			rootLayout.Children.Add(SelectSerialLayout);
+			((Layout<View>)rootLayout).Children.Add(SelectSerialLayout);
 
 			TopTitleBtnView.SetValue(RelativeLayout.WidthConstraintProperty, Constraint.RelativeToParent(parent => parent.Width));
 			TopTitleBtnView.SetValue(RelativeLayout.HeightConstraintProperty, Constraint.RelativeToParent(parent => 40));
@@ -305,7 +299,7 @@ namespace Stock
 			queryTrigger.Setters.Add(new Setter { Property = RelativeLayout.HeightConstraintProperty, Value = Constraint.RelativeToParent(parent => parent.Height) });
 			TopTitleBtnView.Triggers.Add(queryTrigger);
 
-			rootLayout.Children.Add(TopTitleBtnView);
+			((Layout<View>)rootLayout).Children.Add(TopTitleBtnView);
 
 			Content = rootLayout;
 		}

@@ -7,7 +7,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Stock
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class AddSerialNumberView : BaseContentPage
 	{
 		// 选择序列号列表的行模板

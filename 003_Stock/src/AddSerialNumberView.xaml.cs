@@ -1,5 +1,4 @@
 using Business;
-using Stock.ViewModels;
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -9,6 +8,12 @@ namespace Stock
 	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class AddSerialNumberView : Frame.BaseContentPage
 	{
+		StackLayout SelectSerialLayout, AddSerialLayout;
+		Grid GRLayout;
+		Frame.CustomListView SerialSelectList, SerialAddList;
+		Entry inputSerial;
+		Frame.TopTitleButtonView TopTitleBtnView;
+
 		public AddSerialNumberView()
 			: base()
 		{

@@ -264,3 +264,21 @@ namespace Stock
         #endregion
     }
 }
+
+namespace Stock
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class CharBarMonthView : BaseContentPage
+    {
+        public CharBarMonthView()
+        {
+            InitializeComponent();
+        }
+
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+            ((ViewModelBase)BindingContext).TitleView = TopTitleBtnView;
+        }
+    }
+}

@@ -42,7 +42,8 @@ namespace Stock
 
 
             //- 把主页能显示的功能重新筛选,排序再保存
-            list = list.Where(item => item.IsShowMain).ToList();
+            var 首页顺序 = Biz_操作员和权限.Instance.Get_ShouYe_MenuButtonRight().Select(item => item.MenubuttonRightID).ToList();
+            list = list.Where(item => item.IsShowMain).OrderBy(item => 首页顺序.Contains(item.MenubuttonRightID) ? 首页顺序.IndexOf(item.MenubuttonRightID) : int.MaxValue).ToList();
             if (list == null)
             {
                 list = new List<MenuButtonRight>();
@@ -215,6 +216,7 @@ namespace Stock
         public override void InitializeAsync(object navigationData)
         {
             // Fills the groups when the page opens, before the user can tick anything.
+            IsShowMenu = true;
             RefrshData_Command.Execute(null);
         }
 

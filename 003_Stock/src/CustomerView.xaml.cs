@@ -25,6 +25,16 @@ namespace Stock
             // Clearing the entry raises TextChanged, so the page starts with one keyword search on
             // an empty string.
             DeleteEntryText_Click(null, null);
+            Customer_listView.ItemTemplate = loadDataTemplate();
+        }
+
+        CustomerViewModel vm { get { return BindingContext as CustomerViewModel; } }
+
+        protected override void OnBindingContextChanged()
+        {
+            base.OnBindingContextChanged();
+            if (vm != null)
+                vm.TitleView = TopTitleBtnView;
         }
 
 
@@ -47,8 +57,9 @@ namespace Stock
         /// </summary>
         async void SearCh_Completed(object sender, EventArgs e)
         {
-            App.Instance.CustomerViewHttp.CustomerskeyWords = SearchEntry.Text;
-            await App.Instance.CustomerViewHttp.GetStockCore(string.Empty);
+            if (vm == null) return;
+            vm.搜索关键词 = SearchEntry.Text;
+            vm.RefreshCustomers_Command.Execute(false);
         }
 
         /// <summary>  清除搜索框文本  </summary>
@@ -63,39 +74,42 @@ namespace Stock
             if (SearchGrid.IsVisible)
             {
                 SearchGrid.IsVisible = false;
-                // Row 1 of the grid holds the filter panel; "0" collapses it and "*" gives it
-                // space.
-                TopTitleBtnView.RowHeight_Command?.Execute("0");
+                // Row 1 of the grid has no height: the filter panel hides there and shows over the
+                // list in row 0.
+                Grid.SetRow(SearchLayout, 1);
             }
             else
             {
                 SearchGrid.IsVisible = true;
-                TopTitleBtnView.RowHeight_Command?.Execute("*");
+                Grid.SetRow(SearchLayout, 0);
             }
         }
 
         /// <summary>  点击选择  </summary>
         async void Customer_listView_ItemSelected(object sender, SelectedItemChangedEventArgs e)
         {
-            // Only NodeDataModel rows open an order page; any other selection is ignored.
-            if (!(e.SelectedItem is NodeDataModel nodeDataModel)) return;
-            if (!(Customer_listView.ItemsSource is ObservableCollection<NodeDataModel> customerLists)) return;
-
-            await AppOrderModuleManage.OpenOrderPageByCustomer(nodeDataModel);
+            if (e.SelectedItem == null) return;
+            vm.EditCustomer_Command.Execute(e.SelectedItem);
+            Customer_listView.SelectedItem = null;
         }
 
         private async void ListView_ItemAppearing(object sender, ItemVisibilityEventArgs e)
         {
             // Loads more when the fourth row from the end appears; with 20 rows that is index 16.
-            if (e.ItemIndex == App.Instance.CustomerViewHttp.CustomersQueries.Count - 4)
+            if (e.ItemIndex == vm.CustomersQueries.Count - 4)
             {
-                // GetStockCoreEnd gates paging so a scroll does not start a second load while one
-                // is running.
-                if (App.Instance.CustomerViewHttp.GetStockCoreEnd)
-                {
-                    await App.Instance.CustomerViewHttp.LoadMoreCommand_Command();
-                }
+                vm.RefreshCustomers_Command.Execute(true);
             }
+        }
+
+        void Picker_顾客类型Tapped(object sender, EventArgs e) { picker_顾客类型.Focus(); }
+
+        void Picker_所属区域Tapped(object sender, EventArgs e) { picker_所属区域.Focus(); }
+
+        void Button_Clicked(object sender, EventArgs e)
+        {
+            vm.RefreshCustomers_Command.Execute(false);
+            TapGestureRecognizer_Tapped_1(null, null);
         }
     }
 }

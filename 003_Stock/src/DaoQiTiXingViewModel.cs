@@ -41,6 +41,15 @@ namespace Stock
         #endregion
 
 
+        /// <summary>
+        /// 加载帐套成功后（LoginViewModel）：授权30天内到期时弹出提醒
+        /// </summary>
+        public static void 到期提醒(int 到期天数)
+        {
+            if (到期天数 > 0 && 到期天数 <= 30)
+                Service_界面跳转.ShowDialog(null, typeof(DaoQiTiXingViewModel), "软件还有" + 到期天数 + "天到期，请及时续费");
+        }
+
         public override void InitializeAsync(object navigationData)
         {
             // Throws if navigationData is null, so navigation must always pass a value.

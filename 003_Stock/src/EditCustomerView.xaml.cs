@@ -12,6 +12,23 @@ namespace Stock
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class EditCustomerView : BaseContentPage
     {
+        public EditCustomerView()
+        {
+            InitializeComponent();
+        }
+
+        protected override void OnBindingContextChanged()
+        {
+            base.OnBindingContextChanged();
+            if (BindingContext is EditCustomerViewModel vm)
+                vm.TitleView = TopTitleBtnView;
+        }
+
+        // 填完名称时生成拼音码
+        void Entry_顾客名称_Completed(object sender, EventArgs e)
+        {
+            ((EditCustomerViewModel)BindingContext).CreatePYM_Command.Execute(null);
+        }
     }
 
     public class EditCustomerViewModel : ViewModelBase

@@ -164,7 +164,7 @@ namespace Stock
                 this.IsShowDelete = false;
                 // The enum name becomes the income/expense text, which Save later compares with
                 // "收入" and "支出".
-                this.收入或支出 = ((Business.JingYingFenLeiType)obj).ToString();
+                this.收入或支出 = ((Business.JingYingFenLeiType)obj).ToString().Replace("分类", "");
             }
         } 
     }

@@ -7,6 +7,13 @@ namespace Stock
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class EditOperatorView : Frame.BaseContentPage
     {
+        public EditOperatorView()
+        {
+            InitializeComponent();
+            foreach (var list in new[] { list_资料, list_销售, list_采购, list_财务, list_库存, list_其他, list_业务 })
+                list.ItemTemplate = new DataTemplate(CreateRightCell);
+        }
+
         /// <summary>
         /// Builds one list row for an access right: a tick box bound to the item's IsShowMain and a
         /// caption bound to its Title, both resolved against the row's binding context.

@@ -11,6 +11,8 @@ namespace Stock
 		{
         private sealed partial class hc
         {
+            internal EditPiaoInTuiHuoView root;
+
             /// <summary>
             /// Builds one list row in code. The first line has the name and spec/brand, the second
             /// has price * quantity unit = amount.

@@ -1,7 +1,6 @@
 using Frame;
 using Plugin.Media;
 using Plugin.Media.Abstractions;
-using Stock.Tools;
 using System;
 using System.Collections.Generic;
 using Xamarin.Essentials;
@@ -18,10 +17,26 @@ namespace Stock
             // This builds every control, including TopTitleBtnView, so it must run before the menu
             // list is assigned below.
             InitializeComponent();
+        }
 
+        Picker BuyerPicker, LibPicker;
+        Image ImageBuyer, ImageLib;
+        CustomListView listview_Zhang;
+        Button Btn_审核;
+        TopTitleButtonView TopTitleBtnView;
 
-            //菜单选项
-            TopTitleBtnView.ItemsSource = Tools.PubFunction.MenuButtonList_Is草稿票(); ;
+        EditPiaoInTuiHuoViewModel vm { get { return BindingContext as EditPiaoInTuiHuoViewModel; } }
+
+        protected override void OnBindingContextChanged()
+        {
+            base.OnBindingContextChanged();
+            if (vm != null)
+                vm.TitleView = TopTitleBtnView;
+        }
+
+        private void MenuItem_删除商品行_Clicked(object sender, EventArgs e)
+        {
+            vm.DeleteGoods_Command.Execute(((MenuItem)sender).CommandParameter);
         }
 
         #region ============页面布局============
@@ -66,7 +81,7 @@ namespace Stock
             totalLayoutStyle.Triggers.Add(shownTrigger);
             resources.Add("Total_LayoutStyle", totalLayoutStyle);
 
-            var zhangCellTemplate = new ZhangListViewCellTemplate { root = this };
+            var zhangCellTemplate = new hc { root = this };
             resources.Add("ZhangListViewCell", new DataTemplate(zhangCellTemplate.LoadDataTemplate));
 
             Resources = resources;
@@ -422,8 +437,8 @@ namespace Stock
             TopTitleBtnView.Triggers.Add(queryTrigger);
 
             var rootLayout = new RelativeLayout();
-            rootLayout.Children.Add(mainGrid);
-            rootLayout.Children.Add(TopTitleBtnView);
+            ((Layout<View>)rootLayout).Children.Add(mainGrid);
+            ((Layout<View>)rootLayout).Children.Add(TopTitleBtnView);
 
             Content = rootLayout;
         }
@@ -435,11 +450,7 @@ namespace Stock
         /// </summary>
         private void ChooseSupplier_Command(object sender, EventArgs e)
         {
-            //设置全局值
-            App.productseach.SetValue("Supplier", "null");
-
-            //跳转
-            load.LoadCtv("SupplierChooseView");
+            vm.ChooseSupplier_Command.Execute(null);
         }
         #endregion
 
@@ -472,11 +483,7 @@ namespace Stock
         /// </summary>
         private void AddGoods_Command(object sender, EventArgs e)
         {
-            //设置全局值
-            App.productseach.SetValue("Libs", LibPicker.SelectedItem);
-
-            //执行跳转
-            load.LoadCtv("PiaoAddGoodsView");
+            vm.AddGoods_Command.Execute(null);
         }
         #endregion
 
@@ -486,21 +493,10 @@ namespace Stock
         /// </summary>
         private void listview_Zhang_ItemSelected(object sender, SelectedItemChangedEventArgs e)
         {
-            //判断是否是草稿票
-            if (PubFunction.IsCaoGaoPiao())
-            {
-                // While the slip counts as a draft, tapping a goods row opens nothing.
+            if (e.SelectedItem == null)
                 return;
-            }
-
-            //设置全局值
-            App.productseach.SetValue("Libs", LibPicker.SelectedItem);
-            // The goods editor is handed the selected warehouse and this slip style through the
-            // global store, so both are set before navigating.
-            App.productseach.SetValue("PiaoStyle", "EditPiaoInTuiHuo");
-
-            //执行跳转
-            load.LoadCtv("PiaoEdit", e.SelectedItem);
+            vm.EditGoods_Command.Execute(e.SelectedItem);
+            listview_Zhang.SelectedItem = null;
         }
         #endregion
 
@@ -510,13 +506,7 @@ namespace Stock
         /// </summary>
         private void AuditPiao_Command(object sender, EventArgs e)
         {
-            //设置全局值
-            App.productseach.SetValue("Libs", LibPicker.SelectedItem);
-            // The audit page gets the warehouse and a slip style from the global store; this style
-            // value differs from the one the goods editor gets.
-            App.productseach.SetValue("PiaoStyle", "AddPiaoInTuiHuo");
-
-            load.openRoot("AuditPiaoView");
+            vm.AuditPiao_Command.Execute(null);
         }
         #endregion
 

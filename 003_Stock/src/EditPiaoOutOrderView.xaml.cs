@@ -4,7 +4,6 @@ using Xamarin.Forms.Internals;
 using Xamarin.Forms.Xaml;
 using Business;
 using Frame;
-using SkiaSharp;
 using Acr.UserDialogs;
 using Plugin.Media.Abstractions;
 using Plugin.Media;
@@ -14,8 +13,38 @@ namespace Stock
 {
     public partial class EditPiaoOutOrderView : BaseContentPage
     {
+        public EditPiaoOutOrderView()
+        {
+            InitializeComponent();
+            listview_Zhang.ItemTemplate = new DataTemplate(new ol { root = this }.LoadDataTemplate);
+        }
+
+        EditPiaoOutOrderViewModel vm { get { return BindingContext as EditPiaoOutOrderViewModel; } }
+
+        protected override void OnBindingContextChanged()
+        {
+            base.OnBindingContextChanged();
+            if (vm != null)
+                vm.TitleView = TopTitleBtnView;
+        }
+
+        void listview_Zhang_ItemSelected(object sender, SelectedItemChangedEventArgs e)
+        {
+            if (e.SelectedItem == null)
+                return;
+            vm.EditGoods_Command.Execute(e.SelectedItem);
+            listview_Zhang.SelectedItem = null;
+        }
+
+        void MenuItem_删除商品行_Clicked(object sender, EventArgs e)
+        {
+            vm.DeleteGoods_Command.Execute(Biz_所有业务.libOut_订单.get_By_GUID(vm.OutZhangInfos, (sender as MenuItem).CommandParameter as string));
+        }
+
         private sealed partial class ol
         {
+            internal EditPiaoOutOrderView root;
+
             /// <summary>
             /// Builds one order-line cell for the list's item template; it runs once per cell the
             /// list creates, so every control and binding here is new for each row.

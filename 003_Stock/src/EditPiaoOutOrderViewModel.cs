@@ -833,6 +833,8 @@ namespace Stock
                     return new BizResult<bool>(false);
                 }
 
+                // 已删除的票关闭时不再自动保存
+                this.Is草稿票 = false;
                 return new BizResult<bool>(true);
             }
             else

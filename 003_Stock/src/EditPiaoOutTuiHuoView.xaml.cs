@@ -9,6 +9,40 @@ namespace Stock
 {
     public partial class EditPiaoOutTuiHuoView : BaseContentPage
     {
+        Button Btn_审核;
+        Picker BuyerPicker, LibPicker;
+        Image ImageBuyer, ImageLib;
+        Entry RemarksEntry;
+        CustomListView listview_Zhang;
+        TopTitleButtonView TopTitleBtnView;
+
+        public EditPiaoOutTuiHuoView()
+        {
+            InitializeComponent();
+        }
+
+        protected override void OnBindingContextChanged()
+        {
+            base.OnBindingContextChanged();
+            if (BindingContext is Frame.ViewModelBase vm)
+                vm.TitleView = TopTitleBtnView;
+        }
+
+        void Onclick_BuyerImage(object sender, System.EventArgs e) { BuyerPicker.Focus(); }
+        void Onclick_LibImage(object sender, System.EventArgs e) { LibPicker.Focus(); }
+
+        void listview_Zhang_ItemSelected(object sender, SelectedItemChangedEventArgs e)
+        {
+            if (e.SelectedItem == null) return;
+            ((EditPiaoOutTuiHuoViewModel)BindingContext).EditGoods_Command.Execute(e.SelectedItem);
+            listview_Zhang.SelectedItem = null;
+        }
+
+        void MenuItem_删除商品行_Clicked(object sender, System.EventArgs e)
+        {
+            ((EditPiaoOutTuiHuoViewModel)BindingContext).DeleteGoods_Command.Execute(((MenuItem)sender).BindingContext);
+        }
+
         /// <summary>
         /// Totals rows for paid, discount, debt and payer/payee show only while the audit button is
         /// hidden, which happens once the voucher leaves draft.
@@ -54,9 +88,7 @@ namespace Stock
             totalLayoutStyle.Triggers.Add(showWhenAuditHidden);
             resources.Add("Total_LayoutStyle", totalLayoutStyle);
 
-            var zhangCellLoader = new ZhangListViewCellLoader();
-            zhangCellLoader.root = this;
-            var zhangListViewCell = new DataTemplate(zhangCellLoader.LoadDataTemplate);
+            var zhangListViewCell = LoadDataTemplate();
             resources.Add("ZhangListViewCell", zhangListViewCell);
 
             Resources = resources;
@@ -439,8 +471,8 @@ namespace Stock
             TopTitleBtnView = titleButtonView;
 
             var rootLayout = new RelativeLayout();
-            rootLayout.Children.Add(mainGrid);
-            rootLayout.Children.Add(titleButtonView);
+            ((Layout<View>)rootLayout).Children.Add(mainGrid);
+            ((Layout<View>)rootLayout).Children.Add(titleButtonView);
 
             Content = rootLayout;
         }

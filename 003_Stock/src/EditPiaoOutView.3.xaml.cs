@@ -6,7 +6,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Stock
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     /// <summary>
     /// 销售单编辑界面
     /// </summary>
@@ -15,6 +14,28 @@ namespace Stock
 		public EditPiaoOutView ()
 		{
 			InitializeComponent ();
+        }
+
+        protected override void OnBindingContextChanged()
+        {
+            base.OnBindingContextChanged();
+            if (BindingContext is Frame.ViewModelBase vm)
+                vm.TitleView = TopTitleBtnView;
+        }
+
+        void Onclick_BuyerImage(object sender, EventArgs e) { BuyerPicker.Focus(); }
+        void Onclick_LibImage(object sender, EventArgs e) { LibPicker.Focus(); }
+
+        void listview_Zhang_ItemSelected(object sender, SelectedItemChangedEventArgs e)
+        {
+            if (e.SelectedItem == null) return;
+            ((EditPiaoOutViewModel)BindingContext).EditGoods_Command.Execute(e.SelectedItem);
+            listview_Zhang.SelectedItem = null;
+        }
+
+        void MenuItem_删除商品行_Clicked(object sender, EventArgs e)
+        {
+            ((EditPiaoOutViewModel)BindingContext).DeleteGoods_Command.Execute(((MenuItem)sender).BindingContext);
         }
 
         /// <summary>

@@ -1,4 +1,3 @@
-using Business.ViewModel;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 namespace Stock
@@ -52,7 +51,7 @@ namespace Stock
             totalLayoutStyle.Triggers.Add(AuditVisibilityTrigger(true, false));
             totalLayoutStyle.Triggers.Add(AuditVisibilityTrigger(false, true));
 
-            var zhangListViewCell = new DataTemplate(new ZhangListViewCellLoader { root = this }.LoadDataTemplate);
+            var zhangListViewCell = LoadDataTemplate();
 
             var resources = new ResourceDictionary();
             resources.Add(labelStyle);
@@ -388,8 +387,8 @@ namespace Stock
             TopTitleBtnView.Triggers.Add(showQueryTrigger);
 
             var rootLayout = new RelativeLayout();
-            rootLayout.Children.Add(mainGrid);
-            rootLayout.Children.Add(TopTitleBtnView);
+            ((Layout<View>)rootLayout).Children.Add(mainGrid);
+            ((Layout<View>)rootLayout).Children.Add(TopTitleBtnView);
             Content = rootLayout;
         }
     }

@@ -549,7 +549,7 @@ namespace Stock
             this.IsEnabled日期 = sys_操作员.isHaveRight_业务_日期修改权();
             this.IsEnabled仓库 = true;
             //加载销售员
-            BizResult<IList<Employee>> qemp = doc_员工.Query_员工(EmployeeType.销售员);
+            BizResult<IList<Employee>> qemp = doc_员工.Query_员工(EmployeeType.业务员);
             if (String.IsNullOrEmpty(qemp.ErrorMessage) == false)
             {
                 this.Toast(qemp.ErrorMessage);

@@ -1,9 +1,48 @@
+using System;
 using Xamarin.Forms;
 
 namespace Stock
 {
 	public partial class EditPiaoView : Frame.BaseContentPage
 	{
+		public EditPiaoView()
+		{
+			InitializeComponent();
+			listview_Zhang.ItemTemplate = new DataTemplate(LoadGoodsRowTemplate);
+		}
+
+		EditPiaoViewModel vm { get { return BindingContext as EditPiaoViewModel; } }
+
+		protected override void OnBindingContextChanged()
+		{
+			base.OnBindingContextChanged();
+			if (vm != null)
+				vm.TitleView = TopTitleBtnView;
+		}
+
+		private void Onclick_BuyerImage(object sender, EventArgs e)
+		{
+			BuyerPicker.Focus();
+		}
+
+		private void Onclick_LibImage(object sender, EventArgs e)
+		{
+			LibPicker.Focus();
+		}
+
+		private void listview_Zhang_ItemSelected(object sender, SelectedItemChangedEventArgs e)
+		{
+			if (e.SelectedItem == null)
+				return;
+			vm.EditGoods_Command.Execute(e.SelectedItem);
+			listview_Zhang.SelectedItem = null;
+		}
+
+		private void MenuItem_删除商品行_Clicked(object sender, EventArgs e)
+		{
+			vm.DeleteGoods_Command.Execute(((MenuItem)sender).CommandParameter);
+		}
+
 		/// <summary>
 		/// Builds the ViewCell used as the item template for goods lines; each label binds to a
 		/// property of the row's data object.

@@ -10,6 +10,23 @@ namespace Stock
 {
     public partial class EditSupplierView : BaseContentPage
     {
+        public EditSupplierView()
+        {
+            InitializeComponent();
+        }
+
+        protected override void OnBindingContextChanged()
+        {
+            base.OnBindingContextChanged();
+            if (BindingContext is EditSupplierViewModel vm)
+                vm.TitleView = TopTitleBtnView;
+        }
+
+        // 填完名称时生成拼音码
+        void Entry_名称_Completed(object sender, EventArgs e)
+        {
+            ((EditSupplierViewModel)BindingContext).CreatePYM_Command.Execute(null);
+        }
     }
 
 

@@ -1,7 +1,5 @@
 using Business;
 using Frame;
-using Frame.RoundButtonStyle;
-using Frame.SizeAdjustment;
 using Plugin.Media;
 using System;
 using System.Threading.Tasks;

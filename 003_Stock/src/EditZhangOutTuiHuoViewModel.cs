@@ -25,11 +25,9 @@ using Plugin.Media.Abstractions;
 
 using SkiaSharp;
 
-using Stock.View;
 
 using Xamarin.Forms.Xaml;
 
-using Essentials_File;
 
 
 

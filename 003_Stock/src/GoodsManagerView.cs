@@ -1,6 +1,3 @@
-using Business.Constant;
-using Business.Model;
-using Business.ViewModel;
 using Frame;
 using System.Collections.Generic;
 using Xamarin.Forms;
@@ -17,6 +14,9 @@ namespace Stock
     {
         private sealed partial class xi
         {
+            internal GoodsManagerView root;
+            IEnumerable<object> parentValues { get { return new object[] { root }; } }
+
             /// <summary>
             /// Builds one list row: a ViewCell whose grid has a 32-unit title row spanning both
             /// columns, then a 124-unit picture column beside a star-sized detail column.

@@ -356,8 +356,8 @@ namespace Stock
         public GoodsManagerViewModel()
         {
 
-            MenubtnLists.Add(new Menubtn(ImageButton: "jiahao.png", IsXianShi: true, AddGoods_Command));
-            MenubtnLists.Add(new Menubtn(ImageButton: "liebiao.png", IsXianShi: true, OpenDialog_SetDgv_Command));
+            MenubtnLists.Add(new Menubtn("jiahao.png", true, AddGoods_Command));
+            MenubtnLists.Add(new Menubtn("liebiao.png", true, OpenDialog_SetDgv_Command));
 
 
         }

@@ -196,7 +196,8 @@ namespace Stock
         /// <param name="obj"></param>
         private void Event_RefreshJingYing(object obj)
         {
-            Refresh收入_Command.Execute(obj);
+            // 不保存就关闭时没有返回值：按当前类型刷新
+            Refresh收入_Command.Execute(obj ?? JYFLType);
         }
 
         /// <summary>

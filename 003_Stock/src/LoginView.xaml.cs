@@ -3,6 +3,7 @@ namespace Stock {
     using System;
     using System.Threading.Tasks;
     using Xamarin.Forms;
+    using Xamarin.Forms.Xaml;
     
     
     /// <summary>

@@ -289,6 +289,7 @@ namespace Stock
 
                 NowUserCardID = global_Set.Instance.NowUserCardID;
                 NowDatabaseName = re_AccountCache.Result_Data.zhangTao;
+                DaoQiTiXingViewModel.到期提醒(re_AccountCache.Result_Data.DaoQiTianShu);
             }
             catch (Exception)
             { }

@@ -1,15 +1,10 @@
-using Business.BusinessUser;
-using Choose_Components;
 using Frame;
-using Offer;
-using Purchase;
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace Stock
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class LossOverFlowSelectGoodsView : BaseContentPage
     {
         /// <summary>

@@ -3,6 +3,8 @@ namespace Stock
     using Xamarin.Forms;
     using Xamarin.Forms.Xaml;
 
+    using System;
+    using System.Linq;
     using Frame;
     using Business;
 
@@ -16,7 +18,7 @@ namespace Stock
         {
             thislayout = this;
 
-            var goodsListTemplate = new DataTemplate(new GoodsListTemplateLoader { parentValues = new object[] { this }, root = this }.LoadDataTemplate);
+            var goodsListTemplate = CreateGoodsItemTemplate();
             var resources = new ResourceDictionary();
             var labelStyle = new Style(typeof(Label))
             {
@@ -161,7 +163,7 @@ namespace Stock
             };
             goodslist.SetBinding(ListView.ItemsSourceProperty, "ZhangIns");
             goodslist.RowHeight = 65;
-            goodslist.ItemTemplate = new DataTemplate(new ZhangInsTemplateLoader { parentValues = new object[] { this }, root = this }.LoadDataTemplate);
+            goodslist.ItemTemplate = new DataTemplate(CreateGoodsItemCell);
             selectedPanel.Children.Add(goodslist);
 
             goodslayout.Children.Add(selectedPanel);
@@ -256,7 +258,7 @@ namespace Stock
             bottomBar.Children.Add(confirmButton);
 
             mainGrid.Children.Add(bottomBar);
-            backlayout.Children.Add(mainGrid);
+            ((Layout<View>)backlayout).Children.Add(mainGrid);
 
             // Loading indicator
             animations = new BoxView
@@ -268,7 +270,7 @@ namespace Stock
             RelativeLayout.SetYConstraint(animations, Constraint.RelativeToParent(parent => parent.Height * 0.5 - 20d));
             RelativeLayout.SetWidthConstraint(animations, Constraint.RelativeToParent(parent => 40d));
             RelativeLayout.SetHeightConstraint(animations, Constraint.RelativeToParent(parent => 40d));
-            backlayout.Children.Add(animations);
+            ((Layout<View>)backlayout).Children.Add(animations);
 
             // Title bar
             TopTitleBtnView = new TopTitleButtonView();
@@ -292,9 +294,107 @@ namespace Stock
             });
 
             var rootLayout = new RelativeLayout();
-            rootLayout.Children.Add(backlayout);
-            rootLayout.Children.Add(TopTitleBtnView);
+            ((Layout<View>)rootLayout).Children.Add(backlayout);
+            ((Layout<View>)rootLayout).Children.Add(TopTitleBtnView);
             Content = rootLayout;
+        }
+
+        public LossOverFlowSelectGoodsView()
+        {
+            InitializeComponent();
+            MessagingCenter.Subscribe<LossOverFlowSelectGoodsViewModel, System.Collections.ObjectModel.ObservableCollection<GoodsType上级>>(this, "RefreshGoodsTypeList", (sender, list) =>
+            {
+                GoodsTypeLayout.Children.Clear();
+                foreach (var it in list)
+                {
+                    AddGoodsTypeButton(it.父级分类, "");
+                    foreach (var child in it.子级分类)
+                        AddGoodsTypeButton(child, "  ");
+                }
+            });
+        }
+
+        BaseContentPage thislayout;
+        RelativeLayout backlayout;
+        SearchView serchView;
+        ScrollView goodstypeScroll;
+        StackLayout GoodsTypeLayout;
+        CustomListView lv_Goods;
+        StackLayout goodslayout;
+        Label txt_尚无;
+        CustomListView goodslist;
+        StackLayout transLayout;
+        BoxView animations;
+        TopTitleButtonView TopTitleBtnView;
+
+        LossOverFlowSelectGoodsViewModel vm { get { return BindingContext as LossOverFlowSelectGoodsViewModel; } }
+
+        protected override void OnBindingContextChanged()
+        {
+            base.OnBindingContextChanged();
+            if (vm != null)
+                vm.TitleView = TopTitleBtnView;
+        }
+
+        void AddGoodsTypeButton(GoodsTypeQuery type, string indent)
+        {
+            var btn = new Button { Text = indent + type.名称, FontSize = 13d };
+            btn.Clicked += (s, e) => vm.RefreshGoods_FromClass_Command.Execute(type.分类编号);
+            GoodsTypeLayout.Children.Add(btn);
+        }
+
+        void Button_Clicked(object sender, EventArgs e)
+        {
+            goodstypeScroll.IsVisible = !goodstypeScroll.IsVisible;
+        }
+
+        void SearchView_TextChanged(object sender, TextChangedEventArgs e)
+        {
+        }
+
+        void Lv_Goods_ItemAppearing(object sender, ItemVisibilityEventArgs e)
+        {
+            if (vm.Goods != null && vm.Goods.Count > 0 && vm.Goods[vm.Goods.Count - 1] == e.Item)
+                vm.RefreshGoods_Command.Execute(true);
+        }
+
+        void lv_Goods_ItemSelected(object sender, SelectedItemChangedEventArgs e)
+        {
+            if (e.SelectedItem == null)
+                return;
+            vm.SelectedGoods_Command.Execute(e.SelectedItem);
+            lv_Goods.SelectedItem = null;
+        }
+
+        //购物车
+        void TapGestureRecognizer_Tapped(object sender, EventArgs e)
+        {
+            goodslayout.IsVisible = transLayout.IsVisible = goodslist.IsVisible = !goodslayout.IsVisible;
+        }
+
+        void TransLayout_Click(object sender, EventArgs e)
+        {
+            goodslayout.IsVisible = transLayout.IsVisible = goodslist.IsVisible = false;
+        }
+
+        void MenuItem_删除商品行_Clicked(object sender, EventArgs e)
+        {
+            删除商品行((sender as MenuItem).CommandParameter);
+        }
+
+        void ListViewDeleteBtn_click(object sender, EventArgs e)
+        {
+            删除商品行((sender as ListViewDeleteBtn).Guid);
+        }
+
+        void 删除商品行(object guid)
+        {
+            vm.DeleteZhangIn_Command.Execute(vm.ZhangIns.FirstOrDefault(z => z.Guid == guid as string));
+        }
+
+        void Entry_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            vm?.ZhangIn_HeJi_Command.Execute(null);
         }
     }
 }

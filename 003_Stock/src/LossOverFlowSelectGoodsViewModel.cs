@@ -93,7 +93,7 @@ namespace Stock
             set
             {
                 _pinYiMa = value;
-                OnPropertyChanged(new PropertyChangedEventArgs("pinYiMa"));
+                OnPropertyChanged("pinYiMa");
             }
         }
         #endregion
@@ -115,7 +115,7 @@ namespace Stock
             set
             {
                 _initparameter = value;
-                OnPropertyChanged(new PropertyChangedEventArgs("initparameter"));
+                OnPropertyChanged("initparameter");
             }
         }
 
@@ -173,7 +173,7 @@ namespace Stock
             set
             {
                 _str分类编号 = value;
-                OnPropertyChanged(new PropertyChangedEventArgs(nameof(str分类编号)));
+                OnPropertyChanged(nameof(str分类编号));
             }
         }
         decimal _dec总数量;
@@ -183,7 +183,7 @@ namespace Stock
             set
             {
                 _dec总数量 = value;
-                OnPropertyChanged(new PropertyChangedEventArgs(nameof(dec总数量)));
+                OnPropertyChanged(nameof(dec总数量));
             }
         }
         decimal _dec总金额;
@@ -193,7 +193,7 @@ namespace Stock
             set
             {
                 _dec总金额 = value;
-                OnPropertyChanged(new PropertyChangedEventArgs(nameof(dec总金额)));
+                OnPropertyChanged(nameof(dec总金额));
             }
         }
         int _goodsCount;
@@ -203,7 +203,7 @@ namespace Stock
             set
             {
                 _goodsCount = value;
-                OnPropertyChanged(new PropertyChangedEventArgs(nameof(goodsCount)));
+                OnPropertyChanged(nameof(goodsCount));
             }
         }
 

@@ -23,7 +23,7 @@ namespace Stock
 
 		public override void InitializeAsync(object navigationData)
 		{
-			MenubtnLists.Add(new Frame.Menubtn("liebiao.png", true, Menu_Command));
+			MenubtnLists.Add(new Menubtn("liebiao.png", true, Menu_Command));
 
 			//先初始化 本界面设置数据
 			AllColumnNames = "规格,单位,库存数量,预警下限,分类,品牌,商品备注,条码,拼音码";

@@ -7,6 +7,7 @@ namespace Stock
 	{
 		private sealed partial class ke
 		{
+			internal OrderSelectGoodsView root;
 			/// <summary>
 			/// Builds one goods row as a ViewCell: the name across the full width on top, the
 			/// picture in the 120-wide left column under it, and five detail labels on the right.

@@ -5,11 +5,9 @@ using System.Runtime.CompilerServices;
 
 using Frame;
 using Business;
-using Stock.OperationElements;
 
 namespace Stock
 {
-  	[XamlCompilation (XamlCompilationOptions.Compile)]
 	public partial class OrderSelectGoodsView : BaseContentPage
 	{
 		/// <summary>

@@ -1,16 +1,8 @@
+using System;
 using Business;
-using Business.WebApi;
-using BusSoft.CommonHelper;
-using BusSoft.CpkiMO;
-using BusSoft.DBHelper;
-using DataService.LogInfo;
-using DataService.LogInfo.Listener;
 using Frame;
-using LibraryDataModel;
 using Plugin.Media;
 using Plugin.Media.Abstractions;
-using Stock.D销售面板.SalesOrderSubView;
-using Stock.子_商品管理.LabelPrint;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -57,7 +49,7 @@ namespace Stock
             var labelStyle = new Style(typeof(Label));
             labelStyle.Setters.Add(new Setter { Property = Label.FontSizeProperty, Value = 14d });
             Resources.Add(labelStyle);
-            Resources.Add("Goods_ListTemplate", new DataTemplate(LoadGoodsListCell));
+            Resources.Add("Goods_ListTemplate", new DataTemplate(new ke { root = this }.LoadDataTemplate));
 
             var root = new RelativeLayout();
 
@@ -199,7 +191,7 @@ namespace Stock
             };
             goodslist.SetBinding(ListView.ItemsSourceProperty, new Binding("ZhangOutOrders"));
             goodslist.RowHeight = 65;
-            goodslist.ItemTemplate = new DataTemplate(LoadOutOrderCell);
+            goodslist.ItemTemplate = new DataTemplate(CreateGoodsRowCell);
             cartContent.Children.Add(goodslist);
 
             goodslayout.Children.Add(cartContent);
@@ -289,7 +281,7 @@ namespace Stock
             bottomBar.Children.Add(confirmButton);
 
             mainGrid.Children.Add(bottomBar);
-            backlayout.Children.Add(mainGrid);
+            ((Layout<View>)backlayout).Children.Add(mainGrid);
 
             // Add-to-cart animation marker
             animations = new BoxView
@@ -301,9 +293,9 @@ namespace Stock
             RelativeLayout.SetYConstraint(animations, Constraint.RelativeToParent(parent => parent.Height * 0.5 - 20));
             RelativeLayout.SetWidthConstraint(animations, Constraint.Constant(40));
             RelativeLayout.SetHeightConstraint(animations, Constraint.Constant(40));
-            backlayout.Children.Add(animations);
+            ((Layout<View>)backlayout).Children.Add(animations);
 
-            root.Children.Add(backlayout);
+            ((Layout<View>)root).Children.Add(backlayout);
 
             // Title bar
             TopTitleBtnView = new TopTitleButtonView();
@@ -340,9 +332,92 @@ namespace Stock
                     }
                 }
             });
-            root.Children.Add(TopTitleBtnView);
+            ((Layout<View>)root).Children.Add(TopTitleBtnView);
 
             Content = root;
+        }
+
+        public OrderSelectGoodsView()
+        {
+            InitializeComponent();
+            MessagingCenter.Subscribe<OrderSelectGoodsViewModel, System.Collections.ObjectModel.ObservableCollection<GoodsType上级>>(this, "RefreshGoodsTypeList", (sender, list) =>
+            {
+                GoodsTypeLayout.Children.Clear();
+                foreach (var it in list)
+                {
+                    AddGoodsTypeButton(it.父级分类, "");
+                    foreach (var child in it.子级分类)
+                        AddGoodsTypeButton(child, "  ");
+                }
+            });
+        }
+
+        OrderSelectGoodsViewModel vm { get { return BindingContext as OrderSelectGoodsViewModel; } }
+
+        void AddGoodsTypeButton(GoodsTypeQuery type, string indent)
+        {
+            var btn = new Button { Text = indent + type.名称, FontSize = 13d };
+            btn.Clicked += (s, e) => vm.RefreshGoods_FromClass_Command.Execute(type.分类编号);
+            GoodsTypeLayout.Children.Add(btn);
+        }
+
+        void Button_Clicked(object sender, EventArgs e)
+        {
+            goodstypeScroll.IsVisible = !goodstypeScroll.IsVisible;
+        }
+
+        void SearchView_TextChanged(object sender, TextChangedEventArgs e)
+        {
+        }
+
+        void Lv_Goods_ItemAppearing(object sender, ItemVisibilityEventArgs e)
+        {
+            if (vm.Goods != null && vm.Goods.Count > 0 && vm.Goods[vm.Goods.Count - 1] == e.Item)
+                vm.RefreshGoods_Command.Execute(true);
+        }
+
+        void lv_Goods_ItemSelected(object sender, SelectedItemChangedEventArgs e)
+        {
+            if (e.SelectedItem == null)
+                return;
+            vm.SelectedGoods_Command.Execute(e.SelectedItem);
+            lv_Goods.SelectedItem = null;
+        }
+
+        void Picture_Click(object sender, EventArgs e)
+        {
+            vm.QueryPicture_Command.Execute((sender as View).BindingContext);
+        }
+
+        //购物车
+        void TapGestureRecognizer_Tapped(object sender, EventArgs e)
+        {
+            goodslayout.IsVisible = transLayout.IsVisible = goodslist.IsVisible = !goodslayout.IsVisible;
+        }
+
+        void TransLayout_Click(object sender, EventArgs e)
+        {
+            goodslayout.IsVisible = transLayout.IsVisible = goodslist.IsVisible = false;
+        }
+
+        void MenuItem_删除商品行_Clicked(object sender, EventArgs e)
+        {
+            删除商品行((sender as MenuItem).CommandParameter);
+        }
+
+        void ListViewDeleteBtn_click(object sender, EventArgs e)
+        {
+            删除商品行((sender as ListViewDeleteBtn).Guid);
+        }
+
+        void 删除商品行(object guid)
+        {
+            vm.DeleteZhangIn_Command.Execute(Biz_所有业务.libOut_订单.get_By_GUID(vm.ZhangOutOrders, guid as string));
+        }
+
+        void Entry_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            vm?.ZhangIn_HeJi_Command.Execute(null);
         }
     }
 }

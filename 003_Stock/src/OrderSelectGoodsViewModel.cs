@@ -337,7 +337,7 @@ namespace Stock
         {
             // Selection is ignored until the page has its navigation parameter, because the
             // customer ID for the edit dialog comes from it.
-            if (initparameter == null)
+            if (this.initparameter == null)
             {
                 return;
             }

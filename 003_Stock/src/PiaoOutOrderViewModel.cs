@@ -120,7 +120,7 @@ namespace Stock
 
                 // An order in the 待改 state is loaded first and then marked busy for this machine
                 // (benJiHao); if loading fails, no busy mark is set.
-                if (temp.状态.Equals(PiaoOutOrderState.待改.ToString()))
+                if (!temp.状态.Equals(PiaoOutOrderState.草稿.ToString()))
                 {
 
                     //先获取一张票的所有信息

@@ -9,12 +9,91 @@ using Xamarin.Essentials;
 
 namespace Stock
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class PiaoOutSelectGoodsView : BaseContentPage
 	{
 		public PiaoOutSelectGoodsView()
 		{
 			InitializeComponent();
+			MessagingCenter.Subscribe<PiaoOutSelectGoodsViewModel, System.Collections.ObjectModel.ObservableCollection<Business.GoodsType上级>>(this, "RefreshGoodsTypeList", (sender, list) =>
+			{
+				GoodsTypeLayout.Children.Clear();
+				foreach (var it in list)
+				{
+					AddGoodsTypeButton(it.父级分类, "");
+					foreach (var child in it.子级分类)
+						AddGoodsTypeButton(child, "  ");
+				}
+			});
+		}
+
+		PiaoOutSelectGoodsViewModel vm { get { return BindingContext as PiaoOutSelectGoodsViewModel; } }
+
+		void AddGoodsTypeButton(Business.GoodsTypeQuery type, string indent)
+		{
+			var btn = new Button { Text = indent + type.名称, FontSize = 13d };
+			btn.Clicked += (s, e) => vm.RefreshGoods_FromClass_Command.Execute(type.分类编号);
+			GoodsTypeLayout.Children.Add(btn);
+		}
+
+		//按分类
+		void Button_Clicked(object sender, EventArgs e) { goodstypeScroll.IsVisible = !goodstypeScroll.IsVisible; }
+
+		void SearchView_TextChanged(object sender, TextChangedEventArgs e) { }
+
+		//翻页
+		void Lv_Goods_ItemAppearing(object sender, ItemVisibilityEventArgs e)
+		{
+			if (vm.Goods != null && vm.Goods.Count > 0 && vm.Goods[vm.Goods.Count - 1] == e.Item)
+				vm.RefreshGoods_Command.Execute(true);
+		}
+
+		void lv_Goods_ItemSelected(object sender, SelectedItemChangedEventArgs e)
+		{
+			if (e.SelectedItem == null) return;
+			vm.SelectedGoods_Command.Execute(e.SelectedItem);
+			lv_Goods.SelectedItem = null;
+		}
+
+		//购物车
+		void TapGestureRecognizer_Tapped(object sender, EventArgs e)
+		{
+			goodslayout.IsVisible = transLayout.IsVisible = goodslist.IsVisible = !goodslayout.IsVisible;
+		}
+
+		void TransLayout_Click(object sender, EventArgs e)
+		{
+			goodslayout.IsVisible = transLayout.IsVisible = goodslist.IsVisible = false;
+		}
+
+		void MenuItem_删除商品行_Clicked(object sender, EventArgs e) { vm.DeleteZhangOut_Command.Execute((sender as MenuItem).CommandParameter); }
+
+		void ListViewDeleteBtn_click(object sender, EventArgs e) { vm.DeleteZhangOut_Command.Execute((sender as ListViewDeleteBtn).Guid); }
+
+		void Entry_TextChanged(object sender, TextChangedEventArgs e) { vm?.合计_Command.Execute(null); }
+
+		// 商品列表的行模板（PiaoOutSelectGoodsView.xaml 的行）
+		DataTemplate CreateGoodsListTemplate()
+		{
+			return new DataTemplate(() =>
+			{
+				var grid = new Grid { Padding = new Thickness(5) };
+				grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(130) });
+				grid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Star });
+				var name = new Label { TextColor = Color.Black, FontSize = 14 };
+				name.SetBinding(Label.TextProperty, "品名");
+				grid.Children.Add(name, 0, 2, 0, 1);
+				string[,] rows = { { "规格", "规格:{0}" }, { "品牌", "品牌:{0}" }, { "条码", "条码:{0}" }, { "总数量", "数量:{0:0.##}" }, { "单位", "单位:{0}" }, { "零售价", "售价:{0:0.##}" } };
+				for (int i = 0; i < rows.GetLength(0); i++)
+				{
+					var label = new Label { FontSize = 13 };
+					label.SetBinding(Label.TextProperty, new Binding(rows[i, 0], stringFormat: rows[i, 1]));
+					grid.Children.Add(label, 1, i + 1);
+				}
+				var image = new Image();
+				image.SetBinding(Image.SourceProperty, "图片");
+				grid.Children.Add(image, 0, 1, 1, 7);
+				return new ViewCell { View = grid };
+			});
 		}
 
 		/// <summary>

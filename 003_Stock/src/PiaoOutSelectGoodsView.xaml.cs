@@ -6,15 +6,11 @@ using Frame;
 using Xamarin.Essentials;
 using Acr.UserDialogs;
 using System.Collections.ObjectModel;
-using Rg.Plugins.Popup.Services;
-using Business.Model;
-using Stock.销售面板.后退;
 using System.Threading.Tasks;
 using Plugin.Media.Abstractions;
 using Plugin.Media;
 using SkiaSharp;
 using System.IO;
-using Rg.Plugins.Popup.Extensions;
 
 namespace Stock
 {
@@ -22,6 +18,7 @@ namespace Stock
     public partial class PiaoOutSelectGoodsView : BaseContentPage
     {
 
+#if ALIEN // another app's warehouse code (ToastUtil, StockHomePage.sqlite, RedisUtil, PiaoOutGoodsLogic, Rg.Plugins.Popup): not built
         public PiaoOutSelectGoodsView()
         {
             InitializeComponent();
@@ -561,6 +558,7 @@ namespace Stock
             }
 
         }
+#endif
 
         #region 界面布局
         private PiaoOutSelectGoodsView thislayout;
@@ -583,7 +581,7 @@ namespace Stock
             // 页面资源
             var labelStyle = new Style(typeof(Label));
             labelStyle.Setters.Add(new Setter { Property = Label.FontSizeProperty, Value = 14d });
-            var goodsListTemplate = new DataTemplate();
+            var goodsListTemplate = CreateGoodsListTemplate();
             Resources = new ResourceDictionary();
             Resources.Add(labelStyle);
             Resources.Add("Goods_ListTemplate", goodsListTemplate);
@@ -724,7 +722,7 @@ namespace Stock
                 RowHeight = 65,
             };
             goodslist.SetBinding(ListView.ItemsSourceProperty, "ZhangOuts");
-            goodslist.ItemTemplate = new DataTemplate();
+            goodslist.ItemTemplate = CreateGoodsRowTemplate();
             cartPanel.Children.Add(goodslist);
 
             goodslayout.Children.Add(cartPanel);
@@ -836,7 +834,7 @@ namespace Stock
                 VerticalOptions = LayoutOptions.FillAndExpand,
                 HorizontalOptions = LayoutOptions.FillAndExpand,
             };
-            backlayout.Children.Add(mainGrid);
+            ((Layout<View>)backlayout).Children.Add(mainGrid);
 
             // 加入购物车动画点
             animations = new BoxView

@@ -47,7 +47,7 @@ namespace Stock
 
                         // A draft is loaded first and then marked busy for this device. If loading
                         // fails, no busy mark is left behind.
-                        if (aLine.票状态.Equals(PiaoOut_ZhuangTai.未审核.ToString()))
+                        if (aLine.票状态.Equals(PiaoOut_ZhuangTai.草稿.ToString()))
                         {
                             // The ticket is re-read by its ID, so the editor gets current data
                             // rather than the list row.
@@ -81,7 +81,7 @@ namespace Stock
                         // An approved ticket is not marked busy. It is only checked that no one
                         // else has it open, and this check runs before loading, so an open ticket
                         // is never fetched.
-                        if (aLine.票状态.Equals(PiaoOut_ZhuangTai.审核.ToString()))
+                        if (aLine.票状态.Equals(PiaoOut_ZhuangTai.已收款.ToString()))
                         {
                             // 查看这张票是否被打开
                             BizResult<bool> bizReturn = Biz_所有业务.sys_忙状态.Set_票是否被打开(Business.BusyStatePiaoType.销售退货票, global_Set.Instance.benJiHao, aLine.销售票ID);

@@ -58,7 +58,7 @@ namespace Stock
                         PiaoOutQuery q = (PiaoOutQuery)obj;
                         BizResult<PiaoOutZhangOutCustomerQuery> biz_ShuTiao = null;
                         //新单
-                        if (q.票状态.Equals(PiaoOut_ZhuangTai.未审核.ToString()))
+                        if (q.票状态.Equals(PiaoOut_ZhuangTai.草稿.ToString()))
                         {
                             biz_ShuTiao = Biz_所有业务.libOut_查询.Query_一张销售单(q.销售票ID); //查询出来所有数调的信息
                             if (!string.IsNullOrEmpty(biz_ShuTiao.ErrorMessage))
@@ -74,7 +74,7 @@ namespace Stock
                             { base.Toast("设置忙状态失败"); return; }
                         }
                         //老票编辑
-                        if (q.票状态.Equals(PiaoOut_ZhuangTai.出货.ToString()) )
+                        if (q.票状态.Equals(PiaoOut_ZhuangTai.已收款.ToString()) )
                         {
                             BizResult<bool> panDuan_biz_Busy = Biz_所有业务.sys_忙状态.Set_票是否被打开(global::Business.BusyStatePiaoType.销售单头, global_Set.Instance.benJiHao, q.销售票ID);
                             if (!string.IsNullOrEmpty(panDuan_biz_Busy.ErrorMessage))

@@ -5,6 +5,11 @@ namespace Stock
 {
     public partial class QueryAllView : BaseContentPage
     {
+        QueryAllView ThisLayout;
+        BoxView Line_商品, Line_客户, Line_供应商, Line_功能;
+        CustomListView 商品_Layout, 客户_Layout, 供应商_Layout, 功能_Layout;
+        TopTitleButtonView TopTitleBtnView;
+
         /// <summary>
         /// Content sits at y=40 under a 40-high title bar; the triggers stretch the title bar to
         /// full page height while its dialog or query panel is shown.
@@ -100,27 +105,21 @@ namespace Stock
             商品_Layout.ItemAppearing += Goods_ItemAppearing;
             商品_Layout.ItemSelected += 商品_Layout_ItemSelected;
             商品_Layout.SetBinding(ListView.ItemsSourceProperty, "GoodsQueries");
-            dc goodsLoader = new dc { root = this };
-            商品_Layout.ItemTemplate = new DataTemplate(goodsLoader.LoadDataTemplate);
-            goodsLoader.parentValues = new object[] { 商品_Layout.ItemTemplate, 商品_Layout, bodyLayout, contentLayout, rootLayout, this };
+            商品_Layout.ItemTemplate = CreateGoodsItemTemplate();
             AddList(bodyLayout, 商品_Layout);
 
             客户_Layout = new CustomListView { IsVisible = false, RowHeight = 60 };
             客户_Layout.ItemAppearing += Customer_ItemAppearing;
             客户_Layout.ItemSelected += 顾客_Layout_ItemSelected;
             客户_Layout.SetBinding(ListView.ItemsSourceProperty, "CustomersQueries");
-            dd customerLoader = new dd { root = this };
-            客户_Layout.ItemTemplate = new DataTemplate(customerLoader.LoadDataTemplate);
-            customerLoader.parentValues = new object[] { 客户_Layout.ItemTemplate, 客户_Layout, bodyLayout, contentLayout, rootLayout, this };
+            客户_Layout.ItemTemplate = CreateCustomerTemplate();
             AddList(bodyLayout, 客户_Layout);
 
             供应商_Layout = new CustomListView { IsVisible = false, RowHeight = 60 };
             供应商_Layout.ItemAppearing += Supplier_ItemAppearing;
             供应商_Layout.ItemSelected += 供应商_Layout_ItemSelected;
             供应商_Layout.SetBinding(ListView.ItemsSourceProperty, "Suppliers");
-            de supplierLoader = new de { root = this };
-            供应商_Layout.ItemTemplate = new DataTemplate(supplierLoader.LoadDataTemplate);
-            supplierLoader.parentValues = new object[] { 供应商_Layout.ItemTemplate, 供应商_Layout, bodyLayout, contentLayout, rootLayout, this };
+            供应商_Layout.ItemTemplate = new DataTemplate(CreateSupplierCell);
             AddList(bodyLayout, 供应商_Layout);
 
             功能_Layout = new CustomListView();
@@ -130,9 +129,7 @@ namespace Stock
             功能_Layout.ItemSelected += 功能_Layout_ItemSelected;
             功能_Layout.RowHeight = 60;
             功能_Layout.SetBinding(ListView.ItemsSourceProperty, "MenuButtons");
-            df menuLoader = new df { root = this };
-            功能_Layout.ItemTemplate = new DataTemplate(menuLoader.LoadDataTemplate);
-            menuLoader.parentValues = new object[] { 功能_Layout.ItemTemplate, 功能_Layout, bodyLayout, contentLayout, rootLayout, this };
+            功能_Layout.ItemTemplate = new DataTemplate(CreateMenuCell);
             AddList(bodyLayout, 功能_Layout);
             #endregion
 

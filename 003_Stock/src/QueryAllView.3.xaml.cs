@@ -5,7 +5,6 @@ using Business;
 using Acr.UserDialogs;
 namespace Stock
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class QueryAllView : BaseContentPage
     {
         /// <summary>

@@ -4,14 +4,8 @@ using Xamarin.Forms.Xaml;
 
 namespace Stock
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class QueryAllView : Frame.BaseContentPage
 	{
-		public QueryAllView ()
-		{
-			InitializeComponent ();
-		}
-
 		/// <summary>
 		/// Builds the list cell for one customer: a 2x2 grid with name and type on the top row,
 		/// receivable and prepaid amounts below.

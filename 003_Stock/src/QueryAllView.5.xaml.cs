@@ -4,7 +4,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Stock
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class QueryAllView : BaseContentPage
     {
         /// <summary>

@@ -6,12 +6,16 @@ namespace Stock
 	/// <summary>
 	/// 当前库列表
 	/// </summary>
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class QueryNowLibView : Frame.BaseContentPage
 	{
 		public QueryNowLibView ()
 		{
 			InitializeComponent ();
+			Xamarin.Forms.MessagingCenter.Subscribe<QueryNowLibViewModel> (this, "NowLibSearch", (sender) =>
+			{
+				Grid.SetRow (SearchLayout, 0);
+				SearchLayout.IsVisible = !SearchLayout.IsVisible;
+			});
 		}
 
 		/// <summary>

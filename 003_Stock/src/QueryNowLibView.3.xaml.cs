@@ -7,7 +7,6 @@ using Business;
 namespace Stock
 {
 #pragma warning restore CS0105 // 指令中出现前面是 using 指令的 using 指令
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class QueryNowLibView : BaseContentPage
     {
     }

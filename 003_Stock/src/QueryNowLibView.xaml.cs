@@ -13,56 +13,15 @@ namespace Stock
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class QueryNowLibView : BaseContentPage
     {
-        public QueryNowLibView()
+        QueryNowLibViewModel vm { get { return BindingContext as QueryNowLibViewModel; } }
+
+        protected override void OnBindingContextChanged()
         {
-            InitializeComponent();
-
-            BindingContext = this;
-            Lib = BaseData.db.FindByPK<Business.locations>(BaseData.UserInfo_NOW.lib);
-            // The view model replaces the page as binding context, so bindings such as "Nowlibs"
-            // and "IsLoadAll" resolve against vm and not against this page.
-            this.BindingContext = vm = new 库存查询View_1NowViewModel_elvalia();
-            vm.OnIsBusy += vm_OnIsBusy;
-         
-
-        }
-       
-        /// <summary>
-        /// Forwards the view model's busy state to the app-wide indicator, with the title shown
-        /// alongside it.
-        /// </summary>
-        void vm_OnIsBusy(string title,bool isBusy)
-        {
-            App.BusyIndicator(title, isBusy);
+            base.OnBindingContextChanged();
+            if (vm != null)
+                vm.TitleView = TopTitleBtnView;
         }
 
-        
-        public Business.locations Lib { get; set; }
-        库存查询View_1NowViewModel_elvalia vm;
-        
-   
-
-
-        protected async override void OnAppearing()
-        {       
-            base.OnAppearing();
-            // Paging is reset before the view model reloads, so the list starts again from the
-            // first page each time the screen appears.
-            ListView_库存列表.ResetPage();
-            try
-            {
-               await vm.Appearing();
-                
-                ListView_库存列表.BeginRefresh();
-
-            }
-            catch (Exception ex)
-            {
-
-                await this.DisplayAlert("系统提示", ex.Message, "OK");
-            }
-        }
-        
         void Btn_搜索_Tapped(object sender, EventArgs e)
         {
             search();
@@ -74,38 +33,8 @@ namespace Stock
             {
                 return;
             }
-
-            var stock = (e.SelectedItem as 库存查询业务对象2X);
-            if (stock == null) { return; }
-            try
-            {
-                // In barcode mode with no active filter (clear button hidden), a tap opens the
-                // item's details directly.
-                if (App.查询按条码&& btn_dele.IsVisible==false)//等于true时是按条码查询并且点击单个选项就直接出具详情，明细表
-                {
-                    var page =new 货品详细信息_商品库ListView(stock);
-                    vm.DelayAwaitTap(page);
-                }
-                else
-                {
-                    // Any other tap leaves barcode mode. When category search is allowed, the
-                    // tapped row's barcode becomes the search text, the clear button appears, and
-                    // the filter panel is hidden.
-                    App.查询按条码 = false;
-                    if (vm.是否可以查询商品分类)//true时是按商品分类查询()
-                    {
-                        btn_dele.IsVisible = true;
-                        vm.EntryText = stock.物料条码.ToString();//点击之后就恢文字为物料的条码;
-                        search();//执行筛选;
-                        SearchGrid.IsVisible = false;//隐藏页面条件搜素区域
-                    }
-                }
-            }
-            catch (Exception ex)
-            {
-
-                throw;
-            }
+            vm.QueryNowLibDetail_Command.Execute(e.SelectedItem);
+            ListView_库存列表.SelectedItem = null;
         }
 
 
@@ -120,8 +49,7 @@ namespace Stock
 
         void Picker_运算符Tapped(object sender, EventArgs e)
         {
-            var s = DisplayActionSheet(null, "取消", null, vm.运算符s.Select(p => p).ToArray()+"");
-          
+            Picker_运算符.Focus();
         }
 
         void CloseSearchLayout_Click(object sender, EventArgs e)
@@ -133,42 +61,6 @@ namespace Stock
 
 
         
-        rootpage p = App.Current.MainPage as rootpage;
-        /// <summary>
-        /// 获取条码得到商品资料
-        /// </summary>
-        /// <param name="barcode"></param>
-        /// <returns></returns>
-        async Task<goodsA13> GetGoods(string barcode)
-        {
-            try
-            {
-                // Single quotes are doubled so a barcode that contains one stays inside the SQL
-                // string literal, and a null barcode is searched as an empty string.
-                var goods = App.Database.FindBySql<商品资料查询业务对象67>("SELECT * FROM Main.Setting_goods where 物料条码 ='" + (barcode ?? "").Replace("'", "''") + "'");  
-          
-               
-                // Returns null when no goods row has this barcode.
-                if (goods==null)
-                {
-                    return null;
-                }
-                else
-                {
-                    var r = App.Database.Set<goodsA13>().FirstOrDefault(p => p.GUID == goods.商品GUID);
-                    return r;
-                }
-
-            }
-            catch (Exception ex)
-            {
-                throw ex;
-            }
-
-
-        }
-
-        Guid keyId=Guid.Empty;
         /// <summary>
         /// Clearing the text also drops the category filter, then reruns the search so the full
         /// list comes back.
@@ -177,8 +69,7 @@ namespace Stock
         {
             btn_dele.IsVisible = false;
             SearchEntry.Text = "";
-            vm.IsSearchGoodsClass = false;
-            vm.SearchGoodsClass_Now = null;
+            vm.商品分类_Now = null;
             search();
            
         }
@@ -188,71 +79,22 @@ namespace Stock
             search();
         }
 
-        async void jump(Guid guid)
+        void ListView_库存列表_ItemAppearing(object sender, ItemVisibilityEventArgs e)
         {
-        }
-
-
-        ObservableCollection<库存查询业务对象2X> 接受源;
-        async void ListView_库存列表_ItemAppearing(object sender, ItemVisibilityEventArgs e)
-        {
-            var s = e.Item as 库存查询业务对象2X;
-            if (s == null) return;
-            // Fires when the row five from the end scrolls into view; with 20 rows loaded, that is
-            // index 15. Equality rather than >= means it triggers once per page.
-            if ((ListView_库存列表.ItemsSource as System.Collections.ObjectModel.ObservableCollection<库存查询业务对象2X>).IndexOf(s) == (ListView_库存列表.ItemsSource as System.Collections.ObjectModel.ObservableCollection<库存查询业务对象2X>).Count - 5)
-            {
-                if (!vm.IsLoadAll)//没有加载完成
-                {
-                    // A search is still filling the list, so loading another page now would mix
-                    // results from two queries.
-                    if (vm.IsSeaching==true) { return; }//正在查询中跳过。
-                    await vm.LoadMore();
-                }
-                return;
-            }
+            if (vm.Nowlibs.Count > 0 && vm.Nowlibs[vm.Nowlibs.Count - 1] == e.Item && !vm.IsLoadAll)
+                vm.RefreshNowLib_Command.Execute(true);
         }
 
         void search()
         {
-            // Paging is reset before the query runs and the refresh starts after it, so new
-            // results are not appended to the old pages.
-            ListView_库存列表.ResetPage(); 
-            vm.SearchCommand.Execute(null);
-            ListView_库存列表.BeginRefresh();
+            SearchLayout.IsVisible = false;
+            vm.RefreshNowLib_Command.Execute(false);
         }
-
-        void FindScanner(string text)
-        {
-        }
-
 
         void SearchEntry_TextChanged(object sender, TextChangedEventArgs e)
         {
-            vm.EntryText = e.NewTextValue;//输入的时候改变EntryText的值
-        
+            btn_dele.IsVisible = !string.IsNullOrEmpty(e.NewTextValue);
         }
-
-
-
-
-
-        void SelectStockQueryExpand(object sender, EventArgs e)
-        {
-        }
-    
-    
-
-        void Picker_OnUnFocused(object sender, FocusEventArgs e)
-        {
-        }
-      
-     
-        
-        void FullContentGrid(double height)
-        {
-        }
-
 
         /// <summary>
         /// 按钮查询
@@ -274,14 +116,10 @@ namespace Stock
 
         void InitializeComponent()
         {
-            var iosTemplateLoader = new ub { root = this };
-            var iosTemplate = new DataTemplate(iosTemplateLoader.LoadDataTemplate);
-            iosTemplateLoader.parentValues = new object[] { iosTemplate, this };
+            var iosTemplate = CreateGoodsItemTemplate();
             Resources.Add("iostemp", iosTemplate);
 
-            var androidTemplateLoader = new uc { root = this };
-            var androidTemplate = new DataTemplate(androidTemplateLoader.LoadDataTemplate);
-            androidTemplateLoader.parentValues = new object[] { androidTemplate, this };
+            var androidTemplate = new DataTemplate(CreateGoodsCell);
             Resources.Add("androidtemp", androidTemplate);
 
             // 顶部搜索栏

@@ -6,13 +6,15 @@ using Acr.UserDialogs;
 
 namespace Stock
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class QueryPiaoInView : BaseContentPage
     {
-        public QueryPiaoInView()
-        {
-            InitializeComponent();
-        }
+        QueryPiaoInView thislayout;
+        DatePicker dp_开始日期, dp_结束日期;
+        Picker Picker_时间单位, Picker_仓库, Picker_入库方式, Picker_票状态;
+        CustomListView myListView;
+        RelativeLayout SearchLayout;
+        StackLayout SearchGrid;
+        TopTitleButtonView TopTitleBtnView;
 
         /// <summary>
         /// Builds the page in code.
@@ -106,7 +108,7 @@ namespace Stock
             footer.Children.Add(loadAllLabel);
             myListView.Footer = footer;
 
-            var itemTemplateLoader = new ItemCellTemplate { root = this };
+            var itemTemplateLoader = new iy { root = this };
             var itemTemplate = new DataTemplate(itemTemplateLoader.LoadDataTemplate);
             itemTemplateLoader.parentValues = new object[] { itemTemplate, myListView, mainGrid, rootLayout, this };
             myListView.ItemTemplate = itemTemplate;
@@ -296,9 +298,9 @@ namespace Stock
             buttonRow.Children.Add(queryButton);
             SearchGrid.Children.Add(buttonRow);
 
-            SearchLayout.Children.Add(SearchGrid);
+            ((Layout<View>)SearchLayout).Children.Add(SearchGrid);
             mainGrid.Children.Add(SearchLayout);
-            rootLayout.Children.Add(mainGrid);
+            ((Layout<View>)rootLayout).Children.Add(mainGrid);
 
             // Title bar
             TopTitleBtnView = new TopTitleButtonView();
@@ -333,7 +335,7 @@ namespace Stock
             });
             TopTitleBtnView.Triggers.Add(showQueryTrigger);
 
-            rootLayout.Children.Add(TopTitleBtnView);
+            ((Layout<View>)rootLayout).Children.Add(TopTitleBtnView);
 
             Content = rootLayout;
         }

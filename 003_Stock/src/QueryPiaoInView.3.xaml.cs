@@ -1,4 +1,3 @@
-using System.Runtime.CompilerServices;
 using Frame;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
@@ -6,45 +5,12 @@ using Xamarin.Forms.Xaml;
 
 namespace Stock; 
 
-[XamlCompilation(XamlCompilationOptions.Compile)]
 public partial class QueryPiaoInView : BaseContentPage {
-	public QueryPiaoInView() {
-		RegisterParent();
-
-		Title = "入库票查询";
-		BindingContext = this.CurrentProvider();
-	}
-
-	public override void SearchNamespace([CallerMemberName] string methodName = null) {
-		// Clearing first lets repeated calls rebuild the toolbar instead of appending duplicate
-		// buttons.
-		wrapLayout.Clear();
-
-		DataSource.Title = "";
-		// Discard, confirm, draft, approve and sign are added only when the view is editable; 单据
-		// and 关闭 are always present.
-		if (!DataSource.ViewIsReadOnly) {
-			wrapLayout.Add(放弃);
-			wrapLayout.Add(确定);
-			wrapLayout.Add(草稿);
-			wrapLayout.Add(审核);
-			wrapLayout.Add(签字);
-		}
-		wrapLayout.Add(单据);
-		wrapLayout.Add(关闭);
-
-		dgv控件.ItemsSource = DataSource.Rows;
-		// Columns are shown only when their Name is in 入库单列表Columns; every other column is hidden,
-		// so a name mismatch hides that column.
-		dgv控件.Columns.ForEach(o => {
-			if (DataSource.入库单列表Columns.Contains(o.Name))
-				o.IsVisible = true;
-			else
-				o.IsVisible = false;
-		});
-	}
 
 	private sealed partial class iy {
+		internal QueryPiaoInView root;
+		internal object[] parentValues;
+
 		internal object LoadDataTemplate() {
 			ViewCell viewCell = new ViewCell();
 			INameScope nameScope = new NameScope();

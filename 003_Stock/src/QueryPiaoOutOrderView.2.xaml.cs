@@ -3,21 +3,21 @@ using Business;
 using Frame;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using static Business.CommonClass;
 
 namespace Stock
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class QueryPiaoOutOrderView : BaseContentPage
     {
         /// <summary>
         /// Builds the whole page in code; controls bind to the page's BindingContext by property
         /// name.
         /// </summary>
-        public QueryPiaoOutOrderView()
-        {
-            InitializeComponent();
-        }
+        Grid BackLayout;
+        DatePicker dp_开始日期, dp_结束日期;
+        Picker Picker_时间单位, Picker_仓库选择, Picker_票状态选择;
+        CustomListView myListView;
+        RelativeLayout SearchLayout;
+        TopTitleButtonView TopTitleBtnView;
 
         /// <summary>
         /// Title bar gets the top 40 units; its triggers stretch it to full height when a dialog or
@@ -121,10 +121,7 @@ namespace Stock
             footerLayout.Children.Add(loadAllLabel);
             myListView.Footer = footerLayout;
 
-            var itemTemplateLoader = new ItemTemplateLoader { root = this };
-            var itemTemplate = new DataTemplate(itemTemplateLoader.LoadDataTemplate);
-            itemTemplateLoader.parentValues = new object[] { itemTemplate, myListView, BackLayout, rootLayout, this };
-            myListView.ItemTemplate = itemTemplate;
+            myListView.ItemTemplate = new DataTemplate(new OrderItemTemplate().LoadDataTemplate);
 
             BackLayout.Children.Add(myListView);
 
@@ -274,9 +271,9 @@ namespace Stock
             buttonLayout.Children.Add(queryButton);
             searchPanel.Children.Add(buttonLayout);
 
-            SearchLayout.Children.Add(searchPanel);
+            ((Layout<View>)SearchLayout).Children.Add(searchPanel);
             BackLayout.Children.Add(SearchLayout);
-            rootLayout.Children.Add(BackLayout);
+            ((Layout<View>)rootLayout).Children.Add(BackLayout);
 
             TopTitleBtnView = new TopTitleButtonView();
             RelativeLayout.SetWidthConstraint(TopTitleBtnView, Constraint.RelativeToParent(parent => parent.Width * 1 + 0));
@@ -310,7 +307,7 @@ namespace Stock
             });
             TopTitleBtnView.Triggers.Add(showQueryTrigger);
 
-            rootLayout.Children.Add(TopTitleBtnView);
+            ((Layout<View>)rootLayout).Children.Add(TopTitleBtnView);
 
             Content = rootLayout;
         }

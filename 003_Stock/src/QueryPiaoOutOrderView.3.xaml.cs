@@ -8,11 +8,10 @@ using Xamarin.Forms.Xaml;
 
 namespace Stock
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class QueryPiaoOutOrderView : BaseContentPage
 	{
 		#region 属性
-		QueryPiaoOutOrderViewModel vModel { get { return ViewModel as QueryPiaoOutOrderViewModel; } }
+		QueryPiaoOutOrderViewModel vModel { get { return BindingContext as QueryPiaoOutOrderViewModel; } }
 		#endregion
 
 		private sealed partial class OrderItemTemplate

@@ -14,11 +14,6 @@ namespace Stock
     /// </summary>
     public partial class QueryPiaoOutView : BaseContentPage
     {
-        public QueryPiaoOutView()
-        {
-            InitializeComponent();
-        }
-
         private Grid BackLayout;
         private DatePicker dp_开始日期;
         private DatePicker dp_结束日期;
@@ -135,10 +130,7 @@ namespace Stock
             footerLayout.Children.Add(loadAllLabel);
             myListView.Footer = footerLayout;
 
-            var templateLoader = new rp { root = this };
-            var itemTemplate = new DataTemplate(templateLoader.LoadDataTemplate);
-            templateLoader.parentValues = new object[] { itemTemplate, myListView, BackLayout, rootLayout, this };
-            myListView.ItemTemplate = itemTemplate;
+            myListView.ItemTemplate = CreateItemTemplate();
 
             BackLayout.Children.Add(myListView);
 
@@ -331,9 +323,9 @@ namespace Stock
             buttonLayout.Children.Add(queryButton);
             searchPanel.Children.Add(buttonLayout);
 
-            SearchLayout.Children.Add(searchPanel);
+            ((Layout<View>)SearchLayout).Children.Add(searchPanel);
             BackLayout.Children.Add(SearchLayout);
-            rootLayout.Children.Add(BackLayout);
+            ((Layout<View>)rootLayout).Children.Add(BackLayout);
 
             //顶部标题栏
             TopTitleBtnView = new TopTitleButtonView();
@@ -368,7 +360,7 @@ namespace Stock
             });
             TopTitleBtnView.Triggers.Add(queryTrigger);
 
-            rootLayout.Children.Add(TopTitleBtnView);
+            ((Layout<View>)rootLayout).Children.Add(TopTitleBtnView);
 
             //注册控件名称
             Xamarin.Forms.Internals.INameScope nameScope = new Xamarin.Forms.Internals.NameScope();
@@ -398,90 +390,6 @@ namespace Stock
             // tap target.
             Picker_时间单位.Focus();
         }
-
-        /// <summary>
-        /// 父布局引用
-        /// </summary>
-        public StackLayout parentLayout;
-        /// <summary>
-        /// 子布局集合
-        /// </summary>
-        public List<StackLayout> childrenLayouts = new List<StackLayout>();
-        /// <summary>
-        /// 选中行
-        /// </summary>
-        public PiaoOutQueryData selectData;
-        /// <summary>
-        /// 已选中行
-        /// </summary>
-        public PiaoOutQueryData lastData;
-
-        /// <summary>
-        /// 选中项
-        /// </summary>
-        /// <param name="sender"></param>
-        /// <param name="e"></param>
-        void listViewTest_ItemSelected(object sender, SelectedItemChangedEventArgs e)
-        {
-            // Clearing SelectedItem below raises this event again with a null item, so that call
-            // must return here without touching the highlight.
-            if (e == null || e.SelectedItem == null)
-            {
-                return;
-            }
-
-            //获取点击数据
-            selectData = (PiaoOutQueryData)e.SelectedItem;
-
-            //控制样式
-            if (lastData != null)
-            {
-                // Only one row is highlighted at a time: the previously tapped row is reset before
-                // the new one is marked "1".
-                lastData.IsClick = "0";
-            }
-            // Clearing the selection right away lets the same row fire ItemSelected again on the
-            // next tap; the highlight is carried by IsClick instead.
-            myListView.SelectedItem = null;
-            selectData.IsClick = "1";
-
-            BaseView.write("查询销售票据点击行");
-
-            ((ListView)sender).SelectedItem = null;
-
-            //保存已选项
-            lastData = selectData;
-        }
-
-
-        /// <summary>
-        /// 触发查询按钮事件，请求接口刷新列表
-        /// </summary>
-        /// <param name="sender"></param>
-        /// <param name="e"></param>
-        private void Button_Clicked(object sender, EventArgs e)
-        {
-            BaseView.write("点击查询");
-            // The side panel is closed before querying so the refreshed list is not hidden behind
-            // it.
-            base.CloseSearchLayout(sender, e);
-
-
-            UserRelated model = DataHelper.GetUserRelated();
-            model.开始时间 = dp_开始日期.Date;
-            // The end date is pushed to 23:59:59 so tickets issued any time on the last chosen day
-            // fall inside the range.
-            model.结束时间 = DataHelper.Get2Date(dp_结束日期.Date, "23:59:59");
-
-            //防止连点
-            myListView.ClearValue(ListView.IsEnabledProperty);
-            // The list is disabled only after the query call returns, so a second tap on a row
-            // can't fire while results are still loading; ClearValue first drops any earlier local
-            // value so the flag starts from its default.
-            this.Button_Clicked(model);
-            myListView.IsEnabled = false;
-        }
-
 
         /// <summary>
         /// 搜索面板点击事件

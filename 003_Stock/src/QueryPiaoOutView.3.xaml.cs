@@ -6,18 +6,8 @@ using Business;
 
 namespace Stock
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class QueryPiaoOutView : BaseContentPage
     {
-        public QueryPiaoOutView()
-        {
-            InitializeComponent();
-
-            // Set after InitializeComponent so the bindings declared in XAML resolve against this
-            // view model.
-            BindingContext = new QueryPiaoOutViewModel();
-        }
-
         //单据列表的行模板
         private DataTemplate CreateItemTemplate()
         {

@@ -128,10 +128,6 @@ namespace Stock
             }
         }
 
-        void TapGestureRecognizer_Tapped(object sender, EventArgs e)
-        {
-        }
-
         
         private void Button_Clicked(object sender, EventArgs e)
         {
@@ -146,20 +142,6 @@ namespace Stock
             CloseSearchLayout(null, null);
         }
 
-        void Picker_仓库选择Tapped(object sender, EventArgs e)
-        {
-            Picker_仓库选择.Focus();
-        }
-
-        void Picker_票状态选择Tapped(object sender, EventArgs e)
-        {
-            Picker_票状态选择.Focus();
-        }
-
-        void Picker_销售方式选择Tapped(object sender, EventArgs e)
-        {
-            Picker_销售方式选择.Focus();
-        }
         void DatePicker_DateSelected(object sender, DateChangedEventArgs e)
         {
             var vm = BindingContext as QueryPiaoOutViewModel;
@@ -172,11 +154,6 @@ namespace Stock
             vm.RefreshPiao_Command.Execute(false);
         }
         
-
-        void Picker_时间单位选择(object sender, EventArgs e)
-        {
-            Picker_时间单位.Focus();
-        }
 
         private void Picker_时间单位_SelectedIndexChanged(object sender, EventArgs e)
         {

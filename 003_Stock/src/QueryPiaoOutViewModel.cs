@@ -600,5 +600,21 @@ namespace Stock
             return base.OnEvent_关闭页();
 
         }
+
+        /// <summary>
+        /// 把一张销售单交给系统分享
+        /// </summary>
+        async void DataShare(object info)
+        {
+            var piao = info as PiaoOutQuery;
+            if (piao == null)
+                return;
+            await Xamarin.Essentials.Share.RequestAsync(new Xamarin.Essentials.ShareTextRequest
+            {
+                Title = "销售单" + piao.票号,
+                Text = string.Format("顾客：{0}\n票号：{1}\n日期：{2:yyyy-MM-dd}\n销售额：{3:0.##}\n收款额：{4:0.##}\n欠款额：{5:0.##}",
+                    piao.顾客名称, piao.票号, piao.日期, piao.销售金额, piao.收款额, piao.欠款额)
+            });
+        }
     }
 }

@@ -1,13 +1,18 @@
-using Frame.Manager;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace Stock
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class QueryZhangInMingXiView : Frame.BaseContentPage
     {
+        Grid BackLayout;
+        DatePicker dp_开始日期, dp_结束日期;
+        Picker Picker_时间单位;
+        Frame.CustomListView ZhangInListView;
+        RelativeLayout SearchLayout;
+        Frame.TopTitleButtonView TopTitleBtnView;
+
         /// <summary>
         /// Row 2 starts at height 0, so the search panel stays collapsed until something resizes
         /// that row; the title bar overlays BackLayout's top 40 units, and its triggers stretch it
@@ -109,7 +114,7 @@ namespace Stock
             footerLayout.Children.Add(loadAllLabel);
             ZhangInListView.Footer = footerLayout;
 
-            ZhangInListView.ItemTemplate = new DataTemplate(LoadDataTemplate);
+            ZhangInListView.ItemTemplate = new DataTemplate(new jj { root = this }.LoadDataTemplate);
             BackLayout.Children.Add(ZhangInListView);
 
             // Search side panel

@@ -10,11 +10,13 @@ using System.Net.Http;
 
 namespace Stock
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class QueryZhangInMingXiView : BaseContentPage
     {
         private sealed partial class jj
         {
+            internal QueryZhangInMingXiView root;
+            internal object[] parentValues;
+
             /// <summary>
             /// Builds one list row. It is called once for each cell the list creates, so every
             /// object here is new per row and nothing is shared between rows except the static

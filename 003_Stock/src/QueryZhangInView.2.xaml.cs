@@ -1,11 +1,9 @@
-using Business.All;
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace Stock
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class QueryZhangInView : Frame.BaseContentPage
     {
         private Grid BackLayout;
@@ -18,14 +16,6 @@ namespace Stock
         private Picker Picker_票状态;
         private Picker Picker_入库方式;
         private Frame.TopTitleButtonView TopTitleBtnView;
-
-        public QueryZhangInView()
-        {
-            InitializeComponent();
-            // The context is set after the controls are built, so every binding above resolves
-            // against this view model.
-            BindingContext = new QueryZhangInViewModel();
-        }
 
         private void InitializeComponent()
         {
@@ -123,7 +113,7 @@ namespace Stock
             footerLayout.Children.Add(loadAllLabel);
             ZhangInListView.Footer = footerLayout;
 
-            ZhangInListView.ItemTemplate = new DataTemplate(LoadDataTemplate);
+            ZhangInListView.ItemTemplate = new DataTemplate(CreateItemCell);
             BackLayout.Children.Add(ZhangInListView);
 
             //筛选面板
@@ -225,12 +215,12 @@ namespace Stock
             buttonLayout.Children.Add(queryButton);
             searchPanel.Children.Add(buttonLayout);
 
-            SearchLayout.Children.Add(searchPanel);
+            ((Layout<View>)SearchLayout).Children.Add(searchPanel);
             BackLayout.Children.Add(SearchLayout);
 
             RelativeLayout.SetYConstraint(BackLayout, Constraint.Constant(40));
             RelativeLayout.SetHeightConstraint(BackLayout, Constraint.RelativeToParent(parent => parent.Height - 40));
-            rootLayout.Children.Add(BackLayout);
+            ((Layout<View>)rootLayout).Children.Add(BackLayout);
 
             //顶部标题栏
             TopTitleBtnView = new Frame.TopTitleButtonView();
@@ -242,7 +232,7 @@ namespace Stock
             TopTitleBtnView.SetBinding(Frame.TopTitleButtonView.ItemsSourceProperty, "MenubtnLists");
             TopTitleBtnView.Triggers.Add(CreateFullHeightTrigger(Frame.TopTitleButtonView.IsShowDialogProperty));
             TopTitleBtnView.Triggers.Add(CreateFullHeightTrigger(Frame.TopTitleButtonView.IsShowQueryProperty));
-            rootLayout.Children.Add(TopTitleBtnView);
+            ((Layout<View>)rootLayout).Children.Add(TopTitleBtnView);
 
             Content = rootLayout;
         }
@@ -304,36 +294,6 @@ namespace Stock
         }
 
 
-        /// <summary>
-        /// This fires for every row that scrolls into view, not only the last one, so the load-more
-        /// command runs many times while scrolling.
-        /// </summary>
-        public void ListView_ItemAppearing(object sender, ItemVisibilityEventArgs e)
-        {
-            (BindingContext as QueryZhangInViewModel).LoadMore_Command.Execute(null);
-        }
-
-        public void listViewTest_ItemSelected(object sender, SelectedItemChangedEventArgs e)
-        {
-            // A null selection comes from the reset at the end of this handler, not from the user.
-            if (e.SelectedItem == null)
-            {
-                return;
-            }
-
-            zhangInQuery select = e.SelectedItem as zhangInQuery;
-
-            // The receipt page opens from the row's supplier id, receiving-method id and document
-            // status.
-            ZhangInPage zhangInPage = new ZhangInPage(select.供应商id, select.入库方式id, select.单据状态);
-            (App.Current.MainPage as NavigationPage).PushAsync(zhangInPage);
-
-            // Clearing the selection lets the same row be tapped again. It also raises
-            // ItemSelected with null, which the check below ignores.
-            ZhangInListView.SelectedItem = null;
-        }
-
-
         //选择时间单位
         private void Picker_时间单位选择(object sender, EventArgs e)
         {
@@ -341,18 +301,6 @@ namespace Stock
             // picker's button.
             Picker_时间单位.Focus();
         }
-        //关闭筛选
-        public void CloseSearchLayout(object sender, EventArgs e)
-        {
-            // Each call toggles the panel. Hiding it clears the keyword, so the next query starts
-            // with no keyword filter.
-            SearchLayout.IsVisible = !SearchLayout.IsVisible;
-            if (!SearchLayout.IsVisible)
-            {
-                (BindingContext as QueryZhangInViewModel).搜索关键字 = "";
-            }
-        }
-
         private void TapGestureRecognizer_Tapped(object sender, EventArgs e)
         {
 
@@ -377,10 +325,5 @@ namespace Stock
             Picker_入库方式.Focus();
         }
 
-        //查询
-        private void Button_Clicked(object sender, EventArgs e)
-        {
-            (BindingContext as QueryZhangInViewModel).RefreshPiao_Command.Execute(null);
-        }
     }
 }

@@ -5,7 +5,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Stock
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class QueryZhangInView : BaseContentPage
     {
         private ViewCell CreateItemCell()

@@ -91,10 +91,6 @@ namespace Stock
             }          
         }
         
-        private void TapGestureRecognizer_Tapped(object sender, EventArgs e)
-        {
-        }
-
         private void Button_Clicked(object sender, EventArgs e)
         {           
            QueryZhangInViewModel model = (QueryZhangInViewModel)BindingContext;
@@ -103,30 +99,10 @@ namespace Stock
             CloseSearchLayout(null, null);
         }
 
-        private void Picker_票状态Tapped(object sender, EventArgs e)
-        {
-            Picker_票状态.Focus();
-        }
-
-        private void Picker_仓库Tapped(object sender, EventArgs e)
-        {
-            Picker_仓库.Focus();
-        }
-
-        private void Picker_入库方式Tapped(object sender, EventArgs e)
-        {
-            Picker_入库方式.Focus();
-        }
-
         private void DatePicker_DateSelected(object sender, DateChangedEventArgs e)
         {
             QueryZhangInViewModel viewModel = (QueryZhangInViewModel)BindingContext;
             viewModel.RefreshPiao_Command.Execute(false);
-        }
-
-        private void Picker_时间单位选择(object sender, EventArgs e)
-        {
-            Picker_时间单位.Focus();
         }
 
         private void Picker_时间单位_SelectedIndexChanged(object sender, EventArgs e)

@@ -1,25 +1,14 @@
 using System.Xml.Schema;
-using Frame.Mall;
-using Frame.BriviBex;
-using Frame.CalmetixHttp;
-using Frame.Services;
-using Frame.Services.UserSettings;
-using Frame.Services.Helpers;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Frame.IService;
 using Frame;
-using BriviBex.App.Infrastructure.HttpRequest;
-using Frame.Http;
 using Business;
-using Frame.Contrls;
 
 namespace Stock
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class QueryZhangOutMingXiView : BaseContentPage
 	{
         /// <summary>
@@ -35,11 +24,6 @@ namespace Stock
         private CustomListView ZhangOutListView;
         private RelativeLayout SearchLayout;
         private TopTitleButtonView TopTitleBtnView;
-
-        public QueryZhangOutMingXiView ()
-		{
-			InitializeComponent ();
-        }
 
         private void InitializeComponent()
         {
@@ -105,7 +89,7 @@ namespace Stock
             var footerLayout = new StackLayout { HeightRequest = 30 };
             footerLayout.Children.Add(loadAllLabel);
             ZhangOutListView.Footer = footerLayout;
-            ZhangOutListView.ItemTemplate = new DataTemplate(LoadZhangOutItemTemplate);
+            ZhangOutListView.ItemTemplate = CreateMingXiItemTemplate();
             BackLayout.Children.Add(ZhangOutListView);
 
             //查询面板
@@ -141,10 +125,10 @@ namespace Stock
             buttonRow.Children.Add(searchButton);
             searchPanel.Children.Add(buttonRow);
 
-            SearchLayout.Children.Add(searchPanel);
+            ((Layout<View>)SearchLayout).Children.Add(searchPanel);
             BackLayout.Children.Add(SearchLayout);
 
-            rootLayout.Children.Add(BackLayout);
+            ((Layout<View>)rootLayout).Children.Add(BackLayout);
 
             //顶部标题栏
             TopTitleBtnView = new TopTitleButtonView();
@@ -163,7 +147,7 @@ namespace Stock
             queryTrigger.Setters.Add(new Setter { Property = RelativeLayout.HeightConstraintProperty, Value = Constraint.RelativeToParent(parent => parent.Height) });
             TopTitleBtnView.Triggers.Add(queryTrigger);
 
-            rootLayout.Children.Add(TopTitleBtnView);
+            ((Layout<View>)rootLayout).Children.Add(TopTitleBtnView);
 
             Content = rootLayout;
         }
@@ -191,90 +175,5 @@ namespace Stock
             row.Children.Add(entry);
             return row;
         }
-
-        protected override void OnAppearing()
-        {
-            base.OnAppearing();
-            // The view model is created only on first appearance, so coming back to the page keeps
-            // the loaded rows and entered filters.
-            if (QueryZhangOutMingXiViewModel == null)
-            {
-                QueryZhangOutMingXiViewModel = new QueryZhangOutMingXiViewModel();
-
-                QueryZhangOutMingXiViewModel.ShowRowHeight();                           //行高显示
-                this.BindingContext = QueryZhangOutMingXiViewModel;
-            }
-        }
-
-        /// <summary>日期单位选择</summary>
-        private void Picker_时间单位选择(object sender, EventArgs e)
-        {
-            Picker_时间单位.Focus();
-        }
-
-        private void listViewTest_ItemSelected(object sender, SelectedItemChangedEventArgs e)
-        {
-            ZhangOutMingXiListItem listItem = (e.SelectedItem) as ZhangOutMingXiListItem;
-            // listItem is null when the selection is cleared or the item is of another type, and
-            // it is passed on unchanged.
-            QueryZhangOutMingXiViewModel.ShowSelectDetailResult(listItem);
-        }
-
-    private void ListView_ItemAppearing(object sender, ItemVisibilityEventArgs e)
-        {
-            // A threshold of 1 fetches the next page when the last or second-to-last row appears.
-            // With 20 rows (last index 19), row 18 appearing triggers the load.
-            int RemainingItemsThreshold = 1;
-            var cachedItems = ZhangOutListView.ItemsSource as System.Collections.IList;
-            // An empty list or a source that is not an IList gives no last row to measure against,
-            // so no page is requested.
-            if (cachedItems == null || cachedItems.Count == 0)
-                return;
-
-            var lastItemId = cachedItems[cachedItems.Count - 1];
-            var lastVisibleItemId = e.Item;
-
-            int lastItemIndex = cachedItems.IndexOf(lastItemId);
-            int lastVisibleItemIndex = cachedItems.IndexOf(lastVisibleItemId);
-
-            // 当最后可见行的index>=(最后一行index-RemainingItemsThreshold)时,加载下一页
-            if (lastVisibleItemIndex + RemainingItemsThreshold >= lastItemIndex)
-            {
-                // Both flags stop repeated requests while a page is in flight and once every page
-                // is loaded, because this event fires for each row that scrolls in.
-                if (QueryZhangOutMingXiViewModel.IsLoadAll == false && QueryZhangOutMingXiViewModel.IsLoading == false)
-                {
-                    // Runs off the UI thread so scrolling does not wait for the request.
-                    Task.Run(async () =>
-                    {
-                        await QueryZhangOutMingXiViewModel.LoadzhangOutmingxiQuery(false);
-                    });
-                }
-            }
-        }
-
-        #region 查询
-
-        private void CloseSearchLayout(object sender, EventArgs e)
-        {
-            SearchLayout.TranslationX = NormalPanelWidth;
-        }
-        /// <summary>
-        /// 查询按钮点击
-        /// </summary>
-        private async void Button_Clicked(object sender, EventArgs e)
-        {
-            // firstPage: true restarts paging; the panel hides only after this query finishes.
-            await QueryZhangOutMingXiViewModel.LoadzhangOutmingxiQuery(firstPage: true);
-            SearchLayout.TranslationX = NormalPanelWidth;
-        }
-
-        void TapGestureRecognizer_Tapped(object sender, EventArgs e)
-        {
-            //空的点击，阻止点击事件冒泡
-        }
-
-        #endregion
-
     }
 }

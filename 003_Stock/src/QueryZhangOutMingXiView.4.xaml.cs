@@ -3,13 +3,10 @@ using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using Xamarin.Forms.Xaml;
 using Frame;
-using Stock.D销售面板_登记;
-using Business.Stock;
 
 namespace Stock
 {
     //商品帐查询明细账
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class QueryZhangOutMingXiView : BaseContentPage
     {
         private DataTemplate CreateMingXiItemTemplate()

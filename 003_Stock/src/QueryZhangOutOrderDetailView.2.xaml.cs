@@ -9,6 +9,8 @@ namespace Stock
     {
         private sealed partial class sx
         {
+            internal QueryZhangOutOrderDetailView root;
+            internal object[] parentValues;
             internal object LoadDataTemplate()
             {
                 ViewCell viewCell = new ViewCell();

@@ -5,6 +5,33 @@ namespace Stock
 {
 	public partial class QueryZhangOutOrderDetailView : BaseContentPage
 	{
+		CustomListView listview_zhangdetail;
+		TopTitleButtonView TopTitleBtnView;
+
+		public QueryZhangOutOrderDetailView()
+		{
+			InitializeComponent();
+		}
+
+		protected override void OnBindingContextChanged()
+		{
+			base.OnBindingContextChanged();
+			if (BindingContext is ViewModelBase vm)
+				vm.TitleView = TopTitleBtnView;
+		}
+
+		void ListView_ItemAppearing(object sender, ItemVisibilityEventArgs e)
+		{
+			var vm = (QueryZhangOutOrderDetailViewModel)BindingContext;
+			if (vm.zhangOutQuery_PiaoOuts != null && vm.zhangOutQuery_PiaoOuts.Count >= global_Set.Instance.页长 && vm.zhangOutQuery_PiaoOuts[vm.zhangOutQuery_PiaoOuts.Count - 1] == e.Item)
+				vm.RefreshPiao_Command.Execute(true);
+		}
+
+		void ListView_ItemSelected(object sender, SelectedItemChangedEventArgs e)
+		{
+			listview_zhangdetail.SelectedItem = null;
+		}
+
 		/// <summary>
 		/// Title bar is added last so it covers the list when stretched.
 		/// </summary>
@@ -35,7 +62,7 @@ namespace Stock
 			listview_zhangdetail.ItemSelected += ListView_ItemSelected;
 			listview_zhangdetail.SetBinding(ListView.ItemsSourceProperty, "zhangOutQuery_PiaoOuts");
 			panel.Children.Add(listview_zhangdetail);
-			layout.Children.Add(panel);
+			((Layout<View>)layout).Children.Add(panel);
 
 			TopTitleBtnView = new TopTitleButtonView { StyleId = "TopTitleBtnView" };
 			RelativeLayout.SetWidthConstraint(TopTitleBtnView, Constraint.RelativeToParent(parent => parent.Width));
@@ -69,7 +96,7 @@ namespace Stock
 			});
 			TopTitleBtnView.Triggers.Add(queryTrigger);
 
-			layout.Children.Add(TopTitleBtnView);
+			((Layout<View>)layout).Children.Add(TopTitleBtnView);
 
 			Content = layout;
 		}

@@ -5,16 +5,22 @@ using Xamarin.Forms.Xaml;
 
 namespace Stock
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class QueryZhangOutView : BaseContentPage
     {
         /// <summary>
         /// Builds the page in code; the title bar is added after BackLayout, so it draws on top and
         /// can expand over it.
         /// </summary>
-        private void InitializeComponent()
+        Grid BackLayout;
+        DatePicker dp_开始日期, dp_结束日期;
+        Picker Picker_时间单位, Picker_仓库选择, Picker_销售方式选择, Picker_票状态选择;
+        CustomListView ZhangOutListView;
+        RelativeLayout SearchLayout;
+        TopTitleButtonView TopTitleBtnView;
+
+        // 页面在 XAML 的资源（行模板）之后建立
+        private void BuildLayout()
         {
-            Resources = new ResourceDictionary();
             Resources.Add("FalseValue", false);
 
             var rootLayout = new RelativeLayout();
@@ -98,6 +104,7 @@ namespace Stock
             ZhangOutListView.ItemSelected += listViewTest_ItemSelected;
             ZhangOutListView.ItemAppearing += ListView_ItemAppearing;
             ZhangOutListView.SetBinding(ListView.ItemsSourceProperty, "zhangOutQueries");
+            ZhangOutListView.ItemTemplate = (DataTemplate)Resources["LoadDataTemplate"];
 
             var footerLayout = new StackLayout { HeightRequest = 30 };
             var loadAllLabel = new Label

@@ -13,7 +13,7 @@ namespace Stock
 		public QueryZhangOutView()
 		{
 			InitializeComponent();
-            
+			BuildLayout();
         }
         protected override void OnAppearing()
         {

@@ -1,5 +1,7 @@
 using Frame;
-using Frame.Values;
+using System;
+using System.Linq;
+using Business;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -8,13 +10,12 @@ namespace Stock
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SelectGoodsView : BaseContentPage
     {
-        [System.CodeDom.Compiler.GeneratedCodeAttribute("Xamarin.Forms.Build.Tasks.XamlG", "2.0.0.0")]
         private void InitializeComponent()
         {
             var labelStyle = new Style(typeof(Label));
             labelStyle.Setters.Add(new Setter { Property = Label.FontSizeProperty, Value = 13d });
 
-            var goodsListTemplate = new DataTemplate(new GoodsListTemplateLoader { root = this }.LoadDataTemplate);
+            var goodsListTemplate = CreateGoodsItemTemplate();
 
             var resources = new ResourceDictionary();
             resources.Add(labelStyle);
@@ -163,7 +164,7 @@ namespace Stock
             };
             goodslist.SetBinding(ListView.ItemsSourceProperty, new Binding("ZhangIns"));
             goodslist.RowHeight = 65;
-            goodslist.ItemTemplate = new DataTemplate(new CartItemTemplateLoader { root = this }.LoadDataTemplate);
+            goodslist.ItemTemplate = new DataTemplate(CreateCartItemCell);
             cartContent.Children.Add(goodslist);
 
             goodslayout.Children.Add(cartContent);
@@ -256,7 +257,7 @@ namespace Stock
 
             mainGrid.Children.Add(bottomGrid);
 
-            backlayout.Children.Add(mainGrid);
+            ((Layout<View>)backlayout).Children.Add(mainGrid);
 
             animations = new BoxView
             {
@@ -308,6 +309,104 @@ namespace Stock
 
             thisselectgoodsview = this;
             Content = rootLayout;
+        }
+
+        public SelectGoodsView()
+        {
+            InitializeComponent();
+            MessagingCenter.Subscribe<SelectGoodsViewModel, System.Collections.ObjectModel.ObservableCollection<GoodsType上级>>(this, "RefreshGoodsTypeList", (sender, list) =>
+            {
+                GoodsTypeLayout.Children.Clear();
+                foreach (var it in list)
+                {
+                    AddGoodsTypeButton(it.父级分类, "");
+                    foreach (var child in it.子级分类)
+                        AddGoodsTypeButton(child, "  ");
+                }
+            });
+        }
+
+        SelectGoodsView thisselectgoodsview;
+        RelativeLayout backlayout;
+        SearchView serchView;
+        ScrollView goodstypeScroll;
+        StackLayout GoodsTypeLayout;
+        CustomListView lv_Goods;
+        StackLayout goodslayout;
+        Label txt_尚无;
+        CustomListView goodslist;
+        StackLayout transLayout;
+        BoxView animations;
+        TopTitleButtonView TopTitleBtnView;
+
+        SelectGoodsViewModel vm { get { return BindingContext as SelectGoodsViewModel; } }
+
+        protected override void OnBindingContextChanged()
+        {
+            base.OnBindingContextChanged();
+            if (vm != null)
+                vm.TitleView = TopTitleBtnView;
+        }
+
+        void AddGoodsTypeButton(GoodsTypeQuery type, string indent)
+        {
+            var btn = new Button { Text = indent + type.名称, FontSize = 13d };
+            btn.Clicked += (s, e) => vm.RefreshGoods_FromClass_Command.Execute(type.分类编号);
+            GoodsTypeLayout.Children.Add(btn);
+        }
+
+        //购物车的一行
+        ViewCell CreateCartItemCell()
+        {
+            var delete = new MenuItem { Text = "删除商品行" };
+            delete.SetBinding(MenuItem.CommandParameterProperty, "Guid");
+            delete.Clicked += (s, e) => vm.DeleteZhangIn_Command.Execute(vm.ZhangIns.FirstOrDefault(z => z.Guid == (string)((MenuItem)s).CommandParameter));
+            var name = new Label { FontSize = 12, FontAttributes = FontAttributes.Bold };
+            name.SetBinding(Label.TextProperty, "品名");
+            var line = new Label { FontSize = 12 };
+            line.SetBinding(Label.TextProperty, new MultiBinding { StringFormat = "进价: {0:0.####} * {1:0.##} = {2:0.##}元", Bindings = { new Binding("进价"), new Binding("数量"), new Binding("金额") } });
+            var cell = new ViewCell { View = new StackLayout { Padding = new Thickness(10, 5), Children = { name, line } } };
+            cell.ContextActions.Add(delete);
+            return cell;
+        }
+
+        void Button_Clicked(object sender, EventArgs e)
+        {
+            goodstypeScroll.IsVisible = !goodstypeScroll.IsVisible;
+        }
+
+        void SearchView_TextChanged(object sender, TextChangedEventArgs e)
+        {
+        }
+
+        void Lv_Goods_ItemAppearing(object sender, ItemVisibilityEventArgs e)
+        {
+            if (vm.Goods != null && vm.Goods.Count > 0 && vm.Goods[vm.Goods.Count - 1] == e.Item)
+                vm.RefreshGoods_Command.Execute(true);
+        }
+
+        void lv_Goods_ItemSelected(object sender, SelectedItemChangedEventArgs e)
+        {
+            if (e.SelectedItem == null)
+                return;
+            vm.SelectedGoods_Command.Execute(e.SelectedItem);
+            lv_Goods.SelectedItem = null;
+        }
+
+        //购物车
+        void TapGestureRecognizer_Tapped(object sender, EventArgs e)
+        {
+            goodslayout.IsVisible = transLayout.IsVisible = goodslist.IsVisible = !goodslayout.IsVisible;
+        }
+
+        void TransLayout_Click(object sender, EventArgs e)
+        {
+            goodslayout.IsVisible = transLayout.IsVisible = goodslist.IsVisible = false;
+        }
+
+        void Picture_Click(object sender, EventArgs e)
+        {
+            vm.QueryPicture_Command.Execute(((View)sender).BindingContext);
         }
     }
 }

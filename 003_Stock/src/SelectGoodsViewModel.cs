@@ -9,7 +9,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using Xamarin.Forms;
-using Acr.UserDialogs.Infrastructure;
 using Xamarin.Essentials;
 
 namespace Stock

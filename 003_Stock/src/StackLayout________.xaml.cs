@@ -10,7 +10,10 @@ namespace Stock
 {
     public partial class SystemSetupView : BaseContentPage
     {
-
+        public SystemSetupView()
+        {
+            InitializeComponent();
+        }
     }
 
     public class SystemSetupViewModel : ViewModelBase

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Windows.Input;
 using Business;
-using Stock.Views;
 using Xamarin.Forms;
 using Frame;
 namespace Stock

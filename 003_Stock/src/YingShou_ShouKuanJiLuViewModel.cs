@@ -1,4 +1,3 @@
-using Frame.Models;
 using System;
 using System.Collections.ObjectModel;
 using System.Net.Http;

@@ -277,7 +277,7 @@ namespace Stock
             menuGrid.Children.Add(secondSeparator);
 
             mainGrid.Children.Add(menuGrid);
-            rootLayout.Children.Add(mainGrid);
+            ((System.Collections.Generic.ICollection<View>)rootLayout.Children).Add(mainGrid);
 
             TopTitleBtnView = new TopTitleButtonView();
             RelativeLayout.SetWidthConstraint(TopTitleBtnView, Constraint.RelativeToParent(parent => parent.Width));
@@ -311,7 +311,7 @@ namespace Stock
             });
             TopTitleBtnView.Triggers.Add(queryTrigger);
 
-            rootLayout.Children.Add(TopTitleBtnView);
+            ((System.Collections.Generic.ICollection<View>)rootLayout.Children).Add(TopTitleBtnView);
 
             Content = rootLayout;
 
@@ -348,6 +348,103 @@ namespace Stock
                 var row = CreateAmountRow(title, path);
                 row.SetBinding(VisualElement.IsVisibleProperty, "IsShowMore");
                 return row;
+            }
+        }
+
+        ZiJinGuanLiView ThisLayout;
+        Button btn_资金, btn_流水;
+        StackLayout layout_资金;
+        Grid layout_流水;
+        Label txt_查看更多;
+        CustomListView ListView_资金流水;
+        TopTitleButtonView TopTitleBtnView;
+
+        ZiJinGuanLiViewModel vm { get { return BindingContext as ZiJinGuanLiViewModel; } }
+
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+            vm.TitleView = TopTitleBtnView;
+        }
+
+        void Show资金(bool is资金)
+        {
+            layout_资金.IsVisible = is资金;
+            layout_流水.IsVisible = !is资金;
+            btn_资金.SetDynamicResource(VisualElement.StyleProperty, is资金 ? "ZJLSSelectBtnStyle" : "ZJLSUnSelectBtnStyle");
+            btn_流水.SetDynamicResource(VisualElement.StyleProperty, is资金 ? "ZJLSUnSelectBtnStyle" : "ZJLSSelectBtnStyle");
+            vm.SwitchZiJinLiuShui_Command.Execute(is资金);
+        }
+
+        void Btn_资金_Clicked(object sender, System.EventArgs e) { Show资金(true); }
+
+        void Btn_流水_Clicked(object sender, System.EventArgs e) { Show资金(false); }
+
+        void TapGestureRecognizer_Tapped(object sender, System.EventArgs e)
+        {
+            vm.RefreshZiJinMingXi_Command.Execute(true);
+        }
+
+        void DatePicker_DateSelected(object sender, DateChangedEventArgs e)
+        {
+            vm.RefreshZiJinLiuShui_Command.Execute(false);
+        }
+
+        void CheckBox_CheckedChanged(object sender, bool e)
+        {
+            vm.RefreshZiJinLiuShui_Command.Execute(false);
+        }
+
+        void ListView_ItemAppearing(object sender, ItemVisibilityEventArgs e)
+        {
+            if (vm.ZiJinLiuShuis != null && vm.ZiJinLiuShuis.Count >= 20 && vm.ZiJinLiuShuis[vm.ZiJinLiuShuis.Count - 1] == e.Item)
+                vm.RefreshZiJinLiuShui_Command.Execute(true);
+        }
+
+        void ListView_资金流水_ItemSelected(object sender, SelectedItemChangedEventArgs e)
+        {
+            if (e.SelectedItem == null) return;
+            vm.ShowLiuShuiDetail_Command.Execute(e.SelectedItem);
+            ListView_资金流水.SelectedItem = null;
+        }
+
+        /// <summary>
+        /// 流水行；长按菜单“作废”
+        /// </summary>
+        object LoadDataTemplate()
+        {
+            var grid = new Grid { Padding = new Thickness(10, 5) };
+            grid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Star });
+            grid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Star });
+            void Add(string path, int row, int column, string format = null)
+            {
+                var label = new Label { FontSize = 14 };
+                label.SetBinding(Label.TextProperty, new Binding(path, stringFormat: format));
+                Grid.SetRow(label, row);
+                Grid.SetColumn(label, column);
+                grid.Children.Add(label);
+            }
+            Add("经营分类", 0, 0);
+            Add("金额", 0, 1, "金额：{0:0.##}");
+            Add("资产分类", 1, 0);
+            Add("日期", 1, 1, "{0:yyyy-MM-dd}");
+            Add("备注", 2, 0);
+            Add("已作废", 2, 1, "作废：{0}");
+            var cell = new ViewCell { View = grid };
+            var zuoFei = new MenuItem { Text = "作废", IsDestructive = true };
+            zuoFei.SetBinding(MenuItem.CommandProperty, new Binding("BindingContext.LiuShuiZuoFei_Command", source: ThisLayout));
+            zuoFei.SetBinding(MenuItem.CommandParameterProperty, "费用记录ID");
+            cell.ContextActions.Add(zuoFei);
+            return cell;
+        }
+
+        void Btn_click(object sender)
+        {
+            switch (((Menubutton)sender).Title)
+            {
+                case "记收入": vm.JiShouRuFenvelioChu_Command.Execute(Business.JingYingFenLeiType.收入); break;
+                case "记支出": vm.JiShouRuFenvelioChu_Command.Execute(Business.JingYingFenLeiType.支出); break;
+                default: vm.JiLiuZhuan_Command.Execute(null); break;
             }
         }
     }

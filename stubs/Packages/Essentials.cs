@@ -1,5 +1,5 @@
 // Stand-in for the phone APIs of Xamarin.Essentials that the code calls (the served package throws
-// for them off a phone): the main thread is Xamarin.Forms' own; browser and dialer write to standard output.
+// for them off a phone): the main thread is Xamarin.Forms' own; browser, dialer and share write to standard output.
 using System;
 using System.Threading.Tasks;
 
@@ -42,6 +42,23 @@ namespace Xamarin.Essentials
     public static class PhoneDialer
     {
         public static void Open(string number) => Console.WriteLine("[dial] " + number);
+    }
+
+    public class ShareTextRequest
+    {
+        public string Title { get; set; }
+        public string Text { get; set; }
+    }
+
+    public static class Share
+    {
+        public static ShareTextRequest Last { get; private set; }
+        public static Task RequestAsync(ShareTextRequest request)
+        {
+            Last = request;
+            Console.WriteLine("[share] " + request.Title + ": " + request.Text);
+            return Task.CompletedTask;
+        }
     }
 
     public class FeatureNotSupportedException : NotSupportedException

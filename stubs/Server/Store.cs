@@ -79,7 +79,7 @@ namespace StandIn
         const string Cleared = "银行设置=FinanceZiChan,顾客类型=CustomerType,积分设置=SetJiFen,经营分类=JingYingFenLei,基本资料=SmallItems,供应商=Supplier," +
             "顾客=Customer,员工=Employee,商品分类=GoodsType,仓库=Lib,商品=Goods,商品图片=GoodsPic";
         // A stored line's amount when it posts none (line collection>amount=quantity*price); its ticket's amount, when 0, is their sum.
-        const string Amounts = "ZhangOutOrder>订单金额=数量*售价";
+        const string Amounts = "ZhangOutOrder>订单金额=数量*售价,ZhangOut>销售金额=数量*卖价";
 
         readonly Dictionary<string, List<JObject>> data = new Dictionary<string, List<JObject>>();
 
@@ -232,7 +232,7 @@ namespace StandIn
             {
                 var v = x.Value;
                 string s = v.Type == JTokenType.Null ? "" : v.ToString(), f;
-                if (s == "" || s == "0" || s == "未知") continue;
+                if (s == "" || s == "0" || s == "未知" || s == "不限" || s.StartsWith("所有")) continue;
                 if (Keywords.Contains(x.Name))
                     q = q.Where(r => r.Properties().Any(y => y.Value.Type == JTokenType.String && ((string)y.Value).IndexOf(s, StringComparison.OrdinalIgnoreCase) >= 0));
                 else if (x.Name == "type" || x.Name == "TeJiaTingYong") { if (n.Type != null) q = q.Where(r => TypeIs(r[n.Type], s)); }
@@ -276,6 +276,7 @@ namespace StandIn
             {
                 rec = obj;
                 if (Num(rec[n.Id]) == 0) rec[n.Id] = NextId(coll, n.Id);
+                if (n.Coll == "GoodsType" && rec["分类编号"] == null) rec["分类编号"] = ClassCode(coll, rec);
                 if (n.Lines != null) NewTicket(n, rec);
                 coll.Add(rec);
             }
@@ -546,6 +547,15 @@ namespace StandIn
 
         static JObject Get(List<JObject> coll, string field, JToken value) =>
             value == null || value.Type == JTokenType.Null || value.ToString() == "" || value.ToString() == "0" ? null : coll.FirstOrDefault(r => Same(r[field], value));
+
+        /// <summary>A new goods category's code: its parent's code and the next three digits among the parent's children.</summary>
+        static string ClassCode(List<JObject> coll, JObject rec)
+        {
+            string parent = (string)Get(coll, "分类ID", rec["上级ID"])?["分类编号"] ?? "";
+            int last = coll.Select(r => (string)r["分类编号"] ?? "").Where(c => c.Length == parent.Length + 3 && c.StartsWith(parent))
+                .Select(c => int.TryParse(c.Substring(parent.Length), out var i) ? i : 0).DefaultIfEmpty(0).Max();
+            return parent + (last + 1).ToString("000");
+        }
 
         static long NextId(List<JObject> coll, string field) => coll.Count == 0 ? 1 : (long)coll.Max(r => Num(r[field])) + 1;
 

@@ -282,6 +282,89 @@ namespace Business
 
     public class Save_Goods : BindableObject
     {
+        private int _商品ID;
+        public int 商品ID
+        {
+            get { return _商品ID; }
+            set { _商品ID = value; OnPropertyChanged("商品ID"); }
+        }
+
+        private string _品名;
+        public string 品名
+        {
+            get { return _品名; }
+            set { _品名 = value; OnPropertyChanged("品名"); }
+        }
+
+        private string _拼音码;
+        public string 拼音码
+        {
+            get { return _拼音码; }
+            set { _拼音码 = value; OnPropertyChanged("拼音码"); }
+        }
+
+        private string _条码;
+        public string 条码
+        {
+            get { return _条码; }
+            set { _条码 = value; OnPropertyChanged("条码"); }
+        }
+
+        private string _规格;
+        public string 规格
+        {
+            get { return _规格; }
+            set { _规格 = value; OnPropertyChanged("规格"); }
+        }
+
+        private string _单位;
+        public string 单位
+        {
+            get { return _单位; }
+            set { _单位 = value; OnPropertyChanged("单位"); }
+        }
+
+        private string _品牌;
+        public string 品牌
+        {
+            get { return _品牌; }
+            set { _品牌 = value; OnPropertyChanged("品牌"); }
+        }
+
+        private string _分类编号;
+        public string 分类编号
+        {
+            get { return _分类编号; }
+            set { _分类编号 = value; OnPropertyChanged("分类编号"); }
+        }
+
+        private string _分类;
+        public string 分类
+        {
+            get { return _分类; }
+            set { _分类 = value; OnPropertyChanged("分类"); }
+        }
+
+        private decimal _零售价;
+        public decimal 零售价
+        {
+            get { return _零售价; }
+            set { _零售价 = value; OnPropertyChanged("零售价"); }
+        }
+
+        private decimal _默认进价;
+        public decimal 默认进价
+        {
+            get { return _默认进价; }
+            set { _默认进价 = value; OnPropertyChanged("默认进价"); }
+        }
+
+        private string _商品备注;
+        public string 商品备注
+        {
+            get { return _商品备注; }
+            set { _商品备注 = value; OnPropertyChanged("商品备注"); }
+        }
     }
 
     public class Save_GoodsType : BindableObject

@@ -130,6 +130,27 @@ namespace Business
             get { return _零售价; }
             set { _零售价 = value; OnPropertyChanged("零售价"); }
         }
+
+        private decimal _数量;
+        public decimal 数量
+        {
+            get { return _数量; }
+            set { _数量 = value; OnPropertyChanged("数量"); }
+        }
+
+        private decimal _金额;
+        public decimal 金额
+        {
+            get { return _金额; }
+            set { _金额 = value; OnPropertyChanged("金额"); }
+        }
+
+        private string _供应商名称;
+        public string 供应商名称
+        {
+            get { return _供应商名称; }
+            set { _供应商名称 = value; OnPropertyChanged("供应商名称"); }
+        }
     }
 
     public class NowLib_Query_HuiZong : BindableObject
@@ -259,6 +280,75 @@ namespace Business
 
     public class NowLibYuJing : BindableObject
     {
+        private string _品名;
+        public string 品名
+        {
+            get { return _品名; }
+            set { _品名 = value; OnPropertyChanged("品名"); }
+        }
+
+        private string _规格;
+        public string 规格
+        {
+            get { return _规格; }
+            set { _规格 = value; OnPropertyChanged("规格"); }
+        }
+
+        private string _单位;
+        public string 单位
+        {
+            get { return _单位; }
+            set { _单位 = value; OnPropertyChanged("单位"); }
+        }
+
+        private decimal _数量;
+        public decimal 数量
+        {
+            get { return _数量; }
+            set { _数量 = value; OnPropertyChanged("数量"); }
+        }
+
+        private decimal _预警下限;
+        public decimal 预警下限
+        {
+            get { return _预警下限; }
+            set { _预警下限 = value; OnPropertyChanged("预警下限"); }
+        }
+
+        private string _分类;
+        public string 分类
+        {
+            get { return _分类; }
+            set { _分类 = value; OnPropertyChanged("分类"); }
+        }
+
+        private string _品牌;
+        public string 品牌
+        {
+            get { return _品牌; }
+            set { _品牌 = value; OnPropertyChanged("品牌"); }
+        }
+
+        private string _商品备注;
+        public string 商品备注
+        {
+            get { return _商品备注; }
+            set { _商品备注 = value; OnPropertyChanged("商品备注"); }
+        }
+
+        private string _条码;
+        public string 条码
+        {
+            get { return _条码; }
+            set { _条码 = value; OnPropertyChanged("条码"); }
+        }
+
+        private string _拼音码;
+        public string 拼音码
+        {
+            get { return _拼音码; }
+            set { _拼音码 = value; OnPropertyChanged("拼音码"); }
+        }
     }
 
     public class NowLibYuJing_HeJi : BindableObject

@@ -10,6 +10,20 @@ namespace Business
             get { return _盘点ID; }
             set { _盘点ID = value; OnPropertyChanged("盘点ID"); }
         }
+
+        private string _票号;
+        public string 票号
+        {
+            get { return _票号; }
+            set { _票号 = value; OnPropertyChanged("票号"); }
+        }
+
+        private System.DateTime _日期;
+        public System.DateTime 日期
+        {
+            get { return _日期; }
+            set { _日期 = value; OnPropertyChanged("日期"); }
+        }
     }
 
     public class QueryPanDianDetail : BindableObject

@@ -249,6 +249,24 @@ namespace Business
 
     public class Query_ZhangIn_HuiZong_MingXi : BindableObject
     {
+        private string _品名;
+        public string 品名 { get { return _品名; } set { _品名 = value; OnPropertyChanged("品名"); } }
+        private DateTime _日期;
+        public DateTime 日期 { get { return _日期; } set { _日期 = value; OnPropertyChanged("日期"); } }
+        private string _票号;
+        public string 票号 { get { return _票号; } set { _票号 = value; OnPropertyChanged("票号"); } }
+        private string _仓库名称;
+        public string 仓库名称 { get { return _仓库名称; } set { _仓库名称 = value; OnPropertyChanged("仓库名称"); } }
+        private string _单位;
+        public string 单位 { get { return _单位; } set { _单位 = value; OnPropertyChanged("单位"); } }
+        private decimal _数量;
+        public decimal 数量 { get { return _数量; } set { _数量 = value; OnPropertyChanged("数量"); } }
+        private decimal _进价;
+        public decimal 进价 { get { return _进价; } set { _进价 = value; OnPropertyChanged("进价"); } }
+        private decimal _金额;
+        public decimal 金额 { get { return _金额; } set { _金额 = value; OnPropertyChanged("金额"); } }
+        private string _备注;
+        public string 备注 { get { return _备注; } set { _备注 = value; OnPropertyChanged("备注"); } }
     }
 
     public class ZhangIn_Mingxi : BindableObject

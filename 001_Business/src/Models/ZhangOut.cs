@@ -417,5 +417,11 @@ namespace Business
 
     public class HistoryPrice : BindableObject
     {
+        private decimal _卖价;
+        public decimal 卖价
+        {
+            get { return _卖价; }
+            set { _卖价 = value; OnPropertyChanged("卖价"); }
+        }
     }
 }

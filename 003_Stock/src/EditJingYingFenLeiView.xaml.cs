@@ -1,0 +1,15 @@
+using System;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace Stock
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class EditJingYingFenLeiView : ContentView
+    {
+        public EditJingYingFenLeiView()
+        {
+            InitializeComponent();
+        }
+    }
+}

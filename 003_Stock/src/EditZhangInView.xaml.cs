@@ -1,0 +1,12 @@
+using Xamarin.Forms;
+
+namespace Stock
+{
+    public partial class EditZhangInView : ContentView
+    {
+        public EditZhangInView()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,21 @@
+using Frame;
+using Xamarin.Forms.Xaml;
+
+namespace Stock
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class QueryPiaoOutDetialView : BaseContentPage
+    {
+        public QueryPiaoOutDetialView()
+        {
+            InitializeComponent();
+        }
+
+        protected override void OnBindingContextChanged()
+        {
+            base.OnBindingContextChanged();
+            if (BindingContext is ViewModelBase vm)
+                vm.TitleView = TopTitleBtnView;
+        }
+    }
+}

@@ -1,0 +1,21 @@
+using Frame;
+using Xamarin.Forms.Xaml;
+
+namespace Stock
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class QueryPiao_ZhangOutDetialView : BaseContentPage
+    {
+        public QueryPiao_ZhangOutDetialView()
+        {
+            InitializeComponent();
+        }
+
+        protected override void OnBindingContextChanged()
+        {
+            base.OnBindingContextChanged();
+            if (BindingContext is ViewModelBase vm)
+                vm.TitleView = TopTitleBtnView;
+        }
+    }
+}

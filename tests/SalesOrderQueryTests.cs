@@ -1,0 +1,232 @@
+using System.Collections;
+using System.Linq;
+using System.Threading;
+using Business;
+using Frame;
+using Stock;
+using Xamarin.Forms;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// Sales orders and the sales queries (issue 10: J29, J39–J43).
+    /// </summary>
+    public class SalesOrderQueryTests
+    {
+        /// <summary>Signs in; as on the phone, a window appears as it is pushed (before its view model starts).</summary>
+        static AppDriver SignIn()
+        {
+            var d = AppDriver.SignIn();
+            Application.Current.ModalPushed += (s, e) => e.Modal.SendAppearing();
+            return d;
+        }
+
+        /// <summary>Opens a menu entry from a MainView tab as the user taps it.</summary>
+        static Page Open<TTab>(AppDriver d, string title) where TTab : MenuTabView
+        {
+            var main = (MainView)Application.Current.MainPage;
+            var tab = main.Children.OfType<TTab>().First();
+            main.CurrentPage = tab;
+            tab.SendAppearing();
+            var list = d.Find<ListView>(root: tab);
+            var items = ((IEnumerable)list.ItemsSource).Cast<MenuButtonRight>().ToList();
+            return Window(d, () => list.NotifyRowTapped(items.FindIndex(m => m.Title == title), null));
+        }
+
+        /// <summary>Does what opens a window (at most one a second), waits for it on top and lets it appear.</summary>
+        static Page Window(AppDriver d, System.Action open)
+        {
+            var before = d.Top;
+            Thread.Sleep(1100);
+            open();
+            Assert.True(d.WaitUntil(() => d.Top != before), "no window opened: " + string.Join(" | ", d.Shown));
+            return d.Top;
+        }
+
+        static IList Items(ListView list) => (IList)list.ItemsSource ?? new object[0];
+
+        static void Pick(ListView list, int index) => list.SelectedItem = Items(list)[index];
+
+        static ViewCell Cell(ListView list, int index) => (ViewCell)((ITemplatedItemsView<Cell>)list).TemplatedItems[index];
+
+        /// <summary>Sets the query's date range on its two date pickers (March 2024, where the stand-in's sales lie).</summary>
+        static void March2024(AppDriver d)
+        {
+            var dates = AppDriver.Descendants(d.Top).OfType<DatePicker>().ToList();
+            dates[0].Date = new System.DateTime(2024, 3, 1);
+            dates[1].Date = new System.DateTime(2024, 3, 31);
+        }
+
+        /// <summary>Opens the title bar menu and taps one of its entries.</summary>
+        static void Menu(AppDriver d, string entry)
+        {
+            d.Click("liebiao.png");
+            d.Click(entry);
+        }
+
+        static bool HasButton(AppDriver d, string text) => d.WaitUntil(() => AppDriver.Descendants(d.Top).OfType<Button>().Any(b => b.Text == text));
+
+        [Fact]
+        public void J29_SalesOrder_CreateApproveUnapproveDelete()
+        {
+            using (var d = SignIn())
+            {
+                Assert.IsType<PiaoOutOrderView>(Open<KaiDanView>(d, "销售订单"));
+                var editor = Window(d, () => d.Click("新增订单"));
+                Assert.IsType<EditPiaoOutOrderView>(editor);
+                Assert.True(d.WaitUntil(() => d.Find<Label>(l => l.StyleId == "txt_顾客").Text == "零售顾客"));
+
+                var picker = Window(d, () => d.Click("添加商品"));
+                Assert.IsType<OrderSelectGoodsView>(picker);
+                var search = d.Find<SearchView>();
+                search.TextValue = "LC";
+                d.Click("搜索", search);
+                var goods = d.Find<CustomListView>(l => l.RowHeight == 150);
+                Assert.True(d.WaitUntil(() => Items(goods).Count == 1));
+                Pick(goods, 0);
+                Assert.True(d.WaitUntil(() => d.Find<Entry>(e => e.StyleId == "txt_数量") != null));
+                d.Named<Entry>("txt_数量").Text = "3";
+                d.Click("确定");
+                Assert.True(d.WaitUntil(() => ((OrderSelectGoodsViewModel)picker.BindingContext).goodsCount == 1));
+                d.Click("选好了");
+                Assert.True(d.WaitUntil(() => d.Top == editor));
+
+                var lines = d.Named<CustomListView>("listview_Zhang");
+                Assert.Single(Items(lines));
+                d.Click("审核");
+                Assert.True(d.Showed("审核成功"));
+                var order = d.Records("PiaoOutOrder").Last();
+                int id = (int)order["订单票ID"];
+                Assert.Equal("已审核", (string)order["状态"]);
+                Assert.Equal(10.5m, (decimal)order["订单金额"]);
+                Assert.Equal(3m, (decimal)d.Records("ZhangOutOrder").Last()["数量"]);
+
+                // 已审核的订单按天列出：换一天再回来，打开它反审核
+                var list = d.Top;
+                d.Click("后一天");
+                d.Click("前一天");
+                var olds = d.Named<CustomListView>("listview_Olds");
+                Assert.True(d.WaitUntil(() => Items(olds).Count == 1));
+                editor = Window(d, () => Pick(olds, 0));
+                Assert.False(d.Named<Button>("Btn_审核").IsVisible);
+                d.Click("liebiao.png");
+                d.Click("反审核");
+                Assert.True(d.WaitUntil(() => d.Top == list));
+                Assert.Equal("草稿", (string)d.Records("PiaoOutOrder").Last()["状态"]);
+
+                // 草稿订单：打开后从菜单删除
+                var news = d.Named<CustomListView>("listview_News");
+                Assert.True(d.WaitUntil(() => Items(news).Count == 1));
+                Window(d, () => Pick(news, 0));
+                d.Click("liebiao.png");
+                d.Click("删除");
+                Assert.True(d.WaitUntil(() => d.Top == list));
+                Assert.DoesNotContain(d.Records("PiaoOutOrder"), r => (int)r["订单票ID"] == id);
+            }
+        }
+    
+        [Fact]
+        public void J39_SalesTickets_QueryDetailTotalsShare()
+        {
+            using (var d = SignIn())
+            {
+                Assert.IsType<QueryPiaoOutView>(Open<ChaXunView>(d, "销售出库查询"));
+                March2024(d);
+                var list = d.Find<CustomListView>();
+                Assert.True(d.WaitUntil(() => Items(list).Count == 2));
+                Assert.Equal("张三超市", ((PiaoOutQuery)Items(list)[0]).顾客名称);
+
+                Menu(d, "合计信息");
+                Assert.True(HasButton(d, "销售总金额：34.6"));
+                Assert.True(HasButton(d, "利润：13.6"));
+
+                ((IButtonController)d.Find<Button>(b => b.Text == "数据分享", Cell(list, 1).View)).SendClicked();
+                Assert.Contains("票号：20240306-102", Xamarin.Essentials.Share.Last.Text);
+
+                Assert.IsType<QueryPiaoOutDetialView>(Window(d, () => Pick(list, 0)));
+                var lines = d.Named<CustomListView>("listview_Zhang");
+                Assert.True(d.WaitUntil(() => Items(lines).Count == 2));
+                Assert.Equal("绿茶", ((ZhangOutQuery)Items(lines)[1]).品名);
+            }
+        }
+    
+        [Fact]
+        public void J40_SalesSummaryByGoods_TotalsAndTickets()
+        {
+            using (var d = SignIn())
+            {
+                Assert.IsType<QueryZhangOutView>(Open<ChaXunView>(d, "销售统计"));
+                d.Find<Picker>(p => p.ItemsSource != null && p.ItemsSource.Contains("销售")).SelectedItem = "全部";
+                March2024(d);
+                var list = d.Find<CustomListView>();
+                Assert.True(d.WaitUntil(() => Items(list).Count == 3));
+
+                Menu(d, "合计信息");
+                Assert.True(HasButton(d, "总数量：5"));
+                Assert.True(HasButton(d, "销售总金额：34.6"));
+
+                var row = Items(list).Cast<ZhangOutQueryHuiZong>().ToList().FindIndex(g => g.品名 == "矿泉水");
+                Assert.IsType<QueryPiao_ZhangOutDetialView>(Window(d, () => Pick(list, row)));
+                var tickets = d.Named<CustomListView>("listview_Zhang");
+                Assert.True(d.WaitUntil(() => Items(tickets).Count == 1));
+                Assert.Equal("张三超市", ((ZhangOutQueryHuiZong_MingXi)Items(tickets)[0]).顾客名称);
+            }
+        }
+
+        [Fact]
+        public void J41_OwnSalesLines()
+        {
+            using (var d = SignIn())
+            {
+                Assert.IsType<QueryZhangOutMingXiView>(Open<ChaXunView>(d, "销售明细查询"));
+                March2024(d);
+                var list = d.Find<CustomListView>();
+                // 只列出本操作员（管理员）的销售明细，营业员的那张不在内
+                Assert.True(d.WaitUntil(() => Items(list).Count == 2));
+                Assert.All(Items(list).Cast<ZhangOut_Mingxi>(), l => Assert.Equal("20240305-101", l.票号));
+            }
+        }
+
+        [Fact]
+        public void J42_SalesOrders_QueryTotalsDetail()
+        {
+            using (var d = SignIn())
+            {
+                Assert.IsType<QueryPiaoOutOrderView>(Open<ChaXunView>(d, "销售订单查询"));
+                d.Find<Picker>(p => p.ItemsSource != null && p.ItemsSource.Contains("待发货")).SelectedItem = "已审核";
+                March2024(d);
+                var list = d.Find<CustomListView>();
+                Assert.True(d.WaitUntil(() => Items(list).Count == 1));
+
+                Menu(d, "合计信息");
+                Assert.True(HasButton(d, "订单总金额：33"));
+
+                Assert.IsType<QueryPiaoOutOrderDetailView>(Window(d, () => Pick(list, 0)));
+                var lines = d.Named<CustomListView>("listview_Zhang");
+                Assert.True(d.WaitUntil(() => Items(lines).Count == 2));
+            }
+        }
+
+        [Fact]
+        public void J43_SalesOrderSummaryByGoods_Detail()
+        {
+            using (var d = SignIn())
+            {
+                Assert.IsType<QueryZhangOutOrderView>(Open<ChaXunView>(d, "销售订单统计"));
+                March2024(d);
+                var list = d.Named<CustomListView>("ZhangOutListView");
+                Assert.True(d.WaitUntil(() => Items(list).Count == 2));
+
+                var row = Items(list).Cast<Query_ZhangOutOrder_HuiZong>().ToList().FindIndex(g => g.品名 == "绿茶");
+                Assert.IsType<QueryZhangOutOrderDetailView>(Window(d, () => Pick(list, row)));
+                var lines = d.Find<CustomListView>();
+                Assert.True(d.WaitUntil(() => Items(lines).Count == 1));
+                d.Click("菜单");
+                d.Click("合计信息");
+                Assert.True(HasButton(d, "总数量：5"));
+                Assert.True(HasButton(d, "订单金额：15"));
+            }
+        }
+    }
+}
