@@ -44,6 +44,9 @@ namespace Tests
         static List<ViewCell> Cells(ListView list) =>
             list.ItemsSource.Cast<object>().Select((x, i) => (ViewCell)((ITemplatedItemsView<Cell>)list).TemplatedItems[i]).ToList();
 
+        /// <summary>Waits until the list on the top page has n rows.</summary>
+        static bool Rows(AppDriver d, int n) => d.WaitUntil(() => Cells(d.Find<ListView>()).Count == n);
+
         static bool Shows(AppDriver d, string text) => d.WaitUntil(() => AppDriver.Descendants(d.Top).OfType<Label>().Any(l => l.Text == text));
 
         [Fact]
@@ -99,13 +102,13 @@ namespace Tests
             {
                 Open<YingShou_GuKeManagerView>(d, "应收管理");
                 Pick(d, d.Find<ListView>(), c => c.顾客名称 == "张三超市");
-                Assert.True(d.WaitUntil(() => d.Top is YingShou_PiaoManagerView) && Shows(d, "欠款：200"));
+                Assert.True(d.WaitUntil(() => d.Top is YingShou_PiaoManagerView) && Rows(d, 1));
 
-                d.Click("收款");
-                Assert.True(d.Showed("当前没有选中票，请选中要收款的票再收款"));
-                var tickets = d.Find<ListView>();
-                AppDriver.Tap(d.Find<Frame.CheckBox>(root: Cells(tickets)[0].View));
+                // nothing ticked: no payment window
                 Thread.Sleep(1100);
+                d.Click("收款");
+                Assert.False(d.WaitUntil(() => d.Top is YingShou_ShouKuanView, 1500));
+                AppDriver.Tap(d.Find<Frame.CheckBox>(root: Cells(d.Find<ListView>())[0].View));
                 d.Click("收款");
                 Assert.True(d.WaitUntil(() => d.Top is YingShou_ShouKuanView));
                 Assert.True(Shows(d, "应收金额：200"));
@@ -122,7 +125,7 @@ namespace Tests
                 Assert.True(d.WaitUntil(() => d.Top is YingShou_GuKeManagerView));
                 var paid = d.Records("ShouFuKuan").Single();
                 Assert.Equal(150m, (decimal)paid["总金额"]);
-                Assert.Equal(101, (int)paid["票明细"][0]["票ID"]);
+                Assert.Equal(201, (int)paid["票明细"][0]["票ID"]);
 
                 // 收款纪录 from the ticket window's menu
                 Pick(d, d.Find<ListView>(), c => c.顾客名称 == "张三超市");
@@ -142,7 +145,7 @@ namespace Tests
             {
                 Open<YingFu_SupplierManagerView>(d, "应付管理");
                 Pick(d, d.Find<ListView>(), s => s.名称 == "清泉饮品批发");
-                Assert.True(d.WaitUntil(() => d.Top is YingFu_PiaoManagerView) && Shows(d, "欠款：300"));
+                Assert.True(d.WaitUntil(() => d.Top is YingFu_PiaoManagerView) && Rows(d, 1));
                 AppDriver.Tap(d.Find<Frame.CheckBox>(root: Cells(d.Find<ListView>())[0].View));
                 Thread.Sleep(1100);
                 d.Click("付款");

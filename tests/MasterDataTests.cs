@@ -347,6 +347,26 @@ namespace Tests
         }
 
         [Fact]
+        public void J18_CategoryPicker_AddsAClassAndPicksIt()
+        {
+            using var d = AppDriver.SignIn();
+            var vm = (GoodsManagerViewModel)Open<ZiLiaoView>(d, "商品资料").BindingContext;
+            vm.SelectGoodsClass_Command.Execute(null);
+            var picker = Dialog<SelectGoodsClassView>(d);
+            d.Click("确定", picker);
+            Assert.True(d.Showed("请选择商品分类！"));
+
+            d.Click("新增", picker);
+            d.Named<Entry>("Entry_名称", Dialog<EditGoodsClassView>(d)).Text = "文具";
+            d.Click("保存");
+            Assert.True(d.WaitUntil(() => d.Find<SelectGoodsClassView>() == picker));
+            Pick(d.Named<ListView>("list_上级分类"), c => ((GoodsType上级)c).父级分类.名称 == "文具");
+            d.Click("确定", picker);
+            Assert.True(DialogClosed(d));
+            Assert.Equal("文具", vm.商品分类_Now.名称);
+        }
+
+        [Fact]
         public void J19_Warehouses_AddStopAndRefreshCache()
         {
             using var d = AppDriver.SignIn();

@@ -15,9 +15,9 @@ namespace Tests
     public class SalesOrderQueryTests
     {
         /// <summary>Signs in; as on the phone, a window appears as it is pushed (before its view model starts).</summary>
-        static AppDriver SignIn()
+        static AppDriver SignIn(string operatorName = "管理员", string password = "")
         {
-            var d = AppDriver.SignIn();
+            var d = AppDriver.SignIn(operatorName, password);
             Application.Current.ModalPushed += (s, e) => e.Modal.SendAppearing();
             return d;
         }
@@ -65,6 +65,30 @@ namespace Tests
             d.Click(entry);
         }
 
+        /// <summary>销售订单 → 新增订单: the order editor.</summary>
+        static Page NewOrder(AppDriver d)
+        {
+            Assert.IsType<PiaoOutOrderView>(Open<KaiDanView>(d, "销售订单"));
+            var editor = Window(d, () => d.Click("新增订单"));
+            Assert.IsType<EditPiaoOutOrderView>(editor);
+            return editor;
+        }
+
+        /// <summary>添加商品, searches the goods and taps the one found: the goods picker with the line dialog open.</summary>
+        static Page PickGoods(AppDriver d, string keyword)
+        {
+            var picker = Window(d, () => d.Click("添加商品"));
+            Assert.IsType<OrderSelectGoodsView>(picker);
+            var search = d.Find<SearchView>();
+            search.TextValue = keyword;
+            d.Click("搜索", search);
+            var goods = d.Find<CustomListView>(l => l.RowHeight == 150);
+            Assert.True(d.WaitUntil(() => Items(goods).Count == 1));
+            Pick(goods, 0);
+            Assert.True(d.WaitUntil(() => d.Named<Entry>("txt_数量").Text == "1"));
+            return picker;
+        }
+
         static bool HasButton(AppDriver d, string text) => d.WaitUntil(() => AppDriver.Descendants(d.Top).OfType<Button>().Any(b => b.Text == text));
 
         [Fact]
@@ -72,20 +96,9 @@ namespace Tests
         {
             using (var d = SignIn())
             {
-                Assert.IsType<PiaoOutOrderView>(Open<KaiDanView>(d, "销售订单"));
-                var editor = Window(d, () => d.Click("新增订单"));
-                Assert.IsType<EditPiaoOutOrderView>(editor);
-                Assert.True(d.WaitUntil(() => d.Find<Label>(l => l.StyleId == "txt_顾客").Text == "零售顾客"));
-
-                var picker = Window(d, () => d.Click("添加商品"));
-                Assert.IsType<OrderSelectGoodsView>(picker);
-                var search = d.Find<SearchView>();
-                search.TextValue = "LC";
-                d.Click("搜索", search);
-                var goods = d.Find<CustomListView>(l => l.RowHeight == 150);
-                Assert.True(d.WaitUntil(() => Items(goods).Count == 1));
-                Pick(goods, 0);
-                Assert.True(d.WaitUntil(() => d.Find<Entry>(e => e.StyleId == "txt_数量") != null));
+                var editor = NewOrder(d);
+                Assert.True(d.WaitUntil(() => d.Named<Label>("txt_顾客").Text == "零售顾客"));
+                var picker = PickGoods(d, "LC");
                 d.Named<Entry>("txt_数量").Text = "3";
                 d.Click("确定");
                 Assert.True(d.WaitUntil(() => ((OrderSelectGoodsViewModel)picker.BindingContext).goodsCount == 1));
@@ -127,6 +140,50 @@ namespace Tests
         }
     
         [Fact]
+        public void J29_Approve_NeedsLinesAndSalesman()
+        {
+            using (var d = SignIn())
+            {
+                NewOrder(d);
+                Assert.True(d.WaitUntil(() => d.Named<Picker>("Picker_业务员").SelectedIndex == 0));
+                d.Click("审核");
+                Assert.True(d.Showed("请添加销售订单明细"));
+                d.Named<Picker>("Picker_业务员").SelectedIndex = -1;
+                d.Click("审核");
+                Assert.True(d.Showed("业务员未填写，无法审核"));
+                Assert.DoesNotContain(d.Records("PiaoOutOrder"), r => (string)r["状态"] == "草稿");
+            }
+        }
+
+        [Fact]
+        public void J29_OrderLine_QuantityPriceCartAndCustomerLock()
+        {
+            using (var d = SignIn())
+            {
+                var editor = NewOrder(d);
+                PickGoods(d, "KQS");
+                d.Named<Entry>("txt_数量").Text = "0";
+                d.Click("确定");
+                Assert.True(d.Showed("数量应大于零"));
+                d.Named<Entry>("txt_数量").Text = "4";
+                d.Named<Entry>("txt_售价").Text = "-1";
+                d.Click("确定");
+                Assert.True(d.Showed("卖价不能小于零"));
+                d.Named<Entry>("txt_售价").Text = "1.5";
+                d.Click("确定");
+
+                // 返回时购物车里有商品：问是否添加，答“添加”后商品进订单
+                d.Click("<");
+                Assert.True(d.Showed("是否添加购物车内的商品？"));
+                Assert.True(d.WaitUntil(() => d.Top == editor));
+                var line = (QueryZhangOutOrder)Items(d.Named<CustomListView>("listview_Zhang"))[0];
+                Assert.Equal(6m, line.订单金额);
+                AppDriver.Tap(d.Named<Label>("txt_顾客"));
+                Assert.True(d.Showed("有销售明细不允许切换顾客"));
+            }
+        }
+
+        [Fact]
         public void J39_SalesTickets_QueryDetailTotalsShare()
         {
             using (var d = SignIn())
@@ -151,6 +208,33 @@ namespace Tests
             }
         }
     
+        [Fact]
+        public void J39_J40_Totals_HideProfitWithoutRight304()
+        {
+            using (var d = SignIn("营业员", "123"))
+            {
+                Open<ChaXunView>(d, "销售出库查询");
+                // 默认（昨天到今天）没有销售单
+                Assert.True(d.Showed("没有更多数据"));
+                March2024(d);
+                Assert.True(d.WaitUntil(() => Items(d.Find<CustomListView>()).Count == 2));
+                Menu(d, "合计信息");
+                Assert.True(HasButton(d, "销售总金额：34.6"));
+                Assert.DoesNotContain(AppDriver.Descendants(d.Top).OfType<Button>(), b => b.Text != null && b.Text.Contains("利润"));
+
+                d.Click("<");
+                d.Click("<");
+                Assert.True(d.WaitUntil(() => d.Top is MainView));
+                Open<ChaXunView>(d, "销售统计");
+                d.Find<Picker>(p => p.ItemsSource != null && p.ItemsSource.Contains("销售")).SelectedItem = "全部";
+                March2024(d);
+                Assert.True(d.WaitUntil(() => Items(d.Find<CustomListView>()).Count == 3));
+                Menu(d, "合计信息");
+                Assert.True(HasButton(d, "总数量：5"));
+                Assert.DoesNotContain(AppDriver.Descendants(d.Top).OfType<Button>(), b => b.Text != null && b.Text.Contains("利润"));
+            }
+        }
+
         [Fact]
         public void J40_SalesSummaryByGoods_TotalsAndTickets()
         {

@@ -32,6 +32,24 @@ namespace Tests
             }
         }
 
+        /// <summary>Taps 审核 in the editor and waits until the payment window has loaded (payment methods, amount due).</summary>
+        static void OpenPayment(AppDriver d)
+        {
+            Pause();
+            d.Click("审核");
+            Assert.True(d.WaitUntil(() => d.Top is PayOutLibView && d.Named<Picker>("picker_付款方式").SelectedItem != null
+                && "应收金额：" + d.Named<Entry>("txt_收款金额").Text == d.Named<Label>("lbl_应收").Text), string.Join(" | ", d.Shown));
+            Thread.Sleep(300);
+        }
+
+        /// <summary>Shows a barcode to the open camera page.</summary>
+        static void Scan(AppDriver d, string code)
+        {
+            Assert.True(d.WaitUntil(() => d.Top is CustomScanPage));
+            var pixels = new ZXing.BarcodeWriterPixelData { Format = ZXing.BarcodeFormat.CODE_128, Options = { Width = 400, Height = 100 } }.Write(code);
+            ((CustomScanPage)d.Top).zxing.Analyze(pixels.Pixels, pixels.Width, pixels.Height);
+        }
+
         /// <summary>Opens an entry of the 开单 tab as the user taps it.</summary>
         static void OpenMenu(AppDriver d, string title)
         {
@@ -138,9 +156,7 @@ namespace Tests
                 d.Find<Picker>(p => p.Title == "请选择仓库").SelectedIndex = 0;
                 AddGoods(d, "LC", "4");
                 Assert.Equal("金额：12", d.Find<Label>(l => l.Text != null && l.Text.StartsWith("金额")).Text);
-                Pause();
-                d.Click("审核");
-                Assert.True(d.WaitUntil(() => d.Top is PayOutLibView), string.Join(" | ", d.Shown));
+                OpenPayment(d);
                 Assert.Equal("应收金额：12", d.Named<Label>("lbl_应收").Text);
                 d.Click("审核收款");
                 Saw(d, "审核销售票成功");
@@ -259,6 +275,28 @@ namespace Tests
         }
 
         [Fact]
+        public void J25_忙状态_别的机器打开的票()
+        {
+            using (var d = AppDriver.SignIn())
+            using (Closing(d))
+            {
+                int draft = Seed(d, false), done = Seed(d, true);
+                foreach (var id in new[] { draft, done })
+                    d.Server.Store.Handle("set_piao", new JObject { ["piaoID"] = id, ["piaoleixing"] = "销售单头", ["bjh"] = 99 });
+                OpenMenu(d, "销售出库");
+                var olds = d.Named<ListView>("listview_Olds");
+                Assert.True(d.WaitUntil(() => Items(olds).Count == 1));
+                olds.SelectedItem = Items(olds)[0];
+                Saw(d, "这张票已经被打开");
+                var news = d.Named<ListView>("listview_News");
+                Assert.True(d.WaitUntil(() => Items(news).Count == 1));
+                news.SelectedItem = Items(news)[0];
+                Saw(d, "正被99号机使用");
+                Assert.True(d.Top is PiaoOutView);
+            }
+        }
+
+        [Fact]
         public void J25_收款规则_负数_不许欠款_非现金找零()
         {
             using (var d = AppDriver.SignIn())
@@ -267,9 +305,7 @@ namespace Tests
                 Seed(d, false, customer: 1);
                 OpenMenu(d, "销售出库");
                 OpenTicket(d, "listview_News");
-                Pause();
-                d.Click("审核");
-                Assert.True(d.WaitUntil(() => d.Top is PayOutLibView));
+                OpenPayment(d);
                 Type(d, "txt_收款金额", "-1");
                 d.Click("审核收款");
                 Saw(d, "收款金额不允许为负数");
@@ -300,14 +336,14 @@ namespace Tests
                 ChooseCustomer(d, "张三超市");
                 AddGoods(d, "LC", "-2");
                 Saw(d, "商品已经添加到待添加列表，退出选择商品界面后将添加到票");
-                Pause();
-                d.Click("审核");
-                Assert.True(d.WaitUntil(() => d.Top is PayOutLibTuiHuoView), string.Join(" | ", d.Shown));
+                OpenPayment(d);
+                Assert.True(d.Top is PayOutLibTuiHuoView);
                 Assert.Equal("应收金额：-6", d.Named<Label>("lbl_应收").Text);
+                // A refund is paid out: a typed amount turns negative.
+                Type(d, "txt_收款金额", "5");
+                Assert.Equal("-5", d.Named<Entry>("txt_收款金额").Text);
+                Assert.Equal("-1", d.Named<Label>("lbl_找零或欠款额").Text);
                 Type(d, "txt_收款金额", "6");
-                d.Click("审核收款");
-                Saw(d, "收款金额不允许为正数");
-                Type(d, "txt_收款金额", "-6");
                 d.Click("审核收款");
                 Saw(d, "审核销售票成功");
                 Assert.True(d.WaitUntil(() => d.Top is PiaoOutTuiHuoView));
@@ -377,9 +413,13 @@ namespace Tests
                 d.Click("添加");
                 Saw(d, "序列号不能重复");
                 Assert.True(vm.IsShowError);
-                input.Text = "SN1002";
-                d.Click("添加");
+                // The camera keeps scanning; each code joins the list.
+                AppDriver.Tap(d.Find<Image>(i => i.Source is FileImageSource f && f.File == "scanblue.png"));
+                Scan(d, "SN1002");
+                Assert.True(d.WaitUntil(() => vm.SerialAddItems.Count == 2));
                 Assert.False(vm.IsShowError);
+                d.Click("取消");
+                Assert.True(d.WaitUntil(() => d.Top is AddSerialNumberView));
                 d.Click("确认添加");
                 Assert.True(d.WaitUntil(() => d.Top is EditPiaoOutTuiHuoView));
                 d.Click("确定", Dialog(d));
@@ -398,8 +438,12 @@ namespace Tests
                 d.Click("新增");
                 Assert.True(d.WaitUntil(() => d.Top is EditPiaoOutView));
                 d.Click("序列号添加");
-                Type(d, "txt_序列号", "SN1002", Dialog(d));
+                Type(d, "txt_序列号", "SN9999", Dialog(d));
                 d.Click("查询", Dialog(d));
+                Assert.Empty(Items(d.Named<ListView>("listview_库存", Dialog(d))));
+                d.Click("扫描", Dialog(d));
+                Scan(d, "SN1002");
+                Assert.True(d.WaitUntil(() => d.Top is EditPiaoOutView && ((EditPiaoOutViewModel)d.Top.BindingContext).OutZhangInfos != null));
                 var line = ((EditPiaoOutViewModel)d.Top.BindingContext).OutZhangInfos.Single();
                 Assert.Equal("手机", line.品名);
                 Assert.Equal(",SN1002,", line.序列号);

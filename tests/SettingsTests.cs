@@ -67,7 +67,10 @@ namespace Tests
             Pause();
             Tap(list, o => ((Operator)o).姓名 == name);
             Assert.True(d.WaitUntil(() => d.Top is EditOperatorView));
-            return (EditOperatorViewModel)d.Top.BindingContext;
+            var vm = (EditOperatorViewModel)d.Top.BindingContext;
+            // The rights load in the background as the editor opens.
+            Assert.True(d.WaitUntil(() => vm.List初始数据.Count > 0));
+            return vm;
         }
 
         [Fact]
@@ -90,6 +93,8 @@ namespace Tests
                 Pause();
                 Tap(list, o => ((Operator)o).姓名 == "营业员");
                 Assert.True(d.WaitUntil(() => d.Top is EditOperatorView));
+                // The rights load in the background as the editor opens.
+                Assert.True(d.WaitUntil(() => ((EditOperatorViewModel)d.Top.BindingContext).List初始数据.Count > 0));
                 d.Named<Picker>("picker_是否停用").SelectedItem = "是";
                 d.Click("保存");
                 Assert.True(d.WaitUntil(() => d.Top is OperatorView));
@@ -104,7 +109,7 @@ namespace Tests
         {
             using (var d = AppDriver.SignIn())
             {
-                var vm = EditOperator(d, "营业员");
+                EditOperator(d, "营业员");
                 d.Click("菜单");
                 d.Click("密码置空", Dialog(d));
                 Assert.True(d.Showed("置空成功"));
@@ -112,7 +117,9 @@ namespace Tests
 
                 Assert.True(d.WaitUntil(() => d.Top is OperatorView));
                 Pause();
-                vm = EditOperator2(d, "营业员");
+                Tap(d.Find<ListView>(), o => ((Operator)o).姓名 == "营业员");
+                Assert.True(d.WaitUntil(() => d.Top is EditOperatorView));
+                var vm = (EditOperatorViewModel)d.Top.BindingContext;
                 d.Click("权限设置");
                 Assert.True(d.WaitUntil(() => vm.List_库存 != null && vm.List_库存.Any(m => m.ServiceRightID == 329)));
                 var warning = vm.List_库存.Single(m => m.ServiceRightID == 329);
@@ -122,14 +129,6 @@ namespace Tests
                 Assert.True(d.Showed("保存成功!修改的权限下次登录后生效"));
                 Assert.True(Holds(d, 2, 329));
             }
-        }
-
-        /// <summary>Opens an operator's editor again from the open operator list.</summary>
-        static EditOperatorViewModel EditOperator2(AppDriver d, string name)
-        {
-            Tap(d.Find<ListView>(), o => ((Operator)o).姓名 == name);
-            Assert.True(d.WaitUntil(() => d.Top is EditOperatorView));
-            return (EditOperatorViewModel)d.Top.BindingContext;
         }
 
         [Fact]
@@ -326,6 +325,7 @@ namespace Tests
                 d.Click("销售QQ");
                 Assert.True(d.Showed("已复制到剪切板"));
                 Assert.Equal("123456789", Xamarin.Essentials.Clipboard.Text);
+                Pause();
                 d.Click("淘宝店铺");
                 Assert.True(d.WaitUntil(() => d.Top is MyWebViewPageView));
                 Assert.Equal("https://shop.vendor.example/", ((UrlWebViewSource)d.Find<WebView>().Source).Url);
@@ -353,6 +353,7 @@ namespace Tests
                 d.Click("<");
                 Assert.False(d.Find<TopTitleButtonView>().IsShowDialog);
                 Assert.True(d.Top is LoginView);
+                Assert.DoesNotContain(d.Shown, s => s.Contains("弹出小型自定义输入框失败") || s.Contains("标题控件"));
             }
         }
     }

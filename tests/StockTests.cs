@@ -283,6 +283,7 @@ namespace Tests
             OpenMenu(d, "查询", "库存查询");
             d.Click("liebiao.png");
             d.Click("合计信息", Dialog(d));
+            Assert.True(Dialog(d) != null, string.Join(" | ", d.Shown));
             return AppDriver.Descendants(Dialog(d)).OfType<Button>().Select(b => b.Text).ToArray();
         }
 

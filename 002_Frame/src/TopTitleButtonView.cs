@@ -34,6 +34,8 @@ namespace Frame
 
         readonly StackLayout menuLayout = new StackLayout { Orientation = StackOrientation.Horizontal, HorizontalOptions = LayoutOptions.EndAndExpand };
         readonly ContentView dialogHost = new ContentView { IsVisible = false };
+        // 小窗口上再开的小窗口关闭后，回到下面那个
+        readonly System.Collections.Generic.Stack<View> coveredDialogs = new System.Collections.Generic.Stack<View>();
 
         public TopTitleButtonView()
         {
@@ -90,6 +92,7 @@ namespace Frame
         /// </summary>
         public void ShowDialogView(ContentView contentView)
         {
+            if (dialogHost.Content != null) coveredDialogs.Push(dialogHost.Content);
             dialogHost.Content = contentView;
             IsShowDialog = true;
         }
@@ -105,8 +108,8 @@ namespace Frame
         public void CloseLayotu_Clicked(object sender, EventArgs e)
         {
             var dialog = dialogHost.Content;
-            dialogHost.Content = null;
-            IsShowDialog = false;
+            dialogHost.Content = coveredDialogs.Count > 0 ? coveredDialogs.Pop() : null;
+            IsShowDialog = dialogHost.Content != null;
             (dialog?.BindingContext as ViewModelBase)?.OnEvent_关闭页();
         }
     }

@@ -583,32 +583,32 @@ namespace Stock
                 var item = menubuttonRight[i];
                 switch (item.MenuButton_菜单或业务)
                 {
-                    case MenuButton_菜单或业务.系统菜单:
+                    case MenuButton_菜单或业务.菜单:
                         switch (item.ButtonType2)
                         {
-                            case MenuButtonType2.资料:
+                            case MenuButtonType2.资料管理:
                                 List_资料.Add(item);
                                 break;
-                            case MenuButtonType2.销售:
+                            case MenuButtonType2.销售商务:
                                 List_销售.Add(item);
                                 break;
-                            case MenuButtonType2.采购:
+                            case MenuButtonType2.采购单据:
                                 List_采购.Add(item);
                                 break;
-                            case MenuButtonType2.财务:
+                            case MenuButtonType2.财务管理:
                                 List_财务.Add(item);
                                 break;
-                            case MenuButtonType2.库存:
+                            case MenuButtonType2.库存管理:
                                 List_库存.Add(item);
                                 break;
-                            case MenuButtonType2.其他:
+                            case MenuButtonType2.其他业务:
                                 List_其他.Add(item);
                                 break;
                             default:
                                 break;
                         }
                         break;
-                    case MenuButton_菜单或业务.报表:
+                    case MenuButton_菜单或业务.业务:
                         // Report entries go to the business list, which has no height property.
                         List_业务.Add(item);
                         break;

@@ -129,7 +129,7 @@ namespace StandIn
             switch (name)
             {
                 case "operator_LoadCache": return LoadCache(p);
-                case "Query_OperatorRight_ByID": return RightsOf(Find(Nouns["operator"], p["operatorId"])["操作员ID"], true);
+                case "Query_OperatorRight_ByID": return RightsOf(Find(Nouns["operator"], p["operatorId"])["操作员ID"], false);
                 case "save_OperatorRight": return SaveRights(Find(Nouns["operator"], p["operatorID"])["操作员ID"], (JArray)p["rights"]);
                 case "modify_Operator_Password":
                     {
