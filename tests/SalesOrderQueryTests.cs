@@ -107,6 +107,7 @@ namespace Tests
 
                 var lines = d.Named<CustomListView>("listview_Zhang");
                 Assert.Single(Items(lines));
+                Assert.Equal("金额：10.5", d.Find<Label>(l => l.Text != null && l.Text.StartsWith("金额：")).Text);
                 d.Click("审核");
                 Assert.True(d.Showed("审核成功"));
                 var order = d.Records("PiaoOutOrder").Last();
@@ -180,6 +181,17 @@ namespace Tests
                 Assert.Equal(6m, line.订单金额);
                 AppDriver.Tap(d.Named<Label>("txt_顾客"));
                 Assert.True(d.Showed("有销售明细不允许切换顾客"));
+
+                // 点订单行：改数量，再删除
+                var lines = d.Named<CustomListView>("listview_Zhang");
+                Pick(lines, 0);
+                d.Named<Entry>("txt_数量").Text = "5";
+                d.Click("确定");
+                Assert.True(d.WaitUntil(() => ((QueryZhangOutOrder)Items(lines)[0]).数量 == 5m));
+                Assert.Equal("金额：7.5", d.Find<Label>(l => l.Text != null && l.Text.StartsWith("金额：")).Text);
+                Pick(lines, 0);
+                d.Click("删除");
+                Assert.True(d.WaitUntil(() => Items(lines).Count == 0));
             }
         }
 

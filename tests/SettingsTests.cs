@@ -165,9 +165,10 @@ namespace Tests
 
                 // The operator picker opens by itself.
                 var operators = d.Find<ListView>(root: Dialog(d));
-                Assert.True(d.WaitUntil(() => Items(operators).Count == 2));
+                // The menu rows load in the background as the page opens.
+                Assert.True(d.WaitUntil(() => Items(operators).Count == 2 && vm.List_库存.Count > 0));
                 Tap(operators, o => ((Operator)o).姓名 == "营业员");
-                Assert.True(d.WaitUntil(() => vm.IsChooseOperator && vm.List_库存.Count > 0));
+                Assert.True(d.WaitUntil(() => vm.IsChooseOperator));
                 Assert.Equal("操作员：营业员", d.Find<Label>(l => l.Text != null && l.Text.StartsWith("操作员：")).Text);
                 var warning = vm.List_库存.Single(m => m.ServiceRightID == 329);
                 Assert.False(warning.IsShowMain);
@@ -282,20 +283,25 @@ namespace Tests
         [Fact]
         public void J58_打印设置()
         {
-            using (var d = AppDriver.SignIn())
+            var saved = global_Set.Instance.printerConfig;
+            try
             {
-                OpenSetting(d, "打印设置");
-                Assert.Equal("Printer", ((PrintSetting)d.Find<Picker>(p => p.Title == "打印机").SelectedItem).打印机名称);
-                d.Find<Picker>(p => p.Title == "纸型").SelectedItem = "POS机纸宽80MM";
-                Entry(d, "表头").Text = "欢迎光临";
-                d.Click("保存");
-                Assert.True(d.Showed("保存成功"));
-                Assert.True(d.WaitUntil(() => d.Top is MainView));
-                var config = global_Set.Instance.printerConfig;
-                Assert.Equal("Printer", config.打印机.打印机名称);
-                Assert.Equal("POS机纸宽80MM", config.纸型);
-                Assert.Equal("欢迎光临", config.表头);
+                using (var d = AppDriver.SignIn())
+                {
+                    OpenSetting(d, "打印设置");
+                    Assert.Equal("Printer", ((PrintSetting)d.Find<Picker>(p => p.Title == "打印机").SelectedItem).打印机名称);
+                    d.Find<Picker>(p => p.Title == "纸型").SelectedItem = "POS机纸宽80MM";
+                    Entry(d, "表头").Text = "欢迎光临";
+                    d.Click("保存");
+                    Assert.True(d.Showed("保存成功"));
+                    Assert.True(d.WaitUntil(() => d.Top is MainView));
+                    var config = global_Set.Instance.printerConfig;
+                    Assert.Equal("Printer", config.打印机.打印机名称);
+                    Assert.Equal("POS机纸宽80MM", config.纸型);
+                    Assert.Equal("欢迎光临", config.表头);
+                }
             }
+            finally { global_Set.Instance.printerConfig = saved; }
         }
 
         [Fact]

@@ -20,6 +20,7 @@ namespace Tests
         /// <summary>The platform shows a page again (tab shown, window above it closed).</summary>
         static void Appear(Page page)
         {
+            page.IsPlatformEnabled = true;
             page.SendDisappearing();
             page.SendAppearing();
         }
@@ -37,12 +38,19 @@ namespace Tests
             return page;
         }
 
-        static List<string> Tiles(AppDriver d)
+        /// <summary>The home tiles, as the home tab shows them when it appears.</summary>
+        static List<Menubutton> Tiles(AppDriver d)
         {
-            var home = Tab("首页");
-            d.WaitUntil(() => AppDriver.Descendants(home).OfType<Menubutton>().Any());
-            return AppDriver.Descendants(home).OfType<Menubutton>().Select(m => m.Title).Where(t => t != "").ToList();
+            var home = Main.Children[0];
+            var wrap = d.Named<WrapLayout>("wrapLayout", home);
+            wrap.Children.Clear();
+            Tab("首页");
+            d.WaitUntil(() => wrap.Children.Count >= 9);
+            Thread.Sleep(100);
+            return wrap.Children.OfType<Menubutton>().Where(m => m.Title != "").ToList();
         }
+
+        static List<string> TileTitles(AppDriver d) => Tiles(d).Select(m => m.Title).ToList();
 
         static void SetHomeTiles(params int[] ids) =>
             Biz_操作员和权限.Instance.Set_ShouYe_MenubuttonRight(ids.Select(id => Biz_操作员和权限.Instance.AllMenuButtonRight.First(m => m.MenubuttonRightID == id)).ToList());
@@ -160,7 +168,8 @@ namespace Tests
             Assert.True(d.Find<Label>(l => l.Text == "商品数:1", home).IsVisible);
             Assert.Equal(默认首页.Length, Tiles(d).Count);
 
-            d.Server.Store.Handle("save_PiaoOut", new JObject { ["piao"] = new JObject { ["票状态"] = "已收款", ["日期"] = DateTime.Now.ToString("s"), ["销售金额"] = 88 } });
+            var id = d.Server.Store.Handle("save_PiaoOut", new JObject { ["piao"] = new JObject { ["销售金额"] = 88 } })["Result_Data"];
+            d.Server.Store.Handle("shenHe_PiaoOut", new JObject { ["piaoOutID"] = id });
             var main = d.Named<StackLayout>("MainLayout", home);
             main.GestureRecognizers.OfType<SwipeGestureRecognizer>().Single().SendSwiped(main, SwipeDirection.Down);
             Assert.True(d.WaitUntil(() => d.Find<Label>(l => l.Text == "今日销售额:88元", home) != null));
@@ -176,7 +185,7 @@ namespace Tests
             try
             {
                 using var d = AppDriver.SignIn("营业员", "123");
-                Assert.Equal(new[] { "库存查询", "更多功能" }, Tiles(d));
+                Assert.Equal(new[] { "库存查询", "更多功能" }, TileTitles(d));
                 var home = Tab("首页");
                 Assert.False(d.Named<StackLayout>("Layout_库存预警", home).IsVisible);
                 Assert.NotNull(d.Find<Label>(l => l.Text == "今日销售额:", home));
@@ -192,7 +201,7 @@ namespace Tests
             Assert.True(d.WaitUntil(() => d.Top is CustomScanPage));
 
             Pause();
-            var pixels = new ZXing.BarcodeWriterPixelData { Format = ZXing.BarcodeFormat.EAN_13, Options = { Width = 300, Height = 100 } }.Write("6900000000011");
+            var pixels = new ZXing.BarcodeWriterPixelData { Format = ZXing.BarcodeFormat.CODE_128, Options = { Width = 300, Height = 100 } }.Write("6900000000011");
             ((CustomScanPage)d.Top).zxing.Analyze(pixels.Pixels, pixels.Width, pixels.Height);
             Assert.True(d.WaitUntil(() => d.Top.BindingContext is GoodsManagerViewModel));
         }
@@ -235,18 +244,18 @@ namespace Tests
             {
                 using var d = AppDriver.SignIn();
                 Pause();
-                var tile = AppDriver.Descendants(Tab("首页")).OfType<Menubutton>().First(m => m.Title == "更多功能");
-                AppDriver.Tap(tile);
+                AppDriver.Tap(Tiles(d).Last());
                 Assert.True(d.WaitUntil(() => d.Top is CustomerMenuView));
                 var box = d.Find<Frame.CheckBox>(c => ((MenuButtonRight)c.BindingContext).Title == "销售订单");
                 AppDriver.Tap(box);
                 d.Click("<");
                 Assert.True(d.WaitUntil(() => d.Top is MainView));
-                Assert.Equal("销售订单", Tiles(d)[默认首页.Length - 1]);
-                Assert.Equal("更多功能", Tiles(d).Last());
+                var titles = TileTitles(d);
+                Assert.Equal("销售订单", titles[默认首页.Length - 1]);
+                Assert.Equal("更多功能", titles.Last());
 
                 Pause();
-                AppDriver.Tap(AppDriver.Descendants(Tab("首页")).OfType<Menubutton>().First(m => m.Title == "更多功能"));
+                AppDriver.Tap(Tiles(d).Last());
                 Assert.True(d.WaitUntil(() => d.Top is CustomerMenuView));
                 Pause();
                 d.Click("菜单");
@@ -256,7 +265,7 @@ namespace Tests
                 Assert.True(d.WaitUntil(() => d.Top is CustomerMenuView));
                 d.Click("<");
                 Assert.True(d.WaitUntil(() => d.Top is MainView));
-                Assert.Equal(new[] { "销售退货", "销售出库" }, Tiles(d).Take(2));
+                Assert.Equal(new[] { "销售退货", "销售出库" }, TileTitles(d).Take(2));
             }
             finally { SetHomeTiles(默认首页); }
         }

@@ -852,20 +852,20 @@ namespace Stock
             this.金额 = 0;
             this.总数量 = 0;
 
-            if (OutZhangInfos != null)
-            {
-                this.品种数 = OutZhangInfos.Count;
-                this.金额 = Biz_所有业务.libOut_订单.get_总订单金额(new List<QueryZhangOutOrder>(OutZhangInfos));
-                this.总数量 = Biz_所有业务.libOut_订单.get_总订单数量(new List<QueryZhangOutOrder>(OutZhangInfos));
-            }
-
-
+            // 先算每行金额，合计才是新的
             if (OutZhangInfos != null)
             {
                 foreach (var item in OutZhangInfos)
                 {
                     item.金额 = item.数量 * item.售价;
                 }
+            }
+
+            if (OutZhangInfos != null)
+            {
+                this.品种数 = OutZhangInfos.Count;
+                this.金额 = Biz_所有业务.libOut_订单.get_总订单金额(new List<QueryZhangOutOrder>(OutZhangInfos));
+                this.总数量 = Biz_所有业务.libOut_订单.get_总订单数量(new List<QueryZhangOutOrder>(OutZhangInfos));
             }
         }
 

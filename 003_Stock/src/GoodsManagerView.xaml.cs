@@ -33,9 +33,6 @@ namespace Stock
         }
         #endregion
 
-        #region 页面方法属性
-        #endregion
-
         #region 搜索功能
         /// <summary>
         /// 搜索界面
