@@ -205,7 +205,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J27_打印销售票()
+        public void J27_打印销售票和退货票()
         {
             var config = global_Set.Instance.printerConfig;
             try
@@ -226,6 +226,16 @@ namespace Tests
                     Assert.True(d.WaitUntil(() => Phone.Printed.Count == 1));
                     Assert.Contains("绿茶", Phone.Printed[0]);
                     Assert.Contains("张三超市", Phone.Printed[0]);
+
+                    // A return ticket prints the same way from its own editor.
+                    Seed(d, true, "销售退货", -1);
+                    Service_界面跳转.CloseWindows().Wait();
+                    Service_界面跳转.CloseWindows().Wait();
+                    OpenMenu(d, "销售退货");
+                    OpenTicket(d, "listview_Olds");
+                    Menu(d, "打印");
+                    Assert.True(d.WaitUntil(() => Phone.Printed.Count == 2));
+                    Assert.Contains("-1", Phone.Printed[1]);
                 }
             }
             finally { global_Set.Instance.printerConfig = config; }
