@@ -130,7 +130,7 @@ namespace Tests
             Assert.True(d.WaitUntil(() => Items(tickets).Count > 0));
             Pause();
             tickets.SelectedItem = Items(tickets)[0];
-            Assert.True(d.WaitUntil(() => d.Top is EditPiaoOutView || d.Top is EditPiaoOutTuiHuoView), string.Join(" | ", d.Shown));
+            Assert.True(d.WaitUntil(() => (d.Top.BindingContext as EditPiaoOutViewModel)?.outpiao != null || (d.Top.BindingContext as EditPiaoOutTuiHuoViewModel)?.outpiao != null), string.Join(" | ", d.Shown));
         }
 
         /// <summary>Opens the editor's title-bar menu and picks an entry.</summary>

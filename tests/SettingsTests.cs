@@ -68,8 +68,8 @@ namespace Tests
             Tap(list, o => ((Operator)o).姓名 == name);
             Assert.True(d.WaitUntil(() => d.Top is EditOperatorView));
             var vm = (EditOperatorViewModel)d.Top.BindingContext;
-            // The rights load in the background as the editor opens.
-            Assert.True(d.WaitUntil(() => vm.List初始数据.Count > 0));
+            // The operator's rights load in the background as the editor opens (营业员 holds some).
+            Assert.True(d.WaitUntil(() => vm.List初始数据.Any(m => m.IsShowMain)));
             return vm;
         }
 
@@ -93,8 +93,7 @@ namespace Tests
                 Pause();
                 Tap(list, o => ((Operator)o).姓名 == "营业员");
                 Assert.True(d.WaitUntil(() => d.Top is EditOperatorView));
-                // The rights load in the background as the editor opens.
-                Assert.True(d.WaitUntil(() => ((EditOperatorViewModel)d.Top.BindingContext).List初始数据.Count > 0));
+                Assert.True(d.WaitUntil(() => ((EditOperatorViewModel)d.Top.BindingContext).List初始数据.Any(m => m.IsShowMain)));
                 d.Named<Picker>("picker_是否停用").SelectedItem = "是";
                 d.Click("保存");
                 Assert.True(d.WaitUntil(() => d.Top is OperatorView));
@@ -121,7 +120,7 @@ namespace Tests
                 Assert.True(d.WaitUntil(() => d.Top is EditOperatorView));
                 var vm = (EditOperatorViewModel)d.Top.BindingContext;
                 d.Click("权限设置");
-                Assert.True(d.WaitUntil(() => vm.List_库存 != null && vm.List_库存.Any(m => m.ServiceRightID == 329)));
+                Assert.True(d.WaitUntil(() => vm.List初始数据.Any(m => m.IsShowMain)));
                 var warning = vm.List_库存.Single(m => m.ServiceRightID == 329);
                 Assert.False(warning.IsShowMain);
                 warning.IsShowMain = true;
