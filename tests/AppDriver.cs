@@ -168,8 +168,12 @@ namespace Tests
 
         public JArray Records(string collection) => Server.Store.Records(collection);
 
+        /// <summary>Closes the windows left open (their view models stop listening), then stops the server.</summary>
         public void Dispose()
         {
+            var main = Application.Current?.MainPage;
+            for (int i = 0; main != null && main.Navigation.ModalStack.Count > 0 && i < 20; i++)
+                Service_界面跳转.CloseWindows().Wait();
             Server.Dispose();
         }
     }

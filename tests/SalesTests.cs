@@ -119,7 +119,7 @@ namespace Tests
                 ["zhangs"] = new JArray(new JObject { ["商品ID"] = goods, ["仓库ID"] = 1, ["数量"] = quantity, ["卖价"] = price, ["进价"] = 1, ["销售金额"] = quantity * price }),
             };
             int id = (int)d.Server.Store.Handle("save_PiaoOut", p)["Result_Data"];
-            if (approved) d.Server.Store.Handle("shenHe_PiaoOut", new JObject { ["piaoID"] = id });
+            if (approved) d.Server.Store.Handle("shenHe_PiaoOut", new JObject { ["piaoID"] = id, ["shouKuanCanShu"] = new JObject { ["总金额"] = quantity * price, ["收银"] = quantity * price } });
             return id;
         }
 
@@ -234,7 +234,7 @@ namespace Tests
                     OpenMenu(d, "销售退货");
                     OpenTicket(d, "listview_Olds");
                     Menu(d, "打印");
-                    Assert.True(d.WaitUntil(() => Phone.Printed.Count == 2));
+                    Assert.True(d.WaitUntil(() => Phone.Printed.Count == 2), string.Join(" | ", d.Shown));
                     Assert.Contains("-1", Phone.Printed[1]);
                 }
             }

@@ -67,7 +67,7 @@ namespace Stubs
             app.ModalPushing += (s, e) => Hide(Top(app));
             app.ModalPushed += (s, e) => Appear(e.Modal);
             app.ModalPopped += (s, e) => { Hide(e.Modal); Appear(Top(app)); };
-            Appear(app.MainPage);
+            Appear(Top(app));
             app.SendStart();
         }
 
@@ -76,6 +76,11 @@ namespace Stubs
         static void Appear(Page page)
         {
             if (page == null) return;
+            if (page is MultiPage<Page> tabs && !tabs.IsPlatformEnabled)
+            {
+                foreach (var child in tabs.Children) child.IsPlatformEnabled = true;
+                tabs.CurrentPageChanged += (s, e) => Appear(tabs.CurrentPage);
+            }
             page.IsPlatformEnabled = true;
             Show("page: " + (string.IsNullOrEmpty(page.Title) ? page.GetType().Name : page.Title));
             ((IPageController)page).SendAppearing();

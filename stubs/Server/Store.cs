@@ -336,6 +336,10 @@ namespace StandIn
                 foreach (var k in new[] { "顾客ID", "供应商ID", "日期" }) if (rec[k] != null && c[k] == null) c[k] = rec[k].DeepClone();
                 Join(c, "收付款ID");
                 payments.Add(c);
+                // The ticket shows what was collected, and by whom (its operator).
+                foreach (var k in new[] { "优惠额", "欠款额", "收银", "找零", "收款人", "付款人" }) if (pay[k] != null) rec[k] = pay[k].DeepClone();
+                rec["收款额"] = Num(pay["总金额"]);
+                if (rec["收款员"] == null) rec["收款员"] = rec["操作员"]?.DeepClone() ?? "";
             }
             return true;
         }
