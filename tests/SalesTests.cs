@@ -18,20 +18,6 @@ namespace Tests
     {
         static void Saw(AppDriver d, string text) => Assert.True(d.Showed(text), "not shown: " + text + ": " + string.Join(" | ", d.Shown));
 
-        /// <summary>Closes what the test left open (dialogs, then windows) so that no editor keeps listening to the next test's messages.</summary>
-        static System.IDisposable Closing(AppDriver d) => new Closer(d);
-
-        sealed class Closer : System.IDisposable
-        {
-            readonly AppDriver d;
-            public Closer(AppDriver d) { this.d = d; }
-            public void Dispose()
-            {
-                for (int i = 0; i < 20 && Application.Current.MainPage.Navigation.ModalStack.Count > 0; i++)
-                    Service_界面跳转.Close(AppDriver.Descendants(d.Top).OfType<TopTitleButtonView>().FirstOrDefault()).Wait();
-            }
-        }
-
         /// <summary>Taps 审核 in the editor and waits until the payment window has loaded (payment methods, amount due).</summary>
         static void OpenPayment(AppDriver d)
         {
@@ -146,7 +132,6 @@ namespace Tests
         public void J25_销售出库_开票_审核收款()
         {
             using (var d = AppDriver.SignIn())
-            using (Closing(d))
             {
                 OpenMenu(d, "销售出库");
                 Pause();
@@ -176,7 +161,6 @@ namespace Tests
         public void J26_销售票_复制_反审核_删除草稿()
         {
             using (var d = AppDriver.SignIn())
-            using (Closing(d))
             {
                 int id = Seed(d, true);
                 OpenMenu(d, "销售出库");
@@ -211,8 +195,7 @@ namespace Tests
             try
             {
                 using (var d = AppDriver.SignIn())
-                using (Closing(d))
-                {
+                    {
                     Seed(d, true);
                     OpenMenu(d, "销售出库");
                     OpenTicket(d, "listview_Olds");
@@ -245,7 +228,6 @@ namespace Tests
         public void J27_打印_新票没有商品时不打印()
         {
             using (var d = AppDriver.SignIn())
-            using (Closing(d))
             {
                 OpenMenu(d, "销售出库");
                 Pause();
@@ -259,7 +241,6 @@ namespace Tests
         public void J25_开票规则_数量_有明细不能换顾客()
         {
             using (var d = AppDriver.SignIn())
-            using (Closing(d))
             {
                 OpenMenu(d, "销售出库");
                 Pause();
@@ -288,7 +269,6 @@ namespace Tests
         public void J25_忙状态_别的机器打开的票()
         {
             using (var d = AppDriver.SignIn())
-            using (Closing(d))
             {
                 int draft = Seed(d, false), done = Seed(d, true);
                 foreach (var id in new[] { draft, done })
@@ -310,7 +290,6 @@ namespace Tests
         public void J25_收款规则_负数_不许欠款_非现金找零()
         {
             using (var d = AppDriver.SignIn())
-            using (Closing(d))
             {
                 Seed(d, false, customer: 1);
                 OpenMenu(d, "销售出库");
@@ -337,7 +316,6 @@ namespace Tests
         public void J28_销售退货_开票_审核退款_反审核_删除()
         {
             using (var d = AppDriver.SignIn())
-            using (Closing(d))
             {
                 OpenMenu(d, "销售退货");
                 Pause();
@@ -390,7 +368,6 @@ namespace Tests
         public void J30_销售帐_从库存选择序列号()
         {
             using (var d = AppDriver.SignIn())
-            using (Closing(d))
             {
                 int id = Seed(d, false, quantity: 1, goods: 4, price: 1200);
                 var vm = OpenSerials(d, "销售出库", id);
@@ -409,7 +386,6 @@ namespace Tests
         public void J30_退货帐_输入序列号_空和重复()
         {
             using (var d = AppDriver.SignIn())
-            using (Closing(d))
             {
                 int id = Seed(d, false, "销售退货", -2, 4, 1200);
                 var vm = OpenSerials(d, "销售退货", id);
@@ -441,7 +417,6 @@ namespace Tests
         public void J30_按序列号添加商品()
         {
             using (var d = AppDriver.SignIn())
-            using (Closing(d))
             {
                 OpenMenu(d, "销售出库");
                 Pause();

@@ -107,10 +107,12 @@ namespace Frame
         /// </summary>
         public void CloseLayotu_Clicked(object sender, EventArgs e)
         {
-            var dialog = dialogHost.Content;
+            var dialog = dialogHost.Content?.BindingContext;
             dialogHost.Content = coveredDialogs.Count > 0 ? coveredDialogs.Pop() : null;
             IsShowDialog = dialogHost.Content != null;
-            (dialog?.BindingContext as ViewModelBase)?.OnEvent_关闭页();
+            // A dialog without its own view model (e.g. the menu) inherits the page's: that one stays open.
+            if (dialog != BindingContext)
+                (dialog as ViewModelBase)?.OnEvent_关闭页();
         }
     }
 }
