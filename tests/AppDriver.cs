@@ -73,18 +73,18 @@ namespace Tests
             var d = new AppDriver();
             var set = global_Set.Instance;
             set.NowUserCardID = Card;
-            set.NowUserPassWord = "";
+            set.NowUserPassWord = "card-password";
             set.NowDatabaseName = ZhangTao;
             set.IsRemenberPass = false;
             set.LastLoginOperatorID = null;
             set.ChainModeLibID = 0;
-            Biz_所有业务.sys_登录验证.init_安卓服务器(d.Server.Url, Card, Phone.DeviceId, "token", ZhangTao);
             Biz_操作员和权限.Instance.operators = d.Server.Store.Records("Operator").ToObject<List<Operator>>();
             d.App = new App();
             Phone.Load(d.App);
             // The licence stand-in refuses the account set, so the card screen opens over the sign-in screen: go back.
             d.WaitUntil(() => d.Top is RegisterView);
             if (d.Top is RegisterView) Service_界面跳转.CloseWindows().Wait();
+            Biz_所有业务.sys_登录验证.init_安卓服务器(d.Server.Url, Card, set.HardwareNumber, "token", ZhangTao);
             return d;
         }
 
@@ -164,6 +164,28 @@ namespace Tests
                 Thread.Sleep(20);
             }
             return false;
+        }
+
+        /// <summary>Opens a menu entry from a MainView tab as the user taps it.</summary>
+        public Page Open<TTab>(string title) where TTab : MenuTabView
+        {
+            var main = (MainView)Application.Current.MainPage;
+            var tab = main.Children.OfType<TTab>().First();
+            main.CurrentPage = tab;
+            tab.SendAppearing();
+            var list = Find<ListView>(root: tab);
+            var items = ((System.Collections.IEnumerable)list.ItemsSource).Cast<MenuButtonRight>().ToList();
+            return Window(() => list.NotifyRowTapped(items.FindIndex(m => m.Title == title), null));
+        }
+
+        /// <summary>Does what opens a window (windows open at most one a second) and waits for it on top.</summary>
+        public Page Window(Action open)
+        {
+            var before = Top;
+            Thread.Sleep(1100);
+            open();
+            Xunit.Assert.True(WaitUntil(() => Top != before), "no window opened: " + string.Join(" | ", Shown));
+            return Top;
         }
 
         public JArray Records(string collection) => Server.Store.Records(collection);

@@ -15,27 +15,6 @@ namespace Tests
     /// </summary>
     public class MasterDataTests
     {
-        /// <summary>Opens a menu entry from a MainView tab as the user taps it.</summary>
-        static Page Open<TTab>(AppDriver d, string title) where TTab : MenuTabView
-        {
-            var main = (MainView)Application.Current.MainPage;
-            var tab = main.Children.OfType<TTab>().First();
-            main.CurrentPage = tab;
-            tab.SendAppearing();
-            var list = d.Find<ListView>(root: tab);
-            var items = ((IEnumerable)list.ItemsSource).Cast<MenuButtonRight>().ToList();
-            return Window(d, () => list.NotifyRowTapped(items.FindIndex(m => m.Title == title), null));
-        }
-
-        /// <summary>Does what opens a window (at most one a second) and waits for it on top.</summary>
-        static Page Window(AppDriver d, System.Action open)
-        {
-            var before = d.Top;
-            Thread.Sleep(1100);
-            open();
-            Assert.True(d.WaitUntil(() => d.Top != before), "no window opened: " + string.Join(" | ", d.Shown));
-            return d.Top;
-        }
 
         /// <summary>The small window shown under the title bar of the top page.</summary>
         static T Dialog<T>(AppDriver d) where T : ContentView
@@ -61,13 +40,13 @@ namespace Tests
         public void J12_Customers_FindAddEditDelete()
         {
             using var d = AppDriver.SignIn();
-            var page = Open<ZiLiaoView>(d, "顾客");
+            var page = d.Open<ZiLiaoView>("顾客");
             Assert.IsType<CustomerView>(page);
             var list = d.Named<ListView>("Customer_listView");
             int n = N(d, "Customer");
             Assert.True(d.WaitUntil(() => Rows(list).Length == n));
 
-            var editor = Window(d, () => d.Click("新增"));
+            var editor = d.Window(() => d.Click("新增"));
             Assert.IsType<EditCustomerView>(editor);
             d.Named<Entry>("Entry_顾客名称").Text = "王五商店";
             d.Click("选择分类");
@@ -92,7 +71,7 @@ namespace Tests
             d.Named<Entry>("SearchEntry").Text = "王五";
             Assert.True(d.WaitUntil(() => Rows(list).Length == 1 && ((CustomerQuery)Rows(list)[0]).顾客名称 == "王五商店"));
 
-            Window(d, () => Pick(list, c => ((CustomerQuery)c).顾客名称 == "王五商店"));
+            d.Window(() => Pick(list, c => ((CustomerQuery)c).顾客名称 == "王五商店"));
             Assert.Equal("王五商店", d.Named<Entry>("Entry_顾客名称").Text);
             d.Click("whitedelete.png");
             Assert.True(d.Showed("删除成功!"));
@@ -103,8 +82,8 @@ namespace Tests
         public void J12_SaveCustomer_WithoutName_IsRefused()
         {
             using var d = AppDriver.SignIn();
-            Open<ZiLiaoView>(d, "顾客");
-            Window(d, () => d.Click("新增"));
+            d.Open<ZiLiaoView>("顾客");
+            d.Window(() => d.Click("新增"));
             d.Click("保存");
             Assert.True(d.Showed("请输入顾客名称"));
             Assert.DoesNotContain(d.Records("Customer"), r => (string)r["顾客名称"] == "");
@@ -114,7 +93,7 @@ namespace Tests
         public void J13_CustomerTypes_AddWithDiscountAndDelete()
         {
             using var d = AppDriver.SignIn();
-            Assert.IsType<CustomerTypeView>(Open<ZiLiaoView>(d, "顾客类型"));
+            Assert.IsType<CustomerTypeView>(d.Open<ZiLiaoView>("顾客类型"));
             var list = d.Named<ListView>("listView");
             int n = N(d, "CustomerType");
             Assert.True(d.WaitUntil(() => Rows(list).Length == n));
@@ -149,9 +128,9 @@ namespace Tests
         public void J14_Areas_AddFromCustomerEditorAndDelete()
         {
             using var d = AppDriver.SignIn();
-            Open<ZiLiaoView>(d, "顾客");
-            var editor = Window(d, () => d.Click("新增"));
-            var page = Window(d, () => d.Click("编辑所属区域"));
+            d.Open<ZiLiaoView>("顾客");
+            var editor = d.Window(() => d.Click("新增"));
+            var page = d.Window(() => d.Click("编辑所属区域"));
             Assert.IsType<SmallItemView>(page);
             var list = d.Named<ListView>("listView");
             int n = N(d, "SmallItems", r => (string)r["类别"] == "城市区域");
@@ -176,13 +155,13 @@ namespace Tests
         public void J15_Suppliers_FindAddEditDelete()
         {
             using var d = AppDriver.SignIn();
-            var page = Open<ZiLiaoView>(d, "供应商");
+            var page = d.Open<ZiLiaoView>("供应商");
             Assert.IsType<SupplierView>(page);
             var list = d.Named<ListView>("listView");
             int n = N(d, "Supplier");
             Assert.True(d.WaitUntil(() => Rows(list).Length == n));
 
-            var editor = Window(d, () => d.Click("新增"));
+            var editor = d.Window(() => d.Click("新增"));
             Assert.IsType<EditSupplierView>(editor);
             d.Named<Entry>("Entry_名称").Text = "新星商贸";
             var kinds = d.Named<Picker>("Picker_供应商分类");
@@ -199,7 +178,7 @@ namespace Tests
             Complete(d.Named<Entry>("SearchEntry"));
             Assert.True(d.WaitUntil(() => Rows(list).Length == 1));
 
-            Window(d, () => Pick(list, s => ((SupplierChoose)s).名称 == "新星商贸"));
+            d.Window(() => Pick(list, s => ((SupplierChoose)s).名称 == "新星商贸"));
             Assert.Equal("新星商贸", d.Named<Entry>("Entry_名称").Text);
             d.Click("whitedelete.png");
             Assert.True(d.WaitUntil(() => d.Top == page));
@@ -210,8 +189,8 @@ namespace Tests
         public void J15_SaveSupplier_WithoutName_IsRefused()
         {
             using var d = AppDriver.SignIn();
-            Open<ZiLiaoView>(d, "供应商");
-            Window(d, () => d.Click("新增"));
+            d.Open<ZiLiaoView>("供应商");
+            d.Window(() => d.Click("新增"));
             d.Click("保存");
             Assert.True(d.Showed("请输入供应商名称"));
             Assert.DoesNotContain(d.Records("Supplier"), r => (string)r["名称"] == "");
@@ -221,7 +200,7 @@ namespace Tests
         public void J16_Goods_SearchFilterScanAndPicture()
         {
             using var d = AppDriver.SignIn();
-            var page = Open<ZiLiaoView>(d, "商品资料");
+            var page = d.Open<ZiLiaoView>("商品资料");
             Assert.IsType<GoodsManagerView>(page);
             var vm = (GoodsManagerViewModel)page.BindingContext;
             var list = d.Find<ListView>();
@@ -265,7 +244,7 @@ namespace Tests
             Assert.True(File.Exists(((FileImageSource)picture.PictureSource).File));
 
             // scan a barcode with the camera
-            Window(d, () => d.Find<Image>(i => i.Source is FileImageSource f && f.File == "grayscan.png").GestureRecognizers.OfType<TapGestureRecognizer>().First().Command.Execute(null));
+            d.Window(() => d.Find<Image>(i => i.Source is FileImageSource f && f.File == "grayscan.png").GestureRecognizers.OfType<TapGestureRecognizer>().First().Command.Execute(null));
             var pixels = new ZXing.BarcodeWriterPixelData { Format = ZXing.BarcodeFormat.CODE_128, Options = { Width = 400, Height = 100 } }.Write("6900000000028");
             ((CustomScanPage)d.Top).zxing.Analyze(pixels.Pixels, pixels.Width, pixels.Height);
             Assert.True(d.WaitUntil(() => d.Top == page && Rows(list).Length == 1 && ((GoodsQuery)Rows(list)[0]).品名 == "绿茶"));
@@ -275,12 +254,12 @@ namespace Tests
         public void J17_Goods_AddWithBarcodeCheckEditDelete()
         {
             using var d = AppDriver.SignIn();
-            var page = Open<ZiLiaoView>(d, "商品资料");
+            var page = d.Open<ZiLiaoView>("商品资料");
             var list = d.Find<ListView>();
             int n = N(d, "Goods", r => (int)r["已停用"] == 0);
             Assert.True(d.WaitUntil(() => Rows(list).Length == n));
 
-            Assert.IsType<EditGoodsView>(Window(d, () => d.Click("新增")));
+            Assert.IsType<EditGoodsView>(d.Window(() => d.Click("新增")));
             d.Named<Entry>("Entry_品名").Text = "可乐";
             d.Named<Entry>("Entry_条码").Text = "6900000000011";
             d.Named<Entry>("Entry_零售价").Text = "3";
@@ -301,7 +280,7 @@ namespace Tests
             Assert.Equal(3m, (decimal)saved["零售价"]);
             Assert.True(d.WaitUntil(() => Rows(list).Length == n + 1));
 
-            Window(d, () => Pick(list, g => ((GoodsQuery)g).品名 == "可乐"));
+            d.Window(() => Pick(list, g => ((GoodsQuery)g).品名 == "可乐"));
             Assert.Equal("6900000000059", d.Named<Entry>("Entry_条码").Text);
             d.Click("whitedelete.png");
             Assert.True(d.Showed("删除成功!"));
@@ -312,7 +291,7 @@ namespace Tests
         public void J18_GoodsCategories_TwoLevels()
         {
             using var d = AppDriver.SignIn();
-            Assert.IsType<GoodsClassManagerView>(Open<ZiLiaoView>(d, "商品分类"));
+            Assert.IsType<GoodsClassManagerView>(d.Open<ZiLiaoView>("商品分类"));
             var tops = d.Named<ListView>("list_上级分类");
             int n = N(d, "GoodsType", r => ((string)r["分类编号"]).Length == 3);
             Assert.True(d.WaitUntil(() => Rows(tops).Length == n));
@@ -350,7 +329,7 @@ namespace Tests
         public void J18_CategoryPicker_AddsAClassAndPicksIt()
         {
             using var d = AppDriver.SignIn();
-            var vm = (GoodsManagerViewModel)Open<ZiLiaoView>(d, "商品资料").BindingContext;
+            var vm = (GoodsManagerViewModel)d.Open<ZiLiaoView>("商品资料").BindingContext;
             vm.SelectGoodsClass_Command.Execute(null);
             var picker = Dialog<SelectGoodsClassView>(d);
             d.Click("确定", picker);
@@ -370,7 +349,7 @@ namespace Tests
         public void J19_Warehouses_AddStopAndRefreshCache()
         {
             using var d = AppDriver.SignIn();
-            Assert.IsType<LibManagerView>(Open<ZiLiaoView>(d, "仓库资料"));
+            Assert.IsType<LibManagerView>(d.Open<ZiLiaoView>("仓库资料"));
             var list = d.Named<ListView>("listView");
             int n = N(d, "Lib", r => (int)r["已停用"] == 0);
             Assert.True(d.WaitUntil(() => Rows(list).Length == n));
@@ -398,13 +377,13 @@ namespace Tests
         public void J20_Employees_AddEditDelete()
         {
             using var d = AppDriver.SignIn();
-            var page = Open<ZiLiaoView>(d, "员工资料");
+            var page = d.Open<ZiLiaoView>("员工资料");
             Assert.IsType<EmployeeManagerView>(page);
             var list = d.Named<ListView>("listView");
             int n = d.Records("Employee").Count;
             Assert.True(d.WaitUntil(() => Rows(list).Length == n));
 
-            Assert.IsType<EditEmployeeView>(Window(d, () => d.Click("新增")));
+            Assert.IsType<EditEmployeeView>(d.Window(() => d.Click("新增")));
             d.Click("liebiao.png");
             Assert.True(d.Showed("数据异常，请重新打开"));
             d.Named<Entry>("Entry_姓名").Text = "钱七";
@@ -412,7 +391,7 @@ namespace Tests
             Assert.True(d.WaitUntil(() => d.Top == page && Rows(list).Length == n + 1));
             Assert.Equal("男", (string)d.Records("Employee").Single(r => (string)r["姓名"] == "钱七")["性别"]);
 
-            Window(d, () => Pick(list, e => ((Employee)e).姓名 == "钱七"));
+            d.Window(() => Pick(list, e => ((Employee)e).姓名 == "钱七"));
             Assert.Equal("钱七", d.Named<Entry>("Entry_姓名").Text);
             d.Click("liebiao.png");
             Assert.True(d.Showed("确认删除此员工吗?"));
@@ -423,7 +402,7 @@ namespace Tests
         public void J23_BankAccounts_AddAndDelete()
         {
             using var d = AppDriver.SignIn();
-            Assert.IsType<BankManagerView>(Open<SheFenvelioView>(d, "银行设置"));
+            Assert.IsType<BankManagerView>(d.Open<SheFenvelioView>("银行设置"));
             var list = d.Named<ListView>("listView");
             int n = N(d, "FinanceZiChan", r => (string)r["资产类别"] == "银行");
             Assert.True(d.WaitUntil(() => Rows(list).Length == n));
@@ -449,7 +428,7 @@ namespace Tests
         public void J24_IncomeExpenseCategories_AddAndDelete()
         {
             using var d = AppDriver.SignIn();
-            Assert.IsType<JingYingFenLeiView>(Open<SheFenvelioView>(d, "经营分类"));
+            Assert.IsType<JingYingFenLeiView>(d.Open<SheFenvelioView>("经营分类"));
             var list = d.Named<ListView>("listView");
             int income = N(d, "JingYingFenLei", r => (string)r["收入或支出"] == "收入"), n = N(d, "JingYingFenLei", r => (string)r["收入或支出"] == "支出");
             Assert.True(d.WaitUntil(() => Rows(list).Length == income && Rows(list).Cast<JingYingFenLei>().All(c => c.收入或支出 == "收入")));

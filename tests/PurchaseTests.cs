@@ -15,27 +15,6 @@ namespace Tests
     /// </summary>
     public class PurchaseTests
     {
-        /// <summary>Opens a menu entry from a MainView tab as the user taps it (windows open at most one a second).</summary>
-        static Page Open<TTab>(AppDriver d, string title) where TTab : MenuTabView
-        {
-            var main = (MainView)Application.Current.MainPage;
-            var tab = main.Children.OfType<TTab>().First();
-            main.CurrentPage = tab;
-            tab.SendAppearing();
-            var list = d.Find<ListView>(root: tab);
-            var items = ((IEnumerable)list.ItemsSource).Cast<MenuButtonRight>().ToList();
-            return Window(d, () => list.NotifyRowTapped(items.FindIndex(m => m.Title == title), null));
-        }
-
-        /// <summary>Does what opens a window and waits for it on top.</summary>
-        static Page Window(AppDriver d, System.Action open)
-        {
-            var before = d.Top;
-            Thread.Sleep(1100);
-            open();
-            Assert.True(d.WaitUntil(() => d.Top != before), "no window opened: " + string.Join(" | ", d.Shown));
-            return d.Top;
-        }
 
         static void Pick(ListView list, System.Func<object, bool> match)
         {
@@ -54,7 +33,7 @@ namespace Tests
         /// <summary>On a ticket editor: 添加商品, searches the goods and taps one (then its stock record), which opens the line dialog.</summary>
         static void OpenLine(AppDriver d, string goods, string stockBatch = null)
         {
-            var picker = Window(d, () => d.Click("添加商品"));
+            var picker = d.Window(() => d.Click("添加商品"));
             var search = d.Find<SearchView>();
             search.TextValue = goods;
             search.SearchCommand.Execute(null);
@@ -82,8 +61,8 @@ namespace Tests
         {
             using (var d = AppDriver.SignIn())
             {
-                Open<KaiDanView>(d, "采购入库");
-                var editor = Window(d, () => d.Click("新增"));
+                d.Open<KaiDanView>("采购入库");
+                var editor = d.Window(() => d.Click("新增"));
                 Assert.IsType<EditPiaoView>(editor);
                 FillTicket(d, "清泉饮品批发", "矿泉水", "5");
                 var vm = (EditPiaoViewModel)editor.BindingContext;
@@ -102,8 +81,8 @@ namespace Tests
         {
             using (var d = AppDriver.SignIn())
             {
-                Open<KaiDanView>(d, "采购退货");
-                var editor = Window(d, () => d.Click("新增"));
+                d.Open<KaiDanView>("采购退货");
+                var editor = d.Window(() => d.Click("新增"));
                 Assert.IsType<EditPiaoInTuiHuoView>(editor);
                 // 手机 has two stock records in 总仓: the stock chooser comes first; a return line starts at -1
                 FillTicket(d, "默认供应商", "手机", "-1", "SN1002");
@@ -119,10 +98,10 @@ namespace Tests
         {
             using (var d = AppDriver.SignIn())
             {
-                var vm = (QueryPiaoInViewModel)Open<ChaXunView>(d, "采购入库查询").BindingContext;
+                var vm = (QueryPiaoInViewModel)d.Open<ChaXunView>("采购入库查询").BindingContext;
                 d.Find<DatePicker>().Date = new DateTime(2026, 11, 1);
                 Assert.True(d.WaitUntil(() => vm.piaoInQueries.Any(p => p.入库票ID == 101)));
-                var detail = Window(d, () => Pick(d.Find<ListView>(l => l.ItemsSource == vm.piaoInQueries), p => ((Query_PiaoIn)p).入库票ID == 101));
+                var detail = d.Window(() => Pick(d.Find<ListView>(l => l.ItemsSource == vm.piaoInQueries), p => ((Query_PiaoIn)p).入库票ID == 101));
                 Assert.True(d.WaitUntil(() => ((QueryPiaoInDetialViewModel)detail.BindingContext).Query_ZhangIns.Single().品名 == "绿茶"));
             }
         }
@@ -132,10 +111,10 @@ namespace Tests
         {
             using (var d = AppDriver.SignIn())
             {
-                var vm = (QueryZhangInViewModel)Open<ChaXunView>(d, "采购统计").BindingContext;
+                var vm = (QueryZhangInViewModel)d.Open<ChaXunView>("采购统计").BindingContext;
                 d.Find<DatePicker>().Date = new DateTime(2026, 11, 1);
                 Assert.True(d.WaitUntil(() => vm.zhangInQueries.Any(z => z.品名 == "绿茶" && z.数量 == 250m)));
-                var detail = Window(d, () => Pick(d.Find<ListView>(l => l.ItemsSource == vm.zhangInQueries), z => ((Query_ZhangIn_HuiZong)z).品名 == "绿茶"));
+                var detail = d.Window(() => Pick(d.Find<ListView>(l => l.ItemsSource == vm.zhangInQueries), z => ((Query_ZhangIn_HuiZong)z).品名 == "绿茶"));
                 Assert.True(d.WaitUntil(() => ((QueryZhangInDetialViewModel)detail.BindingContext).zhangInQuery_PiaoIns.Single().票号 == "20261118-101"));
             }
         }
@@ -145,7 +124,7 @@ namespace Tests
         {
             using (var d = AppDriver.SignIn())
             {
-                var vm = (QueryZhangInMingXiViewModel)Open<ChaXunView>(d, "采购明细查询").BindingContext;
+                var vm = (QueryZhangInMingXiViewModel)d.Open<ChaXunView>("采购明细查询").BindingContext;
                 d.Find<DatePicker>().Date = new DateTime(2026, 11, 1);
                 Assert.True(d.WaitUntil(() => vm.ZhangInQueries?.Single().供应商名称 == "清泉饮品批发"));
                 d.Find<Entry>().Text = "没有这个供应商";
@@ -159,13 +138,13 @@ namespace Tests
         {
             using (var d = AppDriver.SignIn())
             {
-                var list = Open<KaiDanView>(d, "采购入库");
-                Window(d, () => d.Click("新增"));
+                var list = d.Open<KaiDanView>("采购入库");
+                d.Window(() => d.Click("新增"));
                 FillTicket(d, "清泉饮品批发", "绿茶", "3");
                 d.Top.SendBackButtonPressed();
                 Assert.True(d.WaitUntil(() => d.Top == list));
                 Assert.Equal("草稿", (string)d.Records("PiaoIn").Last()["票状态"]);
-                var editor = Window(d, () => Pick(d.Find<ListView>(), p => ((Query_PiaoIn)p).票状态 == "草稿"));
+                var editor = d.Window(() => Pick(d.Find<ListView>(), p => ((Query_PiaoIn)p).票状态 == "草稿"));
                 var vm = (EditPiaoViewModel)editor.BindingContext;
                 Assert.True(vm.Is草稿票);
                 Assert.Equal(6m, vm.入库金额);
@@ -178,8 +157,8 @@ namespace Tests
         {
             using (var d = AppDriver.SignIn())
             {
-                Open<KaiDanView>(d, "采购入库");
-                Window(d, () => d.Click("新增"));
+                d.Open<KaiDanView>("采购入库");
+                d.Window(() => d.Click("新增"));
                 d.Click("添加商品");
                 Assert.True(d.Showed("请先选择供应商"));
                 ChooseSupplier(d, "清泉饮品批发");
@@ -191,8 +170,8 @@ namespace Tests
             }
             using (var d = AppDriver.SignIn())
             {
-                Open<KaiDanView>(d, "采购退货");
-                Window(d, () => d.Click("新增"));
+                d.Open<KaiDanView>("采购退货");
+                d.Window(() => d.Click("新增"));
                 ChooseSupplier(d, "清泉饮品批发");
                 OpenLine(d, "矿泉水");
                 d.Named<Entry>("Entry_数量").Text = "2";

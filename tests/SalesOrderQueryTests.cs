@@ -14,35 +14,6 @@ namespace Tests
     /// </summary>
     public class SalesOrderQueryTests
     {
-        /// <summary>Signs in; as on the phone, a window appears as it is pushed (before its view model starts).</summary>
-        static AppDriver SignIn(string operatorName = "管理员", string password = "")
-        {
-            var d = AppDriver.SignIn(operatorName, password);
-            Application.Current.ModalPushed += (s, e) => e.Modal.SendAppearing();
-            return d;
-        }
-
-        /// <summary>Opens a menu entry from a MainView tab as the user taps it.</summary>
-        static Page Open<TTab>(AppDriver d, string title) where TTab : MenuTabView
-        {
-            var main = (MainView)Application.Current.MainPage;
-            var tab = main.Children.OfType<TTab>().First();
-            main.CurrentPage = tab;
-            tab.SendAppearing();
-            var list = d.Find<ListView>(root: tab);
-            var items = ((IEnumerable)list.ItemsSource).Cast<MenuButtonRight>().ToList();
-            return Window(d, () => list.NotifyRowTapped(items.FindIndex(m => m.Title == title), null));
-        }
-
-        /// <summary>Does what opens a window (at most one a second), waits for it on top and lets it appear.</summary>
-        static Page Window(AppDriver d, System.Action open)
-        {
-            var before = d.Top;
-            Thread.Sleep(1100);
-            open();
-            Assert.True(d.WaitUntil(() => d.Top != before), "no window opened: " + string.Join(" | ", d.Shown));
-            return d.Top;
-        }
 
         static IList Items(ListView list) => (IList)list.ItemsSource ?? new object[0];
 
@@ -68,8 +39,8 @@ namespace Tests
         /// <summary>销售订单 → 新增订单: the order editor.</summary>
         static Page NewOrder(AppDriver d)
         {
-            Assert.IsType<PiaoOutOrderView>(Open<KaiDanView>(d, "销售订单"));
-            var editor = Window(d, () => d.Click("新增订单"));
+            Assert.IsType<PiaoOutOrderView>(d.Open<KaiDanView>("销售订单"));
+            var editor = d.Window(() => d.Click("新增订单"));
             Assert.IsType<EditPiaoOutOrderView>(editor);
             return editor;
         }
@@ -77,7 +48,7 @@ namespace Tests
         /// <summary>添加商品, searches the goods and taps the one found: the goods picker with the line dialog open.</summary>
         static Page PickGoods(AppDriver d, string keyword)
         {
-            var picker = Window(d, () => d.Click("添加商品"));
+            var picker = d.Window(() => d.Click("添加商品"));
             Assert.IsType<OrderSelectGoodsView>(picker);
             var search = d.Find<SearchView>();
             search.TextValue = keyword;
@@ -94,7 +65,7 @@ namespace Tests
         [Fact]
         public void J29_SalesOrder_CreateApproveUnapproveDelete()
         {
-            using (var d = SignIn())
+            using (var d = AppDriver.SignIn())
             {
                 var editor = NewOrder(d);
                 Assert.True(d.WaitUntil(() => d.Named<Label>("txt_顾客").Text == "零售顾客"));
@@ -122,7 +93,7 @@ namespace Tests
                 d.Click("前一天");
                 var olds = d.Named<CustomListView>("listview_Olds");
                 Assert.True(d.WaitUntil(() => Items(olds).Count == 1));
-                editor = Window(d, () => Pick(olds, 0));
+                editor = d.Window(() => Pick(olds, 0));
                 Assert.False(d.Named<Button>("Btn_审核").IsVisible);
                 d.Click("liebiao.png");
                 d.Click("反审核");
@@ -132,7 +103,7 @@ namespace Tests
                 // 草稿订单：打开后从菜单删除
                 var news = d.Named<CustomListView>("listview_News");
                 Assert.True(d.WaitUntil(() => Items(news).Count == 1));
-                Window(d, () => Pick(news, 0));
+                d.Window(() => Pick(news, 0));
                 d.Click("liebiao.png");
                 d.Click("删除");
                 Assert.True(d.WaitUntil(() => d.Top == list));
@@ -143,7 +114,7 @@ namespace Tests
         [Fact]
         public void J29_Approve_NeedsLinesAndSalesman()
         {
-            using (var d = SignIn())
+            using (var d = AppDriver.SignIn())
             {
                 NewOrder(d);
                 Assert.True(d.WaitUntil(() => d.Named<Picker>("Picker_业务员").SelectedIndex == 0));
@@ -159,7 +130,7 @@ namespace Tests
         [Fact]
         public void J29_OrderLine_QuantityPriceCartAndCustomerLock()
         {
-            using (var d = SignIn())
+            using (var d = AppDriver.SignIn())
             {
                 var editor = NewOrder(d);
                 PickGoods(d, "KQS");
@@ -198,9 +169,9 @@ namespace Tests
         [Fact]
         public void J39_SalesTickets_QueryDetailTotalsShare()
         {
-            using (var d = SignIn())
+            using (var d = AppDriver.SignIn())
             {
-                Assert.IsType<QueryPiaoOutView>(Open<ChaXunView>(d, "销售出库查询"));
+                Assert.IsType<QueryPiaoOutView>(d.Open<ChaXunView>("销售出库查询"));
                 March2024(d);
                 var list = d.Find<CustomListView>();
                 Assert.True(d.WaitUntil(() => Items(list).Count == 2));
@@ -213,7 +184,7 @@ namespace Tests
                 ((IButtonController)d.Find<Button>(b => b.Text == "数据分享", Cell(list, 1).View)).SendClicked();
                 Assert.Contains("票号：20240306-102", Xamarin.Essentials.Share.Last.Text);
 
-                Assert.IsType<QueryPiaoOutDetialView>(Window(d, () => Pick(list, 0)));
+                Assert.IsType<QueryPiaoOutDetialView>(d.Window(() => Pick(list, 0)));
                 var lines = d.Named<CustomListView>("listview_Zhang");
                 Assert.True(d.WaitUntil(() => Items(lines).Count == 2));
                 Assert.Equal("绿茶", ((ZhangOutQuery)Items(lines)[1]).品名);
@@ -223,9 +194,9 @@ namespace Tests
         [Fact]
         public void J39_J40_Totals_HideProfitWithoutRight304()
         {
-            using (var d = SignIn("营业员", "123"))
+            using (var d = AppDriver.SignIn("营业员", "123"))
             {
-                Open<ChaXunView>(d, "销售出库查询");
+                d.Open<ChaXunView>("销售出库查询");
                 // 默认（昨天到今天）没有销售单
                 Assert.True(d.Showed("没有更多数据"));
                 March2024(d);
@@ -237,7 +208,7 @@ namespace Tests
                 d.Click("<");
                 d.Click("<");
                 Assert.True(d.WaitUntil(() => d.Top is MainView));
-                Open<ChaXunView>(d, "销售统计");
+                d.Open<ChaXunView>("销售统计");
                 d.Find<Picker>(p => p.ItemsSource != null && p.ItemsSource.Contains("销售")).SelectedItem = "全部";
                 March2024(d);
                 Assert.True(d.WaitUntil(() => Items(d.Find<CustomListView>()).Count == 3));
@@ -250,9 +221,9 @@ namespace Tests
         [Fact]
         public void J40_SalesSummaryByGoods_TotalsAndTickets()
         {
-            using (var d = SignIn())
+            using (var d = AppDriver.SignIn())
             {
-                Assert.IsType<QueryZhangOutView>(Open<ChaXunView>(d, "销售统计"));
+                Assert.IsType<QueryZhangOutView>(d.Open<ChaXunView>("销售统计"));
                 d.Find<Picker>(p => p.ItemsSource != null && p.ItemsSource.Contains("销售")).SelectedItem = "全部";
                 March2024(d);
                 var list = d.Find<CustomListView>();
@@ -263,7 +234,7 @@ namespace Tests
                 Assert.True(HasButton(d, "销售总金额：34.6"));
 
                 var row = Items(list).Cast<ZhangOutQueryHuiZong>().ToList().FindIndex(g => g.品名 == "矿泉水");
-                Assert.IsType<QueryPiao_ZhangOutDetialView>(Window(d, () => Pick(list, row)));
+                Assert.IsType<QueryPiao_ZhangOutDetialView>(d.Window(() => Pick(list, row)));
                 var tickets = d.Named<CustomListView>("listview_Zhang");
                 Assert.True(d.WaitUntil(() => Items(tickets).Count == 1));
                 Assert.Equal("张三超市", ((ZhangOutQueryHuiZong_MingXi)Items(tickets)[0]).顾客名称);
@@ -273,9 +244,9 @@ namespace Tests
         [Fact]
         public void J41_OwnSalesLines()
         {
-            using (var d = SignIn())
+            using (var d = AppDriver.SignIn())
             {
-                Assert.IsType<QueryZhangOutMingXiView>(Open<ChaXunView>(d, "销售明细查询"));
+                Assert.IsType<QueryZhangOutMingXiView>(d.Open<ChaXunView>("销售明细查询"));
                 March2024(d);
                 var list = d.Find<CustomListView>();
                 // 只列出本操作员（管理员）的销售明细，营业员的那张不在内
@@ -287,9 +258,9 @@ namespace Tests
         [Fact]
         public void J42_SalesOrders_QueryTotalsDetail()
         {
-            using (var d = SignIn())
+            using (var d = AppDriver.SignIn())
             {
-                Assert.IsType<QueryPiaoOutOrderView>(Open<ChaXunView>(d, "销售订单查询"));
+                Assert.IsType<QueryPiaoOutOrderView>(d.Open<ChaXunView>("销售订单查询"));
                 d.Find<Picker>(p => p.ItemsSource != null && p.ItemsSource.Contains("待发货")).SelectedItem = "已审核";
                 March2024(d);
                 var list = d.Find<CustomListView>();
@@ -298,7 +269,7 @@ namespace Tests
                 Menu(d, "合计信息");
                 Assert.True(HasButton(d, "订单总金额：33"));
 
-                Assert.IsType<QueryPiaoOutOrderDetailView>(Window(d, () => Pick(list, 0)));
+                Assert.IsType<QueryPiaoOutOrderDetailView>(d.Window(() => Pick(list, 0)));
                 var lines = d.Named<CustomListView>("listview_Zhang");
                 Assert.True(d.WaitUntil(() => Items(lines).Count == 2));
             }
@@ -307,15 +278,15 @@ namespace Tests
         [Fact]
         public void J43_SalesOrderSummaryByGoods_Detail()
         {
-            using (var d = SignIn())
+            using (var d = AppDriver.SignIn())
             {
-                Assert.IsType<QueryZhangOutOrderView>(Open<ChaXunView>(d, "销售订单统计"));
+                Assert.IsType<QueryZhangOutOrderView>(d.Open<ChaXunView>("销售订单统计"));
                 March2024(d);
                 var list = d.Named<CustomListView>("ZhangOutListView");
                 Assert.True(d.WaitUntil(() => Items(list).Count == 2));
 
                 var row = Items(list).Cast<Query_ZhangOutOrder_HuiZong>().ToList().FindIndex(g => g.品名 == "绿茶");
-                Assert.IsType<QueryZhangOutOrderDetailView>(Window(d, () => Pick(list, row)));
+                Assert.IsType<QueryZhangOutOrderDetailView>(d.Window(() => Pick(list, row)));
                 var lines = d.Find<CustomListView>();
                 Assert.True(d.WaitUntil(() => Items(lines).Count == 1));
                 d.Click("菜单");

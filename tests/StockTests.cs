@@ -33,14 +33,7 @@ namespace Tests
         static void Run(System.Action<AppDriver> test, string operatorName = "管理员", string password = "")
         {
             using (var d = AppDriver.SignIn(operatorName, password))
-            {
-                try { test(d); }
-                finally
-                {
-                    for (int i = 0; i < 10 && Application.Current.MainPage.Navigation.ModalStack.Count > 0; i++)
-                        Service_界面跳转.CloseWindows().Wait();
-                }
-            }
+                test(d);
         }
 
         /// <summary>A new window opens at most once a second (Service_界面跳转 drops quicker ones as double taps).</summary>
@@ -281,10 +274,14 @@ namespace Tests
         static string[] HeJi(AppDriver d)
         {
             OpenMenu(d, "查询", "库存查询");
+            var list = d.Find<ListView>(l => l.ItemsSource is IList);
+            Assert.True(d.WaitUntil(() => Items(list).Count > 0));
             d.Click("liebiao.png");
             d.Click("合计信息", Dialog(d));
-            Assert.True(Dialog(d) != null, string.Join(" | ", d.Shown));
-            return AppDriver.Descendants(Dialog(d)).OfType<Button>().Select(b => b.Text).ToArray();
+            string[] lines = null;
+            Assert.True(d.WaitUntil(() => (lines = AppDriver.Descendants(Dialog(d)).OfType<Button>().Select(b => b.Text).ToArray()).Any(l => l.StartsWith("总数量"))),
+                string.Join(" | ", d.Shown));
+            return lines;
         }
 
         [Fact]
