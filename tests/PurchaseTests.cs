@@ -179,5 +179,26 @@ namespace Tests
                 Assert.True(d.Showed("数量应小于零"));
             }
         }
+
+        [Fact]
+        public void J30_PurchaseInLine_BatchAddSerials()
+        {
+            using (var d = AppDriver.SignIn())
+            {
+                d.Open<KaiDanView>("采购入库");
+                d.Window(() => d.Click("新增"));
+                ChooseSupplier(d, "清泉饮品批发");
+                OpenLine(d, "矿泉水");
+                var line = (EditZhangInViewModel)d.Named<Entry>("Entry_数量").BindingContext;
+                d.Window(() => d.Click("序列号"));
+                Thread.Sleep(1100);
+                d.Click("piliangadd.png");
+                d.Named<Editor>("txt_序列号").Text = "A1\nA2\nA3";
+                d.Click("确定", d.Find<PiLiangAddSerialView>());
+                d.Click("确认添加");
+                Assert.True(d.WaitUntil(() => line.InZhangInfo.序列号 == ",A1,A2,A3,"));
+                Assert.Equal(3m, line.InZhangInfo.数量);
+            }
+        }
     }
 }

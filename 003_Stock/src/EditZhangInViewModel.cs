@@ -1,5 +1,6 @@
 using Business;
 using Frame;
+using System.Collections.ObjectModel;
 using System.Windows.Input;
 using Xamarin.Forms;
 
@@ -21,6 +22,14 @@ namespace Stock
 
         bool _IsModification;
         public bool IsModification { get { return _IsModification; } set { _IsModification = value; OnPropertyChanged("IsModification"); } }
+
+        public ICommand AddSerialNumber_Command => new Command(async () =>
+        {
+            await Service_界面跳转.ShowWindows(typeof(AddSerialNumberViewModel),
+                new AddSerialNumberViewModel.AddXLHParameter(InZhangInfo.序列号, InZhangInfo.数量, AddSerialNumberViewModel.Type_开票方式.采购入库),
+                false,
+                "序列号");
+        });
 
         public ICommand SaveZhangIn_Command => new Command(async () =>
         {
@@ -52,8 +61,24 @@ namespace Stock
             MessagingCenter.Send(this, "DeleteZhangIn", InZhangInfo);
         });
 
+        public override bool OnEvent_关闭页()
+        {
+            MessagingCenter.Unsubscribe<AddSerialNumberViewModel, ObservableCollection<AddSerialNumberViewModel.SerialListData>>(this, "AddSerialNumber");
+            return true;
+        }
+
         public override void InitializeAsync(object navigationData)
         {
+            MessagingCenter.Subscribe<AddSerialNumberViewModel, ObservableCollection<AddSerialNumberViewModel.SerialListData>>(this, "AddSerialNumber", (sender, arg) =>
+            {
+                string res = ",";
+                foreach (var itm in arg)
+                {
+                    res += itm.SerialNumber + ",";
+                }
+                InZhangInfo.序列号 = res;
+                InZhangInfo.数量 = arg.Count;
+            });
             if (navigationData is AddInitParameter p)
             {
                 InZhangInfo = new Query_ZhangIn
