@@ -47,6 +47,8 @@ namespace Tests
         /// <summary>Waits until the list on the top page has n rows.</summary>
         static bool Rows(AppDriver d, int n) => d.WaitUntil(() => Cells(d.Find<ListView>()).Count == n);
 
+        static decimal Balance(AppDriver d, string account) => (decimal)d.Records("FinanceZiChan").Single(r => (string)r["名称"] == account)["金额"];
+
         static bool Shows(AppDriver d, string text) => d.WaitUntil(() => AppDriver.Descendants(d.Top).OfType<Label>().Any(l => l.Text == text));
 
         [Fact]
@@ -101,6 +103,7 @@ namespace Tests
             using (var d = AppDriver.SignIn())
             {
                 Open<YingShou_GuKeManagerView>(d, "应收管理");
+                Assert.Equal("张三超市", d.Find<ListView>().ItemsSource.Cast<CustomerQuery>().Single().顾客名称);
                 Pick(d, d.Find<ListView>(), c => c.顾客名称 == "张三超市");
                 Assert.True(d.WaitUntil(() => d.Top is YingShou_PiaoManagerView) && Rows(d, 1));
 
@@ -126,10 +129,13 @@ namespace Tests
                 var paid = d.Records("ShouFuKuan").Single();
                 Assert.Equal(150m, (decimal)paid["总金额"]);
                 Assert.Equal(201, (int)paid["票明细"][0]["票ID"]);
+                Assert.Equal(2, (int)paid["顾客ID"]);
+                Assert.Equal(1150m, Balance(d, "现金"));
 
-                // 收款纪录 from the ticket window's menu
+                // the ticket owes what is left; 收款纪录 from the ticket window's menu
                 Pick(d, d.Find<ListView>(), c => c.顾客名称 == "张三超市");
-                Assert.True(d.WaitUntil(() => d.Top is YingShou_PiaoManagerView));
+                Assert.True(d.WaitUntil(() => d.Top is YingShou_PiaoManagerView) && Rows(d, 1));
+                Assert.Equal(50m, ((YingShou_PiaoManagerViewModel)d.Top.BindingContext).piaoOuts.Single().欠款额);
                 Thread.Sleep(1100);
                 d.Click("liebiao.png");
                 d.Click("收款纪录");
@@ -143,7 +149,8 @@ namespace Tests
         {
             using (var d = AppDriver.SignIn())
             {
-                Open<YingFu_SupplierManagerView>(d, "应付管理");
+                var list = (YingFu_SupplierManagerViewModel)Open<YingFu_SupplierManagerView>(d, "应付管理").BindingContext;
+                Assert.Equal("清泉饮品批发", list.suppliers.Single().名称);
                 Pick(d, d.Find<ListView>(), s => s.名称 == "清泉饮品批发");
                 Assert.True(d.WaitUntil(() => d.Top is YingFu_PiaoManagerView) && Rows(d, 1));
                 AppDriver.Tap(d.Find<Frame.CheckBox>(root: Cells(d.Find<ListView>())[0].View));
@@ -165,6 +172,9 @@ namespace Tests
                 var paid = d.Records("ShouFuKuan").Single();
                 Assert.Equal(300m, (decimal)paid["总金额"]);
                 Assert.Equal("现金", (string)paid["收款明细"][0]["付款方式"]);
+                Assert.Equal(2, (int)paid["供应商ID"]);
+                Assert.Equal(700m, Balance(d, "现金"));
+                Assert.True(d.WaitUntil(() => list.suppliers.Count == 0));
             }
         }
 
@@ -173,7 +183,7 @@ namespace Tests
         {
             using (var d = AppDriver.SignIn())
             {
-                Open<YuShou_GukeManagerView>(d, "预收管理");
+                var list = (YuShou_GukeManagerViewModel)Open<YuShou_GukeManagerView>(d, "预收管理").BindingContext;
                 Pick(d, d.Find<ListView>(), c => c.顾客名称 == "张三超市");
                 Assert.True(d.WaitUntil(() => d.Top is YuShou_ShouKuanView) && Shows(d, "张三超市"));
 
@@ -186,6 +196,8 @@ namespace Tests
                 var paid = d.Records("ShouFuKuan").Single();
                 Assert.Equal(500m, (decimal)paid["总金额"]);
                 Assert.Equal(2, (int)paid["顾客ID"]);
+                Assert.Equal(1500m, Balance(d, "现金"));
+                Assert.True(d.WaitUntil(() => list.customers.Single(c => c.顾客ID == 2).预收款 == 500));
             }
         }
 
@@ -211,6 +223,13 @@ namespace Tests
                 Cells(list)[0].ContextActions.Single(m => m.Text == "作废").Command.Execute(1);
                 Assert.True(d.Showed("已作废!"));
                 Assert.Equal("是", (string)d.Records("ZiJinLiuShui").Single(r => (int)r["费用记录ID"] == 1)["已作废"]);
+                Assert.True(d.WaitUntil(() => vm.ZiJinLiuShuis.Count == 0));
+
+                // the void gave the rent back; the detail is counted from the stock, the tickets' debts and the accounts
+                d.Click("资产");
+                Assert.True(Shows(d, "1300"));
+                AppDriver.Tap(d.Find<Label>(l => l.Text == "查看更多详细资金"));
+                Assert.True(Shows(d, "1990") && Shows(d, "8190"));
             }
         }
 
@@ -232,6 +251,8 @@ namespace Tests
                 var row = d.Records("ZiJinLiuShui").Single(r => (decimal)r["金额"] == 88);
                 Assert.Equal("其他收入", (string)row["经营分类"]);
                 Assert.Equal("现金", (string)row["资产分类"]);
+                Open<ZiJinGuanLiView>(d, "资金管理");
+                Assert.True(Shows(d, "1088"));
             }
         }
 
@@ -253,6 +274,8 @@ namespace Tests
                 d.Click("保存");
                 Assert.True(d.WaitUntil(() => d.Top == page));
                 Assert.True(d.WaitUntil(() => vm.ZiJinLiuShuis.Any(r => r.金额 == 66)));
+                d.Click("资产");
+                Assert.True(Shows(d, "934"));
             }
         }
 
@@ -278,6 +301,8 @@ namespace Tests
                 Assert.Equal(1, (int)row["从资产分类ID"]);
                 Assert.Equal(100m, (decimal)row["金额"]);
                 Assert.False(d.Find<TopTitleButtonView>(root: page).IsShowDialog);
+                d.Click("资产");
+                Assert.True(Shows(d, "900") && Shows(d, "5100"));
             }
         }
 

@@ -11,7 +11,7 @@ using Newtonsoft.Json.Linq;
 
 namespace StandIn
 {
-    public sealed class Store
+    public sealed partial class Store
     {
         public const string CardRefusal = "卡号验证失败：授权服务器不可用";
 
@@ -36,7 +36,7 @@ namespace StandIn
             "pandian|PanDian|盘点ID|状态|PanDianDetail|盘点明细ID||已审核", "pandiandetail|PanDianDetail|盘点明细ID",
             "nowlib|NowLib|库存ID", "nowlibyujing|Goods|商品ID", "setjifen|SetJiFen|设置ID", "jifenbianhua|JiFenBianHua|兑现记录ID",
             "financezichan|FinanceZiChan|资产分类ID|资产类别", "shoukuanfangshi|FinanceZiChan|资产分类ID", "fukuanfangshi|FinanceZiChan|资产分类ID",
-            "jingyingfenlei|JingYingFenLei|经营分类ID|收入或支出", "zijinliushui|ZiJinLiuShui|费用记录ID", "jishourufenveliochu|ZiJinLiuShui|费用记录ID", "jiliuzhuan|ZiJinLiuShui|费用记录ID", "zijinmingxi|ZiJinMingXi|",
+            "jingyingfenlei|JingYingFenLei|经营分类ID|收入或支出", "zijinliushui|ZiJinLiuShui|费用记录ID", "jishourufenveliochu|ZiJinLiuShui|费用记录ID", "jiliuzhuan|ZiJinLiuShui|费用记录ID",
             "yingshou|ShouFuKuan|收付款ID", "yingfu|ShouFuKuan|收付款ID", "yushou|ShouFuKuan|收付款ID", "shoukuanjilu|ShouFuKuan|收付款ID",
             "daysalereport|DaySaleReport|-", "monthsalereport|MonthSaleReport|-",
         }.Select(s => s.Split('|')).ToDictionary(a => a[0], a => new Noun
@@ -164,7 +164,10 @@ namespace StandIn
                     }
                 case "query_PanDianDetail": return CountLines(p);
                 case "save_PanDianDetail": return SaveCounts(p);
-                case "cancel_ZiJinLiuShui": Find(Nouns["zijinliushui"], p["feiYongID"])["已作废"] = "是"; return true;
+                case "cancel_ZiJinLiuShui": return Void(Find(Nouns["zijinliushui"], p["feiYongID"]));
+                case "save_JiShouRuFenvelioChu": case "save_JiLiuZhuan": return Post(name, p);
+                case "shenHe_YingShou": case "shenHe_YingFu": case "shenHe_YuShou": return Pay(name, p);
+                case "query_ZiJinMingXi": return Assets(p);
                 case "ClearData":
                     foreach (var t in S(p, "types").Split(','))
                         foreach (var m in Cleared.Split(',').Select(x => x.Split('=')).Where(x => x[0] == t.Trim())) C(m[1]).Clear();
@@ -218,6 +221,7 @@ namespace StandIn
             var list = Filter(n, p);
             if (open) list = list.Where(r => (string)r[n.Type] != n.Approved);
             if (key == "nowlibyujing") list = list.Where(r => Num(r["数量"]) < Num(r["预警下限"]));
+            list = Narrow(n, p, list);
             if (huiZong) list = list.GroupBy(r => (string)r["商品ID"]).Select(g => Merge((JObject)g.First().DeepClone(), Sum(g)));
             if (heji) return Sum(list);
             if (n.Id == "") return list.FirstOrDefault()?.DeepClone() ?? new JObject();
