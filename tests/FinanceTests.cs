@@ -229,7 +229,8 @@ namespace Tests
                 d.Click("资产");
                 Assert.True(Shows(d, "1300"));
                 AppDriver.Tap(d.Find<Label>(l => l.Text == "查看更多详细资金"));
-                Assert.True(Shows(d, "1990") && Shows(d, "8190"));
+                var stock = d.Records("NowLib").Sum(r => (decimal)r["数量"] * (decimal)r["进价"]);
+                Assert.True(Shows(d, stock.ToString("0.##")) && Shows(d, (1300 + 5000 + stock + 200 - 300).ToString("0.##")));
             }
         }
 
