@@ -635,22 +635,21 @@ namespace Stock
         /// <summary>
         /// True when any saved operator field, or the chosen gender, differs from the loaded
         /// snapshot; with no snapshot, as for a new operator, it is always true. Name, contact,
-        /// notes and disabled flag are compared with Equals on the edited value, so a null in one
-        /// of those edited fields throws.
+        /// notes and disabled flag are compared as texts, a missing one equal to an empty one.
         /// </summary>
         public bool IsModifyData()
         {
             if (OperatorData初始数据 == null)
                 return true;
-            if (!OperatorData.姓名.Equals(OperatorData初始数据.姓名))
+            if ((OperatorData.姓名 ?? "") != (OperatorData初始数据.姓名 ?? ""))
                 return true;
-            if (!OperatorData.联系方式.Equals(OperatorData初始数据.联系方式))
+            if ((OperatorData.联系方式 ?? "") != (OperatorData初始数据.联系方式 ?? ""))
                 return true;
             if (OperatorData.销售优惠限额 != OperatorData初始数据.销售优惠限额)
                 return true;
-            if (!OperatorData.备注.Equals(OperatorData初始数据.备注))
+            if ((OperatorData.备注 ?? "") != (OperatorData初始数据.备注 ?? ""))
                 return true;
-            if (!OperatorData.是否停用.Equals(OperatorData初始数据.是否停用))
+            if ((OperatorData.是否停用 ?? "") != (OperatorData初始数据.是否停用 ?? ""))
                 return true;
             if (!Genders_Now.Equals(OperatorData初始数据.性别))
                 return true;
