@@ -101,7 +101,7 @@ namespace Tests
         {
             var p = new JObject
             {
-                ["piao"] = new JObject { ["顾客ID"] = customer, ["仓库ID"] = 1, ["销售方式"] = kind, ["业务员"] = "李四", ["日期"] = System.DateTime.Today.ToString("s") },
+                ["piao"] = new JObject { ["顾客ID"] = customer, ["仓库ID"] = 1, ["销售方式"] = kind, ["业务员"] = "李四", ["日期"] = System.DateTime.Today.ToString("s"), ["时间"] = "2000-01-01T10:25:40" },
                 ["zhangs"] = new JArray(new JObject { ["商品ID"] = goods, ["仓库ID"] = 1, ["数量"] = quantity, ["卖价"] = price, ["进价"] = 1, ["销售金额"] = quantity * price }),
             };
             int id = (int)d.Server.Store.Handle("save_PiaoOut", p)["Result_Data"];
@@ -203,14 +203,16 @@ namespace Tests
                     Menu(d, "打印");
                     Saw(d, "请先设置打印机");
 
-                    global_Set.Instance.printerConfig = new PrinterConfig { 纸型 = "58mm", 表头 = "示例商店", 表尾 = "谢谢惠顾", 是否显示顾客名称 = true };
+                    // The ticket has no 备注 or 付款方式; they print as empty.
+                    global_Set.Instance.printerConfig = new PrinterConfig { 纸型 = "58mm", 表头 = "示例商店", 表尾 = "谢谢惠顾", 是否显示顾客名称 = true, 是否显示付款方式 = true, 是否显示单据备注 = true };
                     lock (Phone.Printed) Phone.Printed.Clear();
                     Menu(d, "打印");
                     Assert.True(d.WaitUntil(() => Phone.Printed.Count == 1));
                     Assert.Contains("绿茶", Phone.Printed[0]);
                     Assert.Contains("张三超市", Phone.Printed[0]);
+                    Assert.Contains("10:25", Phone.Printed[0]);
 
-                    // A return ticket prints the same way from its own editor.
+                    // A return ticket prints the same way from its own editor (its missing 收款员 as empty).
                     Seed(d, true, "销售退货", -1);
                     Service_界面跳转.CloseWindows().Wait();
                     Service_界面跳转.CloseWindows().Wait();

@@ -308,7 +308,7 @@ namespace Stock
             PrintUtil printUtil_one = null;
             printUtil_one = new PrintUtil(global_Set.Instance.printerConfig);
             printUtil_one.addItem("日期", this.outpiao.日期.ToString());
-            printUtil_one.addItem("时间", this.outpiao.时间.Hour.ToString() + ":" + this.outpiao.时间.Second.ToString());
+            printUtil_one.addItem("时间", this.outpiao.时间.Hour.ToString() + ":" + this.outpiao.时间.Minute.ToString("00"));
             printUtil_one.addItem("票号", this.outpiao.票号);
             if (global_Set.Instance.printerConfig.是否显示顾客名称)
             {

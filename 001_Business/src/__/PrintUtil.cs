@@ -150,13 +150,13 @@ namespace Business.公共
         }
         /// <summary>
         /// ASCII encoding turns every non-ASCII character into '?' (63), so a wide character counts
-        /// as 2 columns. A literal '?' in the input also counts as 2. A null input throws.
+        /// as 2 columns. A literal '?' in the input also counts as 2. A null input counts as empty.
         /// </summary>
         public static int GetStrLength(string inputstring)
         {
             ASCIIEncoding asciiEncoding = new ASCIIEncoding();
             int charLength = 0;
-            byte[] array = asciiEncoding.GetBytes(inputstring);
+            byte[] array = asciiEncoding.GetBytes(inputstring ?? "");
             foreach (byte c in array)
             {
                 if ((int)c == 63)
