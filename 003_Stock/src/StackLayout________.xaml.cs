@@ -86,6 +86,7 @@ namespace Stock
             entity.成本核算方式 = this.成本核算方式_Now;
             entity.is启用库存区分供应商 = this.is启用库存区分供应商;
             entity.is允许销售产生负库存 = this.is允许负库存;
+            entity.is连锁模式 = this.is连锁模式;
             BizResult<bool> bizResult = Business.Biz_所有业务.sys_系统设置.Save_系统设置(entity, global_Set.Instance.benJiHao);
             if (!string.IsNullOrEmpty(bizResult.ErrorMessage))
             {
@@ -111,14 +112,12 @@ namespace Stock
             global_Set.Instance.seriviceGlobalSet.成本核算方式 = this.成本核算方式_Now;
             global_Set.Instance.seriviceGlobalSet.is启用库存区分供应商 = this.is启用库存区分供应商;
             global_Set.Instance.seriviceGlobalSet.is允许销售产生负库存 = this.is允许负库存;
+            global_Set.Instance.seriviceGlobalSet.is连锁模式 = this.is连锁模式;
             // IsHistoryPrice and 入库价格输入方式_Now are held only on global_Set.Instance; they are not
             // part of the entity sent to Save_系统设置.
             global_Set.Instance.IsHistoryPrice = is历史价优先;
             global_Set.Instance.入库价格输入方式_Now = this.入库价格输入方式_Now;
             
-            // This reads the global is连锁模式, not the screen's toggle, and the save above never
-            // writes is连锁模式 into the entity or the globals, so the warehouse ID follows the
-            // previously loaded mode. When that mode is on and Lib_Now is null, this line throws.
             if (global_Set.Instance.seriviceGlobalSet.is连锁模式)
             {
                 global_Set.Instance.ChainModeLibID = Lib_Now.仓库ID;
