@@ -90,6 +90,15 @@ namespace Tests
                 Assert.True(d.WaitUntil(() => d.Top is OperatorView && Items(list).Count == 3));
                 Assert.Equal("否", (string)Operator(d, "收银员")["是否停用"]);
 
+                // Added without 联系方式 or 备注, it can be edited.
+                Pause();
+                Tap(list, o => ((Operator)o).姓名 == "收银员");
+                Assert.True(d.WaitUntil(() => d.Top is EditOperatorView && ((EditOperatorViewModel)d.Top.BindingContext).List初始数据.Count > 0));
+                Entry(d, "备注").Text = "新来的";
+                d.Click("保存");
+                Assert.True(d.WaitUntil(() => d.Top is OperatorView));
+                Assert.Equal("新来的", (string)Operator(d, "收银员")["备注"]);
+
                 Pause();
                 Tap(list, o => ((Operator)o).姓名 == "营业员");
                 Assert.True(d.WaitUntil(() => d.Top is EditOperatorView));
@@ -253,6 +262,13 @@ namespace Tests
                 d.Click("保存");
                 Assert.True(d.Showed("启用连锁模式时，必须选择一个仓库"));
                 Assert.True(d.Top is SystemSetupView);
+                var libs = d.Find<Picker>(p => p.Title == "仓库");
+                libs.SelectedItem = libs.ItemsSource.Cast<Lib>().Single(l => l.仓库名称 == "门店仓");
+                d.Click("保存");
+                Assert.True(d.Showed("保存成功!"));
+                Assert.True(d.WaitUntil(() => d.Top is MainView));
+                Assert.True((bool)d.Records("SysSetting")[0]["is连锁模式"]);
+                Assert.Equal(2, global_Set.Instance.ChainModeLibID);
             }
         }
 
