@@ -133,9 +133,11 @@ namespace Tests
                 var warning = vm.List_库存.Single(m => m.ServiceRightID == 329);
                 Assert.False(warning.IsShowMain);
                 warning.IsShowMain = true;
+                vm.List_业务.Single(m => m.Title == "进价利润查看权").IsShowMain = true;
                 d.Click("保存");
                 Assert.True(d.Showed("保存成功!修改的权限下次登录后生效"));
                 Assert.True(Holds(d, 2, 329));
+                Assert.True(Holds(d, 2, 304));
             }
         }
 
@@ -182,10 +184,12 @@ namespace Tests
                 Assert.False(warning.IsShowMain);
                 Assert.True(vm.List_销售.Single(m => m.ServiceRightID == 242).IsShowMain);
                 warning.IsShowMain = true;
+                vm.List_业务.Single(m => m.Title == "进价利润查看权").IsShowMain = true;
                 d.Click("保存");
                 Assert.True(d.Showed("保存成功！下次登录后生效！"));
                 Assert.True(d.WaitUntil(() => d.Top is MainView));
                 Assert.True(Holds(d, 2, 329));
+                Assert.True(Holds(d, 2, 304));
                 Assert.True(Holds(d, 2, 242));
             }
         }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using Business;
 using Frame;
@@ -55,16 +56,35 @@ namespace Tests
         static void SetHomeTiles(params int[] ids) =>
             Biz_操作员和权限.Instance.Set_ShouYe_MenubuttonRight(ids.Select(id => Biz_操作员和权限.Instance.AllMenuButtonRight.First(m => m.MenubuttonRightID == id)).ToList());
 
+        /// <summary>A restart: the app's memory starts afresh, what the phone keeps in its files stays.</summary>
+        static void Restart()
+        {
+            var fresh = new Biz_操作员和权限();
+            foreach (var field in typeof(Biz_操作员和权限).GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+                field.SetValue(Biz_操作员和权限.Instance, field.GetValue(fresh));
+            Base_GlobalSet._instant = (Base_GlobalSet)Activator.CreateInstance(typeof(Base_GlobalSet), true);
+        }
+
         [Fact]
         public void J1_SignIn_RemembersThePassword()
         {
-            using var d = AppDriver.OnLoginView();
-            AppDriver.Tap(d.Named<Frame.CheckBox>("Check_记住密码"));
-            d.Login("营业员", "123");
+            using (var d = AppDriver.OnLoginView())
+            {
+                AppDriver.Tap(d.Named<Frame.CheckBox>("Check_记住密码"));
+                d.Login("营业员", "123");
+                Assert.True(d.WaitUntil(() => Application.Current.MainPage is MainView));
+                Assert.Equal("营业员", Biz_操作员和权限.Instance.nowOperator.姓名);
+            }
 
-            Assert.True(d.WaitUntil(() => Application.Current.MainPage is MainView));
-            Assert.Equal("营业员", Biz_操作员和权限.Instance.nowOperator.姓名);
-            Assert.Equal("123", Biz_操作员和权限.Instance.OperatorPasses.Single(p => p.操作员名称 == "营业员").操作员密码);
+            // After a restart, picking 营业员 fills the remembered password.
+            Restart();
+            using (var d = AppDriver.OnLoginView())
+            {
+                AppDriver.Tap(d.Named<Frame.CheckBox>("Check_记住密码"));
+                var picker = d.Named<Picker>("operPicker");
+                picker.SelectedItem = picker.ItemsSource.Cast<Operator>().Single(o => o.姓名 == "营业员");
+                Assert.Equal("123", d.Find<Entry>(e => e.IsPassword).Text);
+            }
         }
 
         [Fact]

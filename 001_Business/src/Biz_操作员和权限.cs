@@ -1,4 +1,5 @@
 using Frame;
+using Newtonsoft.Json;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
@@ -14,20 +15,39 @@ namespace Business
 
         const string 首页按钮Key = "ShouYe_MenuButtonRight";
         const string 默认首页按钮 = "8,9,22,20,1,3,5,18,43";
+        const string 操作员密码Key = "OperatorPasses";
 
         public Operator nowOperator { get; set; }
 
         public IList<Operator> operators { get; set; }
 
-        public ObservableCollection<OperatorPass> OperatorPasses { get; set; }
+        /// <summary>
+        /// 记住的操作员密码（本机保存）
+        /// </summary>
+        public ObservableCollection<OperatorPass> OperatorPasses
+        {
+            get { return JsonConvert.DeserializeObject<ObservableCollection<OperatorPass>>(Base_GlobalSet._instant.GetValueOrDefault(操作员密码Key, "")); }
+            set { Base_GlobalSet._instant.AddOrUpdateValue(操作员密码Key, JsonConvert.SerializeObject(value)); }
+        }
 
         public IList<OperatorRight> operatorRightList { get; set; }
 
         /// <summary>
-        /// 全部菜单：每个按名字打开的界面一条（标题、视图模型、分组、服务端权限ID）
+        /// 全部菜单：每个按名字打开的界面一条（标题、视图模型、分组、服务端权限ID）；业务权限各一条（名称、服务端权限ID）
         /// </summary>
         public IList<MenuButtonRight> AllMenuButtonRight { get; } = new List<MenuButtonRight>
         {
+            业务(51, "修改销售价权", 15),
+            业务(52, "日期修改权", 235),
+            业务(53, "低于进价销售权", 261),
+            业务(54, "财务记录作废权", 292),
+            业务(55, "赠品销售权", 298),
+            业务(56, "进价利润查看权", 304),
+            业务(57, "低于普通限价销售权", 319),
+            业务(58, "表格工具使用权", 320),
+            业务(59, "全仓库查询权", 321),
+            业务(60, "单据反审核权", 325),
+            业务(61, "单据审核权", 333),
             菜单(1, "商品资料", "Stock.GoodsManagerViewModel, Stock", MenuButtonType.资料, MenuButtonType2.资料管理, 267),
             菜单(2, "商品分类", "Stock.GoodsClassManagerViewModel, Stock", MenuButtonType.资料, MenuButtonType2.资料管理, 366),
             菜单(3, "顾客", "Stock.CustomerViewModel, Stock", MenuButtonType.资料, MenuButtonType2.资料管理, 270),
@@ -79,6 +99,11 @@ namespace Business
         static MenuButtonRight 菜单(int id, string title, string viewModel, MenuButtonType type, MenuButtonType2 type2, int serviceRightID)
         {
             return new MenuButtonRight { MenubuttonRightID = id, Title = title, ViewModel = viewModel, ButtonType = type, ButtonType2 = type2, MenuButton_菜单或业务 = MenuButton_菜单或业务.菜单, ServiceRightID = serviceRightID };
+        }
+
+        static MenuButtonRight 业务(int id, string title, int serviceRightID)
+        {
+            return new MenuButtonRight { MenubuttonRightID = id, Title = title, MenuButton_菜单或业务 = MenuButton_菜单或业务.业务, ServiceRightID = serviceRightID };
         }
 
         /// <summary>
