@@ -190,6 +190,17 @@ namespace Tests
 
         public JArray Records(string collection) => Server.Store.Records(collection);
 
+        /// <summary>The stock (NowLib) the server holds of a goods, in one warehouse or (0) in all.</summary>
+        public decimal Stock(int goods, int lib = 0) =>
+            Records("NowLib").Where(r => (int)r["商品ID"] == goods && (lib == 0 || (int)r["仓库ID"] == lib)).Sum(r => (decimal)r["数量"]);
+
+        /// <summary>Closes the open windows down to MainView.</summary>
+        public void Home()
+        {
+            for (int i = 0; !(Top is MainView) && i < 20; i++)
+                Service_界面跳转.CloseWindows().Wait();
+        }
+
         /// <summary>Closes the windows left open (their view models stop listening), then stops the server.</summary>
         public void Dispose()
         {

@@ -54,10 +54,24 @@ namespace Tests
         {
             using (var d = AppDriver.SignIn())
             {
-                var page = Open<JinXiaoCunView>(d, "进销存统计");
                 var from = DateTime.Now.Date.AddMonths(-1);
-                var sales = d.Records("PiaoOut").Where(r => (DateTime)r["日期"] >= from).Sum(r => (decimal)r["销售金额"]);
-                Assert.True(Shows(d, "销售金额：" + sales.ToString("0.##")));
+                var seeded = d.Records("PiaoOut").Where(r => (DateTime)r["日期"] >= from).ToList();
+                var bought = d.Records("PiaoIn").Where(r => (DateTime)r["日期"] >= from && (string)r["入库方式"] == "采购入库").Sum(r => (decimal)r["入库金额"]);
+                // Through the app: a purchase of 18 矿泉水 at 1, a sale of 4 绿茶 at 3 (cost 2 each), and a draft sale, which does not count.
+                d.Open<KaiDanView>("采购入库");
+                d.Window(() => d.Click("新增"));
+                PurchaseTests.FillTicket(d, "清泉饮品批发", "矿泉水", "18");
+                d.Click("审核");
+                Assert.True(d.Showed("审核成功"));
+                d.Home();
+                SalesTests.Sell(d, "LC", "4");
+                SalesTests.Sell(d, "LC", "1", false);
+                Assert.Equal("草稿", (string)d.Records("PiaoOut").Last()["票状态"]);
+
+                var page = Open<JinXiaoCunView>(d, "进销存统计");
+                Assert.True(Shows(d, "销售金额：" + (seeded.Sum(r => (decimal)r["销售金额"]) + 12).ToString("0.##")));
+                Assert.True(Shows(d, "利润：" + (seeded.Sum(r => (decimal)r["利润"]) + 4).ToString("0.##")));
+                Assert.True(Shows(d, "采购金额：" + (bought + 18).ToString("0.##")));
                 Assert.True(d.Find<Label>(l => l.Text != null && l.Text.StartsWith("利润：")).IsVisible);
 
                 // 查询 for one warehouse
@@ -84,14 +98,16 @@ namespace Tests
         {
             using (var d = AppDriver.SignIn())
             {
+                // Today's sale of 4 绿茶 at 3 (profit 4) shows as today's bar and in this month's.
+                SalesTests.Sell(d, "LC", "4");
                 Open<CharBarDayView>(d, "日销售曲线");
                 Assert.True(Shows(d, "日销售额"));
-                Assert.True(Shows(d, "1日") && Shows(d, "1200"));
+                Assert.True(Shows(d, DateTime.Today.Day + "日") && Shows(d, "12"));
                 Service_界面跳转.CloseWindows().Wait();
 
                 Open<CharBarMonthView>(d, "月销售曲线");
-                Assert.True(Shows(d, "11月") && Shows(d, "30000"));
-                Assert.True(Shows(d, "月利润额") && Shows(d, "8000"));
+                Assert.True(Shows(d, DateTime.Today.ToString("MM") + "月") && Shows(d, "12"));
+                Assert.True(Shows(d, "月利润额") && Shows(d, "4"));
             }
         }
 

@@ -45,7 +45,7 @@ namespace Tests
         }
 
         /// <summary>On an open ticket editor: supplier, one goods line with the quantity, back from the goods picker.</summary>
-        static void FillTicket(AppDriver d, string supplier, string goods, string quantity, string stockBatch = null)
+        internal static void FillTicket(AppDriver d, string supplier, string goods, string quantity, string stockBatch = null)
         {
             var editor = d.Top;
             ChooseSupplier(d, supplier);
@@ -73,6 +73,7 @@ namespace Tests
                 Assert.Equal("已审核", (string)piao["票状态"]);
                 Assert.Equal(5m, (decimal)piao["欠款额"]);
                 Assert.Equal(5m, (decimal)d.Records("ZhangIn").Single(z => (int)z["入库票ID"] == (int)piao["入库票ID"])["数量"]);
+                Assert.Equal(125m, d.Stock(1));
             }
         }
 
@@ -91,6 +92,7 @@ namespace Tests
                 var piao = d.Records("PiaoIn").Last();
                 Assert.Equal("采购退货", (string)piao["入库方式"]);
                 Assert.Equal(-800m, (decimal)piao["入库金额"]);
+                Assert.Equal(1m, d.Stock(4));
             }
         }
         [Fact]

@@ -128,6 +128,26 @@ namespace Tests
 
         static string State(AppDriver d, int id) => (string)d.Records("PiaoOut").Cast<JObject>().SingleOrDefault(p => (int)p["销售票ID"] == id)?["票状态"];
 
+        /// <summary>From MainView: a sales ticket for 张三超市 in 总仓 of one goods, approved and paid in full (else left as a draft), then back to MainView.</summary>
+        internal static void Sell(AppDriver d, string keyword, string quantity, bool approve = true)
+        {
+            OpenMenu(d, "销售出库");
+            Pause();
+            d.Click("新增");
+            Assert.True(d.WaitUntil(() => d.Top is EditPiaoOutView));
+            ChooseCustomer(d, "张三超市");
+            d.Find<Picker>(p => p.Title == "请选择仓库").SelectedIndex = 0;
+            AddGoods(d, keyword, quantity);
+            if (approve)
+            {
+                OpenPayment(d);
+                d.Click("审核收款");
+                Saw(d, "审核销售票成功");
+                Assert.True(d.WaitUntil(() => d.Top is PiaoOutView));
+            }
+            d.Home();
+        }
+
         [Fact]
         public void J25_销售出库_开票_审核收款()
         {
@@ -340,10 +360,12 @@ namespace Tests
                 Assert.Equal("已收款", (string)piao["票状态"]);
                 Assert.Equal("销售退货", (string)piao["销售方式"]);
                 Assert.Equal(-2m, (decimal)Of(d, "ZhangOut", piao).Single()["数量"]);
+                Assert.Equal(62m, d.Stock(2));
 
                 OpenTicket(d, "listview_Olds");
                 Menu(d, "反审核");
                 Assert.True(d.WaitUntil(() => State(d, id) == "草稿"));
+                Assert.Equal(60m, d.Stock(2));
                 Assert.True(d.WaitUntil(() => d.Top is PiaoOutTuiHuoView));
                 OpenTicket(d, "listview_News");
                 Menu(d, "删除草稿");

@@ -168,11 +168,12 @@ namespace Tests
             Assert.True(d.Find<Label>(l => l.Text == "商品数:1", home).IsVisible);
             Assert.Equal(默认首页.Length, Tiles(d).Count);
 
-            var id = d.Server.Store.Handle("save_PiaoOut", new JObject { ["piao"] = new JObject { ["销售金额"] = 88 } })["Result_Data"];
-            d.Server.Store.Handle("shenHe_PiaoOut", new JObject { ["piaoOutID"] = id });
+            // 4 绿茶 sold at 3 (cost 2 each): the swipe refreshes the figures.
+            SalesTests.Sell(d, "LC", "4");
             var main = d.Named<StackLayout>("MainLayout", home);
             main.GestureRecognizers.OfType<SwipeGestureRecognizer>().Single().SendSwiped(main, SwipeDirection.Down);
-            Assert.True(d.WaitUntil(() => d.Find<Label>(l => l.Text == "今日销售额:88元", home) != null));
+            Assert.True(d.WaitUntil(() => d.Find<Label>(l => l.Text == "今日销售额:12元", home) != null));
+            Assert.NotNull(d.Find<Label>(l => l.Text == "今日利润:4元", home));
 
             AppDriver.Tap(d.Named<Image>("Image_眼睛", home));
             Assert.NotNull(d.Find<Label>(l => l.Text == "今日销售额:******", home));

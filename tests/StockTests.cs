@@ -96,6 +96,7 @@ namespace Tests
                 var line = Lines(d, piao).Single();
                 Assert.Equal(-3m, (decimal)line["数量"]);
                 Assert.Equal(-3m, (decimal)line["金额"]);
+                Assert.Equal(117m, d.Stock(1));
                 Assert.True(d.WaitUntil(() => Items(d.Named<ListView>("listview_Olds")).Count == 1));
             });
         }
@@ -164,6 +165,7 @@ namespace Tests
                 var line = Lines(d, piao).Single();
                 Assert.Equal(2m, (decimal)line["数量"]);
                 Assert.Equal(30m, (decimal)line["金额"]);
+                Assert.Equal(12m, d.Stock(3));
             });
         }
 
@@ -203,6 +205,7 @@ namespace Tests
 
                 Assert.Equal("已审核", (string)d.Records("PanDian").Single()["状态"]);
                 Assert.Equal(95m, (decimal)d.Records("PanDianDetail").Single()["盘点数量"]);
+                Assert.Equal(95m, d.Stock(1, 1));
                 Assert.Empty(Items(d.Named<ListView>("listview")));
             });
         }
@@ -247,11 +250,12 @@ namespace Tests
         {
             Run(d =>
             {
+                SalesTests.Sell(d, "KQS", "5");
                 OpenMenu(d, "查询", "库存查询");
                 var list = d.Find<ListView>(l => l.ItemsSource is IList);
                 Assert.True(d.WaitUntil(() => Items(list).Count > 0));
-                // 矿泉水 is in both warehouses: 100 + 20.
-                Assert.Equal(120m, Items(list).Cast<NowLib_Query_HuiZong>().Single(g => g.品名 == "矿泉水").数量);
+                // 矿泉水 is in both warehouses: 100 + 20, less the 5 sold from 总仓.
+                Assert.Equal(115m, Items(list).Cast<NowLib_Query_HuiZong>().Single(g => g.品名 == "矿泉水").数量);
                 Pause();
                 Select(list, Items(list).Cast<NowLib_Query_HuiZong>().Single(g => g.品名 == "手机"));
                 Assert.True(d.WaitUntil(() => d.Top is KuCunQueryDetailView));
@@ -301,12 +305,14 @@ namespace Tests
         {
             Run(d =>
             {
+                SalesTests.Sell(d, "LC", "45");
                 OpenMenu(d, "查询", "预警提醒");
                 var list = d.Named<ListView>("listview");
                 Assert.True(d.WaitUntil(() => Items(list).Count > 0));
-                // 洗发水: 10 in stock, warning below 20; 矿泉水 (120) is not listed.
+                // 洗发水: 10 in stock, warning below 20; 绿茶: 60 less the 45 sold; 矿泉水 (120) is not listed.
                 var names = Items(list).Cast<NowLibYuJing>().Select(g => g.品名).ToList();
                 Assert.Contains("洗发水", names);
+                Assert.Contains("绿茶", names);
                 Assert.DoesNotContain("矿泉水", names);
             });
         }

@@ -11,7 +11,7 @@ using Newtonsoft.Json.Linq;
 
 namespace StandIn
 {
-    public sealed class Store
+    public sealed partial class Store
     {
         public const string CardRefusal = "卡号验证失败：授权服务器不可用";
 
@@ -38,7 +38,6 @@ namespace StandIn
             "financezichan|FinanceZiChan|资产分类ID|资产类别", "shoukuanfangshi|FinanceZiChan|资产分类ID", "fukuanfangshi|FinanceZiChan|资产分类ID",
             "jingyingfenlei|JingYingFenLei|经营分类ID|收入或支出", "zijinliushui|ZiJinLiuShui|费用记录ID", "jishourufenveliochu|ZiJinLiuShui|费用记录ID", "jiliuzhuan|ZiJinLiuShui|费用记录ID", "zijinmingxi|ZiJinMingXi|",
             "yingshou|ShouFuKuan|收付款ID", "yingfu|ShouFuKuan|收付款ID", "yushou|ShouFuKuan|收付款ID", "shoukuanjilu|ShouFuKuan|收付款ID",
-            "daysalereport|DaySaleReport|-", "monthsalereport|MonthSaleReport|-",
         }.Select(s => s.Split('|')).ToDictionary(a => a[0], a => new Noun
         { Coll = a[1], Id = a[2], Type = At(a, 3), Lines = At(a, 4), LineId = At(a, 5), Wrap = At(a, 6), Approved = At(a, 7), Draft = At(a, 8) });
 
@@ -169,7 +168,8 @@ namespace StandIn
                     foreach (var t in S(p, "types").Split(','))
                         foreach (var m in Cleared.Split(',').Select(x => x.Split('=')).Where(x => x[0] == t.Trim())) C(m[1]).Clear();
                     return true;
-                case "query_JinXiaoCun": return new JArray(Sum(Filter(Nouns["piaoout"], p)));
+                case "query_JinXiaoCun": return JinXiaoCun(p);
+                case "query_DaySaleReport": case "query_MonthSaleReport": return SaleChart(name, p);
                 case "query_JieMianGaiShu":
                     {
                         var day = Date(p["riQi"]);
@@ -300,6 +300,7 @@ namespace StandIn
                 }
                 foreach (var a in Amounts.Split(',').Select(a => a.Split('>', '=')).Where(a => a[0] == n.Lines && Num(rec[a[1]]) == 0))
                     rec[a[1]] = lines.Where(l => Same(l[n.Id], rec[n.Id])).Sum(l => Num(l[a[1]]));
+                Costs(n, rec);
             }
             return answerId ? rec[n.Id].DeepClone() : true;
         }
@@ -325,6 +326,7 @@ namespace StandIn
             if (n.Approved == null) return Save(n, p, false);
             var rec = Find(n, p.Properties().FirstOrDefault()?.Value);
             string state = yes ? n.Approved : n.Draft ?? "草稿";
+            Book(n, rec, p, yes);
             rec[n.Type] = state;
             if (n.Lines != null)
                 foreach (var l in C(n.Lines).Where(l => Same(l[n.Id], rec[n.Id]))) l[n.Type] = state;
