@@ -219,6 +219,29 @@ namespace Tests
         }
 
         [Fact]
+        public void J39_J40_TodaysSale_CostAndProfitInTotals()
+        {
+            using (var d = AppDriver.SignIn())
+            {
+                // 4 绿茶 sold through the app at 3, at a cost of 2 each.
+                SalesTests.Sell(d, "LC", "4");
+                d.Open<ChaXunView>("销售出库查询");
+                Assert.True(d.WaitUntil(() => Items(d.Find<CustomListView>()).Count == 1));
+                Menu(d, "合计信息");
+                Assert.True(HasButton(d, "利润：4"));
+                Assert.True(HasButton(d, "成本总金额：8"));
+
+                d.Home();
+                d.Open<ChaXunView>("销售统计");
+                d.Find<Picker>(p => p.ItemsSource != null && p.ItemsSource.Contains("销售")).SelectedItem = "全部";
+                d.Find<DatePicker>().Date = System.DateTime.Today;
+                Assert.True(d.WaitUntil(() => Items(d.Find<CustomListView>()).Count == 1));
+                Menu(d, "合计信息");
+                Assert.True(HasButton(d, "总利润：4"));
+            }
+        }
+
+        [Fact]
         public void J40_SalesSummaryByGoods_TotalsAndTickets()
         {
             using (var d = AppDriver.SignIn())
