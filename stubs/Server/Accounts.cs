@@ -35,7 +35,7 @@ namespace StandIn
             var party = Get(C(m[4]), m[3], pay[m[3]]);
             foreach (var l in (pay["收款明细"] as JArray ?? new JArray()).OfType<JObject>())
                 if ((bool?)l["使用预付款"] == true) party[m[5]] = Num(party[m[5]]) - Num(l["金额"]);
-                else Move(l["资产分类ID"], int.Parse(m[7]) * Num(l["金额"]));
+                else Credit(l["资产分类ID"], int.Parse(m[7]) * Num(l["金额"]));
             if (m[1] == "") party[m[5]] = Num(party[m[5]]) + Num(pay["总金额"]);
             return true;
         }
@@ -44,32 +44,32 @@ namespace StandIn
         JToken Post(string name, JObject p)
         {
             Generic(name, name, p);
-            Book(C("ZiJinLiuShui").Last(), 1);
+            Enter(C("ZiJinLiuShui").Last(), 1);
             return true;
         }
 
         /// <summary>Voids a journal entry, reversing what it moved.</summary>
         JToken Void(JObject entry)
         {
-            if ((string)entry["已作废"] != "是") Book(entry, -1);
+            if ((string)entry["已作废"] != "是") Enter(entry, -1);
             entry["已作废"] = "是";
             return true;
         }
 
         /// <summary>Moves the accounts by a journal entry (sign -1 reverses it): a transfer from one account to another, an income
         /// into its account, an expense out of it.</summary>
-        void Book(JObject entry, int sign)
+        void Enter(JObject entry, int sign)
         {
             decimal v = sign * Num(entry["金额"]);
             if (entry["从资产分类ID"] != null)
             {
-                Move(entry["从资产分类ID"], -v);
-                Move(entry["到资产分类ID"], v);
+                Credit(entry["从资产分类ID"], -v);
+                Credit(entry["到资产分类ID"], v);
             }
-            else Move(entry["资产分类ID"], (string)entry["收入或支出"] == "支出" ? -v : v);
+            else Credit(entry["资产分类ID"], (string)entry["收入或支出"] == "支出" ? -v : v);
         }
 
-        void Move(JToken account, decimal amount)
+        void Credit(JToken account, decimal amount)
         {
             var a = Get(C("FinanceZiChan"), "资产分类ID", account);
             if (a != null) a["金额"] = Num(a["金额"]) + amount;
