@@ -71,8 +71,15 @@ namespace Tests
             d.Named<Entry>("SearchEntry").Text = "王五";
             Assert.True(d.WaitUntil(() => Rows(list).Length == 1 && ((CustomerQuery)Rows(list)[0]).顾客名称 == "王五商店"));
 
+            // reopened, it shows its category and keeps it when saved again
             d.Window(() => Pick(list, c => ((CustomerQuery)c).顾客名称 == "王五商店"));
             Assert.Equal("王五商店", d.Named<Entry>("Entry_顾客名称").Text);
+            Assert.True(d.WaitUntil(() => d.Find<Label>(l => l.Text == "分类：批发客户") != null));
+            d.Click("保存");
+            Assert.True(d.WaitUntil(() => d.Top == page));
+            Assert.Equal("001", (string)d.Records("Customer").Single(r => (string)r["顾客名称"] == "王五商店")["分类编号"]);
+
+            d.Window(() => Pick(list, c => ((CustomerQuery)c).顾客名称 == "王五商店"));
             d.Click("whitedelete.png");
             Assert.True(d.Showed("删除成功!"));
             Assert.DoesNotContain(d.Records("Customer"), r => (string)r["顾客名称"] == "王五商店");

@@ -20,10 +20,10 @@ namespace StandIn
         sealed class Noun { public string Coll, Id, Type, Lines, LineId, Wrap, Approved, Draft; }
 
         // noun | collection | ID field ("" = a single record, "-" = none) | field the type filter reads
-        //      | line collection | line ID | what _ByID answers (record, lines, customer/supplier) | state after approval | state of a new ticket (草稿)
+        //      | line collection | line ID | what _ByID answers (record, lines, then the records it names: Named) | state after approval | state of a new ticket (草稿)
         static readonly Dictionary<string, Noun> Nouns = new[]
         {
-            "customer|Customer|顾客ID||||customer", "customertype|CustomerType|顾客类型ID", "customertree|CustomerTree|分类编号",
+            "customer|Customer|顾客ID||||customer,,CustomerTree", "customertype|CustomerType|顾客类型ID", "customertree|CustomerTree|分类编号",
             "employee|Employee|员工ID|职务", "goods|Goods|商品ID|已停用|||goods", "goodstype|GoodsType|分类ID",
             "lib|Lib|仓库ID|已停用", "small_items|SmallItems|MainID|类别", "operator|Operator|操作员ID|是否停用",
             "rightlist|Right|权限ID", "supplier|Supplier|供应商ID||||supplier", "syssetting|SysSetting|",
@@ -76,6 +76,8 @@ namespace StandIn
         const string Joins = "商品ID>Goods>品名,规格,单位,品牌,条码,拼音码,分类编号,商家编码,副单位,商品备注,零售价,启用序列号;" +
             "顾客ID>Customer>顾客名称,顾客地址,联系电话,顾客备注,顾客所属区域=所属区域;供应商ID>Supplier>供应商名称=名称,名称;仓库ID>Lib>仓库名称,仓库=仓库名称;" +
             "经营分类ID>JingYingFenLei>经营分类=名称,收入或支出;资产分类ID>FinanceZiChan>资产分类=名称";
+        // A record a _ByID answer names: name=collection>ID field.
+        const string Named = "customer=Customer>顾客ID,supplier=Supplier>供应商ID,CustomerTree=CustomerTree>分类编号";
         const string Cleared = "银行设置=FinanceZiChan,顾客类型=CustomerType,积分设置=SetJiFen,经营分类=JingYingFenLei,基本资料=SmallItems,供应商=Supplier," +
             "顾客=Customer,员工=Employee,商品分类=GoodsType,仓库=Lib,商品=Goods,商品图片=GoodsPic";
         // A stored line's amount when it posts none (line collection>amount=quantity*price); its ticket's amount, when 0, is their sum.
@@ -372,9 +374,9 @@ namespace StandIn
             if (n.Wrap == null) return rec.DeepClone();
             var w = n.Wrap.Split(',');
             var o = new JObject { [w[0]] = rec.DeepClone() };
-            if (w.Length > 1) o[w[1]] = Arr(C(n.Lines).Where(l => Same(l[n.Id], rec[n.Id])));
-            if (w.Length > 2)
-                o[w[2]] = (w[2] == "customer" ? Get(C("Customer"), "顾客ID", rec["顾客ID"]) : Get(C("Supplier"), "供应商ID", rec["供应商ID"]))?.DeepClone();
+            if (w.Length > 1 && w[1] != "") o[w[1]] = Arr(C(n.Lines).Where(l => Same(l[n.Id], rec[n.Id])));
+            foreach (var m in w.Skip(2).Select(x => Named.Split(',').First(a => a.StartsWith(x + "=")).Split('=', '>')))
+                o[m[0]] = Get(C(m[1]), m[2], rec[m[2]])?.DeepClone();
             return o;
         }
 
