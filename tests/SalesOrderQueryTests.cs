@@ -223,8 +223,8 @@ namespace Tests
         {
             using (var d = AppDriver.SignIn())
             {
+                // opens on 销售: the approved tickets
                 Assert.IsType<QueryZhangOutView>(d.Open<ChaXunView>("销售统计"));
-                d.Find<Picker>(p => p.ItemsSource != null && p.ItemsSource.Contains("销售")).SelectedItem = "全部";
                 March2024(d);
                 var list = d.Find<CustomListView>();
                 Assert.True(d.WaitUntil(() => Items(list).Count == 3));
@@ -260,8 +260,8 @@ namespace Tests
         {
             using (var d = AppDriver.SignIn())
             {
+                // opens on 待发货: the approved orders
                 Assert.IsType<QueryPiaoOutOrderView>(d.Open<ChaXunView>("销售订单查询"));
-                d.Find<Picker>(p => p.ItemsSource != null && p.ItemsSource.Contains("待发货")).SelectedItem = "已审核";
                 March2024(d);
                 var list = d.Find<CustomListView>();
                 Assert.True(d.WaitUntil(() => Items(list).Count == 1));

@@ -20,7 +20,7 @@ namespace StandIn
         sealed class Noun { public string Coll, Id, Type, Lines, LineId, Wrap, Approved, Draft; }
 
         // noun | collection | ID field ("" = a single record, "-" = none) | field the type filter reads
-        //      | line collection | line ID | what _ByID answers (record, lines, then the records it names: Named) | state after approval | state of a new ticket (草稿)
+        //      | line collection | line ID | what _ByID answers (record, lines, then the records it names: Named) | state after approval | state of a new ticket (草稿) or type of a new record
         static readonly Dictionary<string, Noun> Nouns = new[]
         {
             "customer|Customer|顾客ID||||customer,,CustomerTree", "customertype|CustomerType|顾客类型ID", "customertree|CustomerTree|分类编号",
@@ -35,7 +35,7 @@ namespace StandIn
             "lossoverflow|PiaoIn|入库票ID|票状态|ZhangIn|入库帐ID|piao,zhang|收货完毕|新建", "zhangin|ZhangIn|入库帐ID|票状态",
             "pandian|PanDian|盘点ID|状态|PanDianDetail|盘点明细ID||已审核", "pandiandetail|PanDianDetail|盘点明细ID",
             "nowlib|NowLib|库存ID", "nowlibyujing|Goods|商品ID", "setjifen|SetJiFen|设置ID", "jifenbianhua|JiFenBianHua|兑现记录ID",
-            "financezichan|FinanceZiChan|资产分类ID|资产类别", "shoukuanfangshi|FinanceZiChan|资产分类ID", "fukuanfangshi|FinanceZiChan|资产分类ID",
+            "financezichan|FinanceZiChan|资产分类ID|资产类别|||||银行", "shoukuanfangshi|FinanceZiChan|资产分类ID", "fukuanfangshi|FinanceZiChan|资产分类ID",
             "jingyingfenlei|JingYingFenLei|经营分类ID|收入或支出", "zijinliushui|ZiJinLiuShui|费用记录ID", "jishourufenveliochu|ZiJinLiuShui|费用记录ID", "jiliuzhuan|ZiJinLiuShui|费用记录ID", "zijinmingxi|ZiJinMingXi|",
             "yingshou|ShouFuKuan|收付款ID", "yingfu|ShouFuKuan|收付款ID", "yushou|ShouFuKuan|收付款ID", "shoukuanjilu|ShouFuKuan|收付款ID",
             "daysalereport|DaySaleReport|-", "monthsalereport|MonthSaleReport|-",
@@ -80,6 +80,8 @@ namespace StandIn
         const string Named = "customer=Customer>顾客ID,supplier=Supplier>供应商ID,CustomerTree=CustomerTree>分类编号";
         const string Cleared = "银行设置=FinanceZiChan,顾客类型=CustomerType,积分设置=SetJiFen,经营分类=JingYingFenLei,基本资料=SmallItems,供应商=Supplier," +
             "顾客=Customer,员工=Employee,商品分类=GoodsType,仓库=Lib,商品=Goods,商品图片=GoodsPic";
+        // State words the client sends for a stored state (word=state).
+        const string States = "销售=已收款,待发货=已审核";
         // A stored line's amount when it posts none (line collection>amount=quantity*price); its ticket's amount, when 0, is their sum.
         const string Amounts = "ZhangOutOrder>订单金额=数量*售价,ZhangOut>销售金额=数量*卖价";
 
@@ -166,6 +168,9 @@ namespace StandIn
                     }
                 case "query_PanDianDetail": return CountLines(p);
                 case "save_PanDianDetail": return SaveCounts(p);
+                case "shenHe_YingShou": // the payment is the customer's of its tickets
+                    p["shouKuan"]["顾客ID"] = Find(Nouns["piaoout"], p["shouKuan"]["票明细"]?.First?["票ID"])["顾客ID"]?.DeepClone();
+                    break;
                 case "cancel_ZiJinLiuShui": Find(Nouns["zijinliushui"], p["feiYongID"])["已作废"] = "是"; return true;
                 case "ClearData":
                     foreach (var t in S(p, "types").Split(','))
@@ -240,7 +245,7 @@ namespace StandIn
                 else if (x.Name == "type" || x.Name == "TeJiaTingYong") { if (n.Type != null) q = q.Where(r => TypeIs(r[n.Type], s)); }
                 else if (x.Name == "isQianKuanPiao") { if (s == "True") q = q.Where(r => Num(r["欠款额"]) != 0); }
                 else if (Fields.TryGetValue(x.Name, out f))
-                    q = q.Where(r => r[f] == null || (f == "分类编号" ? ((string)r[f] ?? "").StartsWith(s) : Same(r[f], v) || (r[f].Type == JTokenType.String && ((string)r[f]).EndsWith(s))));
+                    q = q.Where(r => r[f] != null && (f == "分类编号" ? ((string)r[f] ?? "").StartsWith(s) : Same(r[f], v) || (r[f].Type == JTokenType.String && ((string)r[f]).EndsWith(s))));
             }
             DateTime from = Date(p["startTime"]), to = Date(p["endTime"]);
             if (from.Year > 1)
@@ -254,7 +259,9 @@ namespace StandIn
 
         static bool TypeIs(JToken field, string t)
         {
-            if (field == null || t.StartsWith("全部") || t.StartsWith("所有") || t == "显示全部" || t == "不限") return true;
+            if (t.StartsWith("全部") || t.StartsWith("所有") || t == "显示全部" || t == "不限") return true;
+            if (field == null) return false;
+            t = States.Split(',').Select(a => a.Split('=')).FirstOrDefault(a => a[0] == t)?[1] ?? t;
             if (Running.Contains(t)) return Num(field) == 0;
             if (Stopped.Contains(t)) return Num(field) != 0;
             if (field.Type != JTokenType.String) return true;
@@ -280,6 +287,7 @@ namespace StandIn
                 if (Num(rec[n.Id]) == 0) rec[n.Id] = NextId(coll, n.Id);
                 if (n.Coll == "GoodsType" && rec["分类编号"] == null) rec["分类编号"] = ClassCode(coll, rec);
                 if (n.Lines != null) NewTicket(n, rec);
+                else if (n.Draft != null && rec[n.Type] == null) rec[n.Type] = n.Draft;
                 coll.Add(rec);
             }
             else Merge(rec, obj);
