@@ -168,9 +168,6 @@ namespace StandIn
                     }
                 case "query_PanDianDetail": return CountLines(p);
                 case "save_PanDianDetail": return SaveCounts(p);
-                case "shenHe_YingShou": // the payment is the customer's of its tickets
-                    p["shouKuan"]["顾客ID"] = Find(Nouns["piaoout"], p["shouKuan"]["票明细"]?.First?["票ID"])["顾客ID"]?.DeepClone();
-                    break;
                 case "cancel_ZiJinLiuShui": Find(Nouns["zijinliushui"], p["feiYongID"])["已作废"] = "是"; return true;
                 case "ClearData":
                     foreach (var t in S(p, "types").Split(','))
@@ -244,7 +241,7 @@ namespace StandIn
                     q = q.Where(r => r.Properties().Any(y => y.Value.Type == JTokenType.String && ((string)y.Value).IndexOf(s, StringComparison.OrdinalIgnoreCase) >= 0));
                 else if (x.Name == "type" || x.Name == "TeJiaTingYong") { if (n.Type != null) q = q.Where(r => TypeIs(r[n.Type], s)); }
                 else if (x.Name == "isQianKuanPiao") { if (s == "True") q = q.Where(r => Num(r["欠款额"]) != 0); }
-                else if (Fields.TryGetValue(x.Name, out f))
+                else if (Fields.TryGetValue(x.Name, out f) && C(n.Coll).Any(r => r[f] != null)) // a field the noun's records hold
                     q = q.Where(r => r[f] != null && (f == "分类编号" ? ((string)r[f] ?? "").StartsWith(s) : Same(r[f], v) || (r[f].Type == JTokenType.String && ((string)r[f]).EndsWith(s))));
             }
             DateTime from = Date(p["startTime"]), to = Date(p["endTime"]);
