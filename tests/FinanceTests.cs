@@ -123,6 +123,7 @@ namespace Tests
                 Assert.True(Shows(d, "剩余应收：50"));
                 d.Click("审核收款");
                 Assert.True(d.WaitUntil(() => d.Top is YingShou_GuKeManagerView));
+                Assert.Empty(d.Records("Busy"));
                 var paid = d.Records("ShouFuKuan").Single();
                 Assert.Equal(150m, (decimal)paid["总金额"]);
                 Assert.Equal(201, (int)paid["票明细"][0]["票ID"]);
@@ -162,6 +163,7 @@ namespace Tests
                 pay.Text = "300";
                 d.Click("审核付款");
                 Assert.True(d.WaitUntil(() => d.Top is YingFu_SupplierManagerView));
+                Assert.Empty(d.Records("Busy"));
                 var paid = d.Records("ShouFuKuan").Single();
                 Assert.Equal(300m, (decimal)paid["总金额"]);
                 Assert.Equal("现金", (string)paid["收款明细"][0]["付款方式"]);

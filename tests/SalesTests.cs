@@ -185,6 +185,8 @@ namespace Tests
                 Saw(d, "删除草稿票成功");
                 Assert.True(d.WaitUntil(() => State(d, open) == null));
                 Assert.True(d.WaitUntil(() => d.Top is PiaoOutView));
+                // the draft was locked when opened (销售单头) and is released with it (销售票)
+                Assert.Empty(d.Records("Busy"));
             }
         }
 

@@ -144,12 +144,12 @@ namespace StandIn
                     }
                 case "operatorPassword_FenvelioKong": Find(Nouns["operator"], p["operatorID"])["密码"] = ""; return true;
                 case "set_piao": case "see_Piao_Busy": return Lock("票", S(p, "piaoleixing"), I(p, "piaoID"), bjh, name.StartsWith("see"));
-                case "clear_piao": return Unlock("票", S(p, "piaoleixing"), I(p, "piaoID"), bjh);
+                case "clear_piao": return Unlock("票", I(p, "piaoID"), bjh);
                 case "set_Customer": case "see_Customer_Busy": return Lock("顾客", S(p, "type"), I(p, "CustomerID"), bjh, name.StartsWith("see"));
-                case "clear_Customer": return Unlock("顾客", S(p, "type"), null, bjh);
+                case "clear_Customer": return Unlock("顾客", null, bjh);
                 case "set_Supplier": case "see_Supplier_Busy": return Lock("供应商", S(p, "type"), I(p, "supplierID"), bjh, name.StartsWith("see"));
-                case "clear_Supplier": return Unlock("供应商", S(p, "type"), null, bjh);
-                case "clear_all_by_BenJiHao": return Unlock(null, null, null, bjh);
+                case "clear_Supplier": return Unlock("供应商", null, bjh);
+                case "clear_all_by_BenJiHao": return Unlock(null, null, bjh);
                 case "query_moRen_Customer": return C("Customer").FirstOrDefault(r => Num(r["是否默认顾客"]) == 1)?.DeepClone() ?? throw new Fail("没有默认顾客");
                 case "query_moRen_Supplier": return C("Supplier").FirstOrDefault(r => Num(r["默认供应商"]) == 1)?.DeepClone() ?? throw new Fail("没有默认供应商");
                 case "check_goodstiaoma":
@@ -469,10 +469,10 @@ namespace StandIn
             return true;
         }
 
-        JToken Unlock(string kind, string type, int? id, int bjh)
+        /// <summary>Clears this device's locks (of one kind, on one ID), whatever type name they were set under.</summary>
+        JToken Unlock(string kind, int? id, int bjh)
         {
-            C("Busy").RemoveAll(r => (kind == null || (string)r["类别"] == kind) && (type == null || type == "" || (string)r["类型"] == type)
-                && (id == null || (int)r["ID"] == id) && (int)r["本机号"] == bjh);
+            C("Busy").RemoveAll(r => (kind == null || (string)r["类别"] == kind) && (id == null || (int)r["ID"] == id) && (int)r["本机号"] == bjh);
             return true;
         }
 
