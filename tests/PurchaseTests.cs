@@ -22,7 +22,7 @@ namespace Tests
         }
 
         /// <summary>On a ticket editor: taps 供应商 and picks one in the supplier dialog.</summary>
-        static void ChooseSupplier(AppDriver d, string supplier)
+        internal static void ChooseSupplier(AppDriver d, string supplier)
         {
             AppDriver.Tap(d.Find<Grid>(g => g.GestureRecognizers.OfType<TapGestureRecognizer>().Any(t => t.Command != null)));
             d.Named<Entry>("Entry_拼音码").Text = supplier;
@@ -31,7 +31,7 @@ namespace Tests
         }
 
         /// <summary>On a ticket editor: 添加商品, searches the goods and taps one (then its stock record), which opens the line dialog.</summary>
-        static void OpenLine(AppDriver d, string goods, string stockBatch = null)
+        internal static void OpenLine(AppDriver d, string goods, string stockBatch = null)
         {
             var picker = d.Window(() => d.Click("添加商品"));
             var search = d.Find<SearchView>();

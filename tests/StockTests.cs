@@ -316,15 +316,35 @@ namespace Tests
         {
             Run(d =>
             {
-                d.Server.Store.Handle("save_ZhangOut", JObject.FromObject(new { zhangOut = new { 商品ID = 1, 序列号 = "SN-0001", 票号 = "20260101-1", 原因 = "销售出库", 卖价 = 2, 数量 = 1 } }));
-                d.Server.Store.Handle("save_ZhangOut", JObject.FromObject(new { zhangOut = new { 商品ID = 2, 序列号 = "SN-0002", 票号 = "20260101-2", 原因 = "销售出库", 卖价 = 3.5, 数量 = 1 } }));
+                // 采购入库 of one 矿泉水 with the serial SNQ-71, approved
+                d.Open<KaiDanView>("采购入库");
+                var editor = d.Window(() => d.Click("新增"));
+                PurchaseTests.ChooseSupplier(d, "清泉饮品批发");
+                PurchaseTests.OpenLine(d, "矿泉水");
+                var line = (EditZhangInViewModel)d.Named<Entry>("Entry_数量").BindingContext;
+                d.Window(() => d.Click("序列号"));
+                Pause();
+                d.Click("piliangadd.png");
+                d.Named<Editor>("txt_序列号").Text = "SNQ-71";
+                d.Click("确定", d.Find<PiLiangAddSerialView>());
+                d.Click("确认添加");
+                Assert.True(d.WaitUntil(() => line.InZhangInfo.序列号 == ",SNQ-71,"));
+                d.Click("确定");
+                d.Click("选好了");
+                Assert.True(d.WaitUntil(() => d.Top == editor));
+                d.Click("审核");
+                Assert.True(d.Showed("审核成功"));
+
                 OpenMenu(d, "查询", "序列号管理");
                 var search = d.Find<SearchView>();
-                search.TextValue = "SN-0001";
+                search.TextValue = "SNQ-71";
                 d.Click("搜索", search);
                 var list = d.Named<ListView>("listview");
                 Assert.True(d.WaitUntil(() => Items(list).Count == 1));
-                Assert.Equal("矿泉水", ((SerialLiuTong)Items(list)[0]).品名);
+                var row = (SerialLiuTong)Items(list)[0];
+                Assert.Equal("矿泉水", row.品名);
+                Assert.Equal("采购入库", row.原因);
+                Assert.Equal("清泉饮品批发", row.供应商或顾客);
             });
         }
     }

@@ -46,7 +46,7 @@ namespace StandIn
         static readonly Dictionary<string, string> Odd = new Dictionary<string, string>
         {
             ["lib_query_for_PanDian"] = "query_Lib", ["ChooseGoods_By_Serial"] = "choose_NowLib",
-            ["Serial_LiuTong"] = "query_ZhangOut", ["save_PanDianDetail"] = "save_PanDian",
+            ["save_PanDianDetail"] = "save_PanDian",
         };
 
         // Parameter name → the record field it filters (or fills, when a save posts no object).
@@ -166,6 +166,10 @@ namespace StandIn
                         var set = Find(Nouns["setjifen"], p["setID"]);
                         return Points(p, 0, Num(set["消耗积分"]) * Num(p["shuLiang"]), (string)set["兑现商品"]);
                     }
+                case "Serial_LiuTong": // the purchase and sales lines whose serial list (",SN1,SN2,") holds it
+                    return new JArray(C("ZhangIn").Concat(C("ZhangOut")).Where(l => ((string)l["序列号"] ?? "").Split(',').Contains(S(p, "Serial")))
+                        .OrderBy(l => Date(l["日期"])).Select(l => Merge(new JObject
+                        { ["原因"] = l["入库方式"] ?? l["销售方式"], ["供应商或顾客"] = l["供应商名称"] ?? l["顾客名称"] }, l)));
                 case "query_PanDianDetail": return CountLines(p);
                 case "save_PanDianDetail": return SaveCounts(p);
                 case "cancel_ZiJinLiuShui": Find(Nouns["zijinliushui"], p["feiYongID"])["已作废"] = "是"; return true;
