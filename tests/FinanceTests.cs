@@ -135,7 +135,10 @@ namespace Tests
                 d.Click("liebiao.png");
                 d.Click("收款纪录");
                 Assert.True(d.WaitUntil(() => d.Top is YingShou_ShouKuanJiLuView));
-                Assert.Single(((YingShou_ShouKuanJiLuViewModel)d.Top.BindingContext).customerYingShous);
+                var record = ((YingShou_ShouKuanJiLuViewModel)d.Top.BindingContext).customerYingShous.Single();
+                Assert.Equal(150m, record.金额);
+                Assert.Equal("现金", record.付款方式);
+                Assert.Equal("管理员", record.操作员);
             }
         }
 

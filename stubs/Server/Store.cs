@@ -227,6 +227,9 @@ namespace StandIn
             if (open) list = list.Where(r => (string)r[n.Type] != n.Approved);
             if (key == "nowlibyujing") list = list.Where(r => Num(r["数量"]) < Num(r["预警下限"]));
             if (huiZong) list = list.GroupBy(r => (string)r["商品ID"]).Select(g => Merge((JObject)g.First().DeepClone(), Sum(g)));
+            // A payment lists its total, its payment methods and its operator's name.
+            if (n.Coll == "ShouFuKuan")
+                list = list.Select(r => Merge(new JObject { ["金额"] = r["总金额"], ["付款方式"] = Methods(r), ["操作员"] = Get(C("Operator"), "操作员ID", r["操作员ID"])?["姓名"] }, r));
             if (heji) return Sum(list);
             if (n.Id == "") return list.FirstOrDefault()?.DeepClone() ?? new JObject();
             int pn = Math.Max(I(p, "pn"), 1), ps = I(p, "ps");
@@ -573,6 +576,8 @@ namespace StandIn
         }
 
         static long NextId(List<JObject> coll, string field) => coll.Count == 0 ? 1 : (long)coll.Max(r => Num(r[field])) + 1;
+
+        static string Methods(JToken pay) => string.Join(",", (pay["收款明细"] as JArray ?? new JArray()).Select(m => (string)m["付款方式"]).Distinct());
 
         static JObject Merge(JObject into, JObject from)
         {
