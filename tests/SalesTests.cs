@@ -198,19 +198,28 @@ namespace Tests
             {
                 using (var d = AppDriver.SignIn())
                     {
-                    Seed(d, true);
+                    // a draft approved in the app, paid in cash
+                    Seed(d, false);
                     OpenMenu(d, "销售出库");
+                    OpenTicket(d, "listview_News");
+                    OpenPayment(d);
+                    d.Click("审核收款");
+                    Saw(d, "审核销售票成功");
+                    Assert.True(d.WaitUntil(() => d.Top is PiaoOutView));
                     OpenTicket(d, "listview_Olds");
                     global_Set.Instance.printerConfig = null;
                     Menu(d, "打印");
                     Saw(d, "请先设置打印机");
 
-                    global_Set.Instance.printerConfig = new PrinterConfig { 纸型 = "58mm", 表头 = "示例商店", 表尾 = "谢谢惠顾", 是否显示顾客名称 = true };
+                    global_Set.Instance.printerConfig = new PrinterConfig { 纸型 = "58mm", 表头 = "示例商店", 表尾 = "谢谢惠顾", 是否显示顾客名称 = true, 是否显示付款方式 = true };
                     lock (Phone.Printed) Phone.Printed.Clear();
                     Menu(d, "打印");
                     Assert.True(d.WaitUntil(() => Phone.Printed.Count == 1));
                     Assert.Contains("绿茶", Phone.Printed[0]);
                     Assert.Contains("张三超市", Phone.Printed[0]);
+                    var time = (System.DateTime)Piao(d)["时间"];
+                    Assert.Contains("时间 " + time.Hour + ":" + time.Second, Phone.Printed[0]);
+                    Assert.Contains("付款方式 现金", Phone.Printed[0]);
 
                     // A return ticket prints the same way from its own editor.
                     Seed(d, true, "销售退货", -1);

@@ -322,6 +322,7 @@ namespace StandIn
         {
             rec[n.Type] = n.Draft ?? "草稿";
             if (Date(rec["日期"]).Year <= 1) rec["日期"] = DateTime.Now.ToString("s");
+            if (Date(rec["时间"]).Year <= 1) rec["时间"] = DateTime.Now.ToString("s");
             if (string.IsNullOrEmpty((string)rec["票号"])) rec["票号"] = DateTime.Now.ToString("yyyyMMdd") + "-" + rec[n.Id];
         }
 
@@ -353,6 +354,7 @@ namespace StandIn
                 // The ticket shows what was collected, and by whom (its operator).
                 foreach (var k in new[] { "优惠额", "欠款额", "收银", "找零", "收款人", "付款人" }) if (pay[k] != null) rec[k] = pay[k].DeepClone();
                 rec["收款额"] = Num(pay["总金额"]);
+                if (pay["收款明细"] != null) rec["付款方式"] = Methods(pay);
                 if (rec["收款员"] == null) rec["收款员"] = rec["操作员"]?.DeepClone() ?? "";
             }
             return true;
