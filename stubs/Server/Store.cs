@@ -264,10 +264,10 @@ namespace StandIn
         static bool TypeIs(JToken field, string t)
         {
             if (t.StartsWith("全部") || t.StartsWith("所有") || t == "显示全部" || t == "不限") return true;
+            if (Running.Contains(t)) return Num(field) == 0; // a stop flag a record lacks is unset
+            if (Stopped.Contains(t)) return Num(field) != 0;
             if (field == null) return false;
             t = States.Split(',').Select(a => a.Split('=')).FirstOrDefault(a => a[0] == t)?[1] ?? t;
-            if (Running.Contains(t)) return Num(field) == 0;
-            if (Stopped.Contains(t)) return Num(field) != 0;
             if (field.Type != JTokenType.String) return true;
             string v = (string)field;
             return v != "" && t.StartsWith(v);
