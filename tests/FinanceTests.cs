@@ -142,6 +142,7 @@ namespace Tests
                 Assert.True(Shows(d, "剩余应收：50"));
                 d.Click("审核收款");
                 Assert.True(d.WaitUntil(() => d.Top is YingShou_GuKeManagerView));
+                Assert.Empty(d.Records("Busy"));
                 var paid = d.Records("ShouFuKuan").Single();
                 Assert.Equal(150m, (decimal)paid["总金额"]);
                 Assert.Equal(201, (int)paid["票明细"][0]["票ID"]);
@@ -156,7 +157,10 @@ namespace Tests
                 d.Click("liebiao.png");
                 d.Click("收款纪录");
                 Assert.True(d.WaitUntil(() => d.Top is YingShou_ShouKuanJiLuView));
-                Assert.Single(((YingShou_ShouKuanJiLuViewModel)d.Top.BindingContext).customerYingShous);
+                var record = ((YingShou_ShouKuanJiLuViewModel)d.Top.BindingContext).customerYingShous.Single();
+                Assert.Equal(150m, record.金额);
+                Assert.Equal("现金", record.付款方式);
+                Assert.Equal("管理员", record.操作员);
             }
         }
 
@@ -185,6 +189,7 @@ namespace Tests
                 pay.Text = "300";
                 d.Click("审核付款");
                 Assert.True(d.WaitUntil(() => d.Top is YingFu_SupplierManagerView));
+                Assert.Empty(d.Records("Busy"));
                 var paid = d.Records("ShouFuKuan").Single();
                 Assert.Equal(300m, (decimal)paid["总金额"]);
                 Assert.Equal("现金", (string)paid["收款明细"][0]["付款方式"]);

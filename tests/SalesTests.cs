@@ -205,6 +205,8 @@ namespace Tests
                 Saw(d, "删除草稿票成功");
                 Assert.True(d.WaitUntil(() => State(d, open) == null));
                 Assert.True(d.WaitUntil(() => d.Top is PiaoOutView));
+                // the draft was locked when opened (销售单头) and is released with it (销售票)
+                Assert.Empty(d.Records("Busy"));
             }
         }
 
@@ -216,21 +218,29 @@ namespace Tests
             {
                 using (var d = AppDriver.SignIn())
                     {
-                    Seed(d, true);
+                    // a draft approved in the app, paid in cash
+                    Seed(d, false);
                     OpenMenu(d, "销售出库");
+                    OpenTicket(d, "listview_News");
+                    OpenPayment(d);
+                    d.Click("审核收款");
+                    Saw(d, "审核销售票成功");
+                    Assert.True(d.WaitUntil(() => d.Top is PiaoOutView));
                     OpenTicket(d, "listview_Olds");
                     global_Set.Instance.printerConfig = null;
                     Menu(d, "打印");
                     Saw(d, "请先设置打印机");
 
-                    // The ticket has no 备注 or 付款方式; they print as empty.
+                    // The ticket has no 备注; it prints as empty.
                     global_Set.Instance.printerConfig = new PrinterConfig { 纸型 = "58mm", 表头 = "示例商店", 表尾 = "谢谢惠顾", 是否显示顾客名称 = true, 是否显示付款方式 = true, 是否显示单据备注 = true };
                     lock (Phone.Printed) Phone.Printed.Clear();
                     Menu(d, "打印");
                     Assert.True(d.WaitUntil(() => Phone.Printed.Count == 1));
                     Assert.Contains("绿茶", Phone.Printed[0]);
                     Assert.Contains("张三超市", Phone.Printed[0]);
-                    Assert.Contains("10:25", Phone.Printed[0]);
+                    var time = (System.DateTime)Piao(d)["时间"];
+                    Assert.Contains("时间 " + time.Hour + ":" + time.Minute.ToString("00"), Phone.Printed[0]);
+                    Assert.Contains("付款方式 现金", Phone.Printed[0]);
 
                     // A return ticket prints the same way from its own editor (its missing 收款员 as empty).
                     Seed(d, true, "销售退货", -1);

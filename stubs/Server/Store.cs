@@ -20,10 +20,10 @@ namespace StandIn
         sealed class Noun { public string Coll, Id, Type, Lines, LineId, Wrap, Approved, Draft; }
 
         // noun | collection | ID field ("" = a single record, "-" = none) | field the type filter reads
-        //      | line collection | line ID | what _ByID answers (record, lines, customer/supplier) | state after approval | state of a new ticket (草稿)
+        //      | line collection | line ID | what _ByID answers (record, lines, then the records it names: Named) | state after approval | state of a new ticket (草稿) or type of a new record
         static readonly Dictionary<string, Noun> Nouns = new[]
         {
-            "customer|Customer|顾客ID||||customer", "customertype|CustomerType|顾客类型ID", "customertree|CustomerTree|分类编号",
+            "customer|Customer|顾客ID||||customer,,CustomerTree", "customertype|CustomerType|顾客类型ID", "customertree|CustomerTree|分类编号",
             "employee|Employee|员工ID|职务", "goods|Goods|商品ID|已停用|||goods", "goodstype|GoodsType|分类ID",
             "lib|Lib|仓库ID|已停用", "small_items|SmallItems|MainID|类别", "operator|Operator|操作员ID|是否停用",
             "rightlist|Right|权限ID", "supplier|Supplier|供应商ID||||supplier", "syssetting|SysSetting|",
@@ -35,7 +35,7 @@ namespace StandIn
             "lossoverflow|PiaoIn|入库票ID|票状态|ZhangIn|入库帐ID|piao,zhang|收货完毕|新建", "zhangin|ZhangIn|入库帐ID|票状态",
             "pandian|PanDian|盘点ID|状态|PanDianDetail|盘点明细ID||已审核", "pandiandetail|PanDianDetail|盘点明细ID",
             "nowlib|NowLib|库存ID", "nowlibyujing|Goods|商品ID", "setjifen|SetJiFen|设置ID", "jifenbianhua|JiFenBianHua|兑现记录ID",
-            "financezichan|FinanceZiChan|资产分类ID|资产类别", "shoukuanfangshi|FinanceZiChan|资产分类ID", "fukuanfangshi|FinanceZiChan|资产分类ID",
+            "financezichan|FinanceZiChan|资产分类ID|资产类别|||||银行", "shoukuanfangshi|FinanceZiChan|资产分类ID", "fukuanfangshi|FinanceZiChan|资产分类ID",
             "jingyingfenlei|JingYingFenLei|经营分类ID|收入或支出", "zijinliushui|ZiJinLiuShui|费用记录ID", "jishourufenveliochu|ZiJinLiuShui|费用记录ID", "jiliuzhuan|ZiJinLiuShui|费用记录ID",
             "yingshou|ShouFuKuan|收付款ID", "yingfu|ShouFuKuan|收付款ID", "yushou|ShouFuKuan|收付款ID", "shoukuanjilu|ShouFuKuan|收付款ID",
         }.Select(s => s.Split('|')).ToDictionary(a => a[0], a => new Noun
@@ -45,7 +45,7 @@ namespace StandIn
         static readonly Dictionary<string, string> Odd = new Dictionary<string, string>
         {
             ["lib_query_for_PanDian"] = "query_Lib", ["ChooseGoods_By_Serial"] = "choose_NowLib",
-            ["Serial_LiuTong"] = "query_ZhangOut", ["save_PanDianDetail"] = "save_PanDian",
+            ["save_PanDianDetail"] = "save_PanDian",
         };
 
         // Parameter name → the record field it filters (or fills, when a save posts no object).
@@ -75,8 +75,12 @@ namespace StandIn
         const string Joins = "商品ID>Goods>品名,规格,单位,品牌,条码,拼音码,分类编号,商家编码,副单位,商品备注,零售价,启用序列号;" +
             "顾客ID>Customer>顾客名称,顾客地址,联系电话,顾客备注,顾客所属区域=所属区域;供应商ID>Supplier>供应商名称=名称,名称;仓库ID>Lib>仓库名称,仓库=仓库名称;" +
             "经营分类ID>JingYingFenLei>经营分类=名称,收入或支出;资产分类ID>FinanceZiChan>资产分类=名称";
+        // A record a _ByID answer names: name=collection>ID field.
+        const string Named = "customer=Customer>顾客ID,supplier=Supplier>供应商ID,CustomerTree=CustomerTree>分类编号";
         const string Cleared = "银行设置=FinanceZiChan,顾客类型=CustomerType,积分设置=SetJiFen,经营分类=JingYingFenLei,基本资料=SmallItems,供应商=Supplier," +
             "顾客=Customer,员工=Employee,商品分类=GoodsType,仓库=Lib,商品=Goods,商品图片=GoodsPic";
+        // State words the client sends for a stored state (word=state).
+        const string States = "销售=已收款,待发货=已审核";
         // A stored line's amount when it posts none (line collection>amount=quantity*price); its ticket's amount, when 0, is their sum.
         const string Amounts = "ZhangOutOrder>订单金额=数量*售价,ZhangOut>销售金额=数量*卖价";
 
@@ -139,12 +143,12 @@ namespace StandIn
                     }
                 case "operatorPassword_FenvelioKong": Find(Nouns["operator"], p["operatorID"])["密码"] = ""; return true;
                 case "set_piao": case "see_Piao_Busy": return Lock("票", S(p, "piaoleixing"), I(p, "piaoID"), bjh, name.StartsWith("see"));
-                case "clear_piao": return Unlock("票", S(p, "piaoleixing"), I(p, "piaoID"), bjh);
+                case "clear_piao": return Unlock("票", I(p, "piaoID"), bjh);
                 case "set_Customer": case "see_Customer_Busy": return Lock("顾客", S(p, "type"), I(p, "CustomerID"), bjh, name.StartsWith("see"));
-                case "clear_Customer": return Unlock("顾客", S(p, "type"), null, bjh);
+                case "clear_Customer": return Unlock("顾客", null, bjh);
                 case "set_Supplier": case "see_Supplier_Busy": return Lock("供应商", S(p, "type"), I(p, "supplierID"), bjh, name.StartsWith("see"));
-                case "clear_Supplier": return Unlock("供应商", S(p, "type"), null, bjh);
-                case "clear_all_by_BenJiHao": return Unlock(null, null, null, bjh);
+                case "clear_Supplier": return Unlock("供应商", null, bjh);
+                case "clear_all_by_BenJiHao": return Unlock(null, null, bjh);
                 case "query_moRen_Customer": return C("Customer").FirstOrDefault(r => Num(r["是否默认顾客"]) == 1)?.DeepClone() ?? throw new Fail("没有默认顾客");
                 case "query_moRen_Supplier": return C("Supplier").FirstOrDefault(r => Num(r["默认供应商"]) == 1)?.DeepClone() ?? throw new Fail("没有默认供应商");
                 case "check_goodstiaoma":
@@ -161,6 +165,10 @@ namespace StandIn
                         var set = Find(Nouns["setjifen"], p["setID"]);
                         return Points(p, 0, Num(set["消耗积分"]) * Num(p["shuLiang"]), (string)set["兑现商品"]);
                     }
+                case "Serial_LiuTong": // the purchase and sales lines whose serial list (",SN1,SN2,") holds it
+                    return new JArray(C("ZhangIn").Concat(C("ZhangOut")).Where(l => ((string)l["序列号"] ?? "").Split(',').Contains(S(p, "Serial")))
+                        .OrderBy(l => Date(l["日期"])).Select(l => Merge(new JObject
+                        { ["原因"] = l["入库方式"] ?? l["销售方式"], ["供应商或顾客"] = l["供应商名称"] ?? l["顾客名称"] }, l)));
                 case "query_PanDianDetail": return CountLines(p);
                 case "save_PanDianDetail": return SaveCounts(p);
                 case "cancel_ZiJinLiuShui": return Void(Find(Nouns["zijinliushui"], p["feiYongID"]));
@@ -223,6 +231,9 @@ namespace StandIn
             if (key == "nowlibyujing") list = list.Where(r => Num(r["数量"]) < Num(r["预警下限"]));
             list = Narrow(n, p, list);
             if (huiZong) list = list.GroupBy(r => (string)r["商品ID"]).Select(g => Merge((JObject)g.First().DeepClone(), Sum(g)));
+            // A payment lists its total, its payment methods and its operator's name.
+            if (n.Coll == "ShouFuKuan")
+                list = list.Select(r => Merge(new JObject { ["金额"] = r["总金额"], ["付款方式"] = Methods(r), ["操作员"] = Get(C("Operator"), "操作员ID", r["操作员ID"])?["姓名"] }, r));
             if (heji) return Sum(list);
             if (n.Id == "") return list.FirstOrDefault()?.DeepClone() ?? new JObject();
             int pn = Math.Max(I(p, "pn"), 1), ps = I(p, "ps");
@@ -241,8 +252,8 @@ namespace StandIn
                     q = q.Where(r => r.Properties().Any(y => y.Value.Type == JTokenType.String && ((string)y.Value).IndexOf(s, StringComparison.OrdinalIgnoreCase) >= 0));
                 else if (x.Name == "type" || x.Name == "TeJiaTingYong") { if (n.Type != null) q = q.Where(r => TypeIs(r[n.Type], s)); }
                 else if (x.Name == "isQianKuanPiao") { if (s == "True") q = q.Where(r => Num(r["欠款额"]) != 0); }
-                else if (Fields.TryGetValue(x.Name, out f))
-                    q = q.Where(r => r[f] == null || (f == "分类编号" ? ((string)r[f] ?? "").StartsWith(s) : Same(r[f], v) || (r[f].Type == JTokenType.String && ((string)r[f]).EndsWith(s))));
+                else if (Fields.TryGetValue(x.Name, out f) && C(n.Coll).Any(r => r[f] != null)) // a field the noun's records hold
+                    q = q.Where(r => r[f] != null && (f == "分类编号" ? ((string)r[f] ?? "").StartsWith(s) : Same(r[f], v) || (r[f].Type == JTokenType.String && ((string)r[f]).EndsWith(s))));
             }
             DateTime from = Date(p["startTime"]), to = Date(p["endTime"]);
             if (from.Year > 1)
@@ -256,9 +267,11 @@ namespace StandIn
 
         static bool TypeIs(JToken field, string t)
         {
-            if (field == null || t.StartsWith("全部") || t.StartsWith("所有") || t == "显示全部" || t == "不限") return true;
-            if (Running.Contains(t)) return Num(field) == 0;
+            if (t.StartsWith("全部") || t.StartsWith("所有") || t == "显示全部" || t == "不限") return true;
+            if (Running.Contains(t)) return Num(field) == 0; // a stop flag a record lacks is unset
             if (Stopped.Contains(t)) return Num(field) != 0;
+            if (field == null) return false;
+            t = States.Split(',').Select(a => a.Split('=')).FirstOrDefault(a => a[0] == t)?[1] ?? t;
             if (field.Type != JTokenType.String) return true;
             string v = (string)field;
             return v != "" && t.StartsWith(v);
@@ -282,6 +295,7 @@ namespace StandIn
                 if (Num(rec[n.Id]) == 0) rec[n.Id] = NextId(coll, n.Id);
                 if (n.Coll == "GoodsType" && rec["分类编号"] == null) rec["分类编号"] = ClassCode(coll, rec);
                 if (n.Lines != null) NewTicket(n, rec);
+                else if (n.Draft != null && rec[n.Type] == null) rec[n.Type] = n.Draft;
                 coll.Add(rec);
             }
             else Merge(rec, obj);
@@ -313,6 +327,7 @@ namespace StandIn
         {
             rec[n.Type] = n.Draft ?? "草稿";
             if (Date(rec["日期"]).Year <= 1) rec["日期"] = DateTime.Now.ToString("s");
+            if (Date(rec["时间"]).Year <= 1) rec["时间"] = DateTime.Now.ToString("s");
             if (string.IsNullOrEmpty((string)rec["票号"])) rec["票号"] = DateTime.Now.ToString("yyyyMMdd") + "-" + rec[n.Id];
         }
 
@@ -345,6 +360,7 @@ namespace StandIn
                 // The ticket shows what was collected, and by whom (its operator).
                 foreach (var k in new[] { "优惠额", "欠款额", "收银", "找零", "收款人", "付款人" }) if (pay[k] != null) rec[k] = pay[k].DeepClone();
                 rec["收款额"] = Num(pay["总金额"]);
+                if (pay["收款明细"] != null) rec["付款方式"] = Methods(pay);
                 if (rec["收款员"] == null) rec["收款员"] = rec["操作员"]?.DeepClone() ?? "";
             }
             return true;
@@ -378,9 +394,9 @@ namespace StandIn
             if (n.Wrap == null) return rec.DeepClone();
             var w = n.Wrap.Split(',');
             var o = new JObject { [w[0]] = rec.DeepClone() };
-            if (w.Length > 1) o[w[1]] = Arr(C(n.Lines).Where(l => Same(l[n.Id], rec[n.Id])));
-            if (w.Length > 2)
-                o[w[2]] = (w[2] == "customer" ? Get(C("Customer"), "顾客ID", rec["顾客ID"]) : Get(C("Supplier"), "供应商ID", rec["供应商ID"]))?.DeepClone();
+            if (w.Length > 1 && w[1] != "") o[w[1]] = Arr(C(n.Lines).Where(l => Same(l[n.Id], rec[n.Id])));
+            foreach (var m in w.Skip(2).Select(x => Named.Split(',').First(a => a.StartsWith(x + "=")).Split('=', '>')))
+                o[m[0]] = Get(C(m[1]), m[2], rec[m[2]])?.DeepClone();
             return o;
         }
 
@@ -468,10 +484,10 @@ namespace StandIn
             return true;
         }
 
-        JToken Unlock(string kind, string type, int? id, int bjh)
+        /// <summary>Clears this device's locks (of one kind, on one ID), whatever type name they were set under.</summary>
+        JToken Unlock(string kind, int? id, int bjh)
         {
-            C("Busy").RemoveAll(r => (kind == null || (string)r["类别"] == kind) && (type == null || type == "" || (string)r["类型"] == type)
-                && (id == null || (int)r["ID"] == id) && (int)r["本机号"] == bjh);
+            C("Busy").RemoveAll(r => (kind == null || (string)r["类别"] == kind) && (id == null || (int)r["ID"] == id) && (int)r["本机号"] == bjh);
             return true;
         }
 
@@ -568,6 +584,8 @@ namespace StandIn
         }
 
         static long NextId(List<JObject> coll, string field) => coll.Count == 0 ? 1 : (long)coll.Max(r => Num(r[field])) + 1;
+
+        static string Methods(JToken pay) => string.Join(",", (pay["收款明细"] as JArray ?? new JArray()).Select(m => (string)m["付款方式"]).Distinct());
 
         static JObject Merge(JObject into, JObject from)
         {
