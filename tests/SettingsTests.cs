@@ -306,6 +306,7 @@ namespace Tests
         [Fact]
         public void J59_关于_调试日志复制()
         {
+            var start = System.DateTime.Now;
             using (var d = AppDriver.SignIn())
             {
                 OpenSideMenu(d, "关于");
@@ -315,6 +316,11 @@ namespace Tests
                 d.Click("调试日志");
                 var log = d.Find<Label>(root: Dialog(d));
                 Assert.Equal(global_Set.Instance.NewestErrorLog, log.Text);
+                // The start's refused card request is the newest error; each call of this start is in the call log.
+                Assert.Contains(StandIn.Store.CardRefusal, log.Text);
+                var calls = Items(d.Find<ListView>(root: Dialog(d))).Cast<InterNetNote>().Where(n => n.date调用时间 >= start).Select(n => n.str调用详细).ToList();
+                Assert.Contains(calls, c => c.StartsWith("get_init_cache_by_cardName("));
+                Assert.Contains(calls, c => c.StartsWith("operator_LoadCache("));
                 AppDriver.Tap(log);
                 Assert.True(d.Showed("已复制到剪切板"));
                 Assert.Equal(global_Set.Instance.NewestErrorLog, Xamarin.Essentials.Clipboard.Text);

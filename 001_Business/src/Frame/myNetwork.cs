@@ -68,7 +68,22 @@ namespace Frame
             return request_BizResult<T>(方法名, 参数名列表, 参数值).Result_Data;
         }
 
+        /// <summary>
+        /// 每次调用记一条 InterNetNote（与上一条相同时为重复），返回的错误记入 AppLog
+        /// </summary>
         public static BizResult<T> request_BizResult<T>(string 方法名, string 参数名列表, params object[] 参数值)
+        {
+            var notes = global_Set.Instance.InterNetNotes;
+            var 详细 = 方法名 + "(" + 参数名列表 + ")";
+            lock (notes)
+                notes.Add(new InterNetNote(notes.Count > 0 && notes[notes.Count - 1].str调用详细 == 详细, 详细, DateTime.Now));
+            var result = send<T>(方法名, 参数名列表, 参数值);
+            if (result.ErrorMessage != "")
+                AppLog.Write(方法名 + "：" + result.ErrorMessage, true);
+            return result;
+        }
+
+        static BizResult<T> send<T>(string 方法名, string 参数名列表, object[] 参数值)
         {
             var init = requestInit;
             if (init == null)
