@@ -181,11 +181,15 @@ namespace Tests
                 Assert.True(d.Showed("收款金额不能为零"));
 
                 d.Named<Entry>("txt_收款金额").Text = "500";
+                d.Find<Entry>(e => e.Placeholder == "付款人").Text = "张三";
+                d.Find<Entry>(e => e.Placeholder == "收款人").Text = "李四";
                 d.Click("收款");
                 Assert.True(d.WaitUntil(() => d.Top is YuShou_GukeManagerView));
                 var paid = d.Records("ShouFuKuan").Single();
                 Assert.Equal(500m, (decimal)paid["总金额"]);
                 Assert.Equal(2, (int)paid["顾客ID"]);
+                Assert.Equal("张三", (string)paid["付款人"]);
+                Assert.Equal("李四", (string)paid["收款人"]);
             }
         }
 

@@ -183,7 +183,7 @@ namespace Stock
                 item.优惠额 = model.优惠额;
                 item.备注 = model.备注;
                 item.日期 = model.日期;
-                item.收款人 = model.付款人;
+                item.收款人 = model.收款人;
                 item.付款人 = model.付款人;
 
                 Business.ShouFuKuan_MingXi detail = new Business.ShouFuKuan_MingXi();
