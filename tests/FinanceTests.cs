@@ -127,11 +127,11 @@ namespace Tests
                 Assert.Equal(150m, (decimal)paid["总金额"]);
                 Assert.Equal(201, (int)paid["票明细"][0]["票ID"]);
 
-                // 收款纪录 from the ticket window's menu
+                // 收款纪录 from the ticket window's menu, opened by the title bar's text menu
                 Pick(d, d.Find<ListView>(), c => c.顾客名称 == "张三超市");
                 Assert.True(d.WaitUntil(() => d.Top is YingShou_PiaoManagerView));
                 Thread.Sleep(1100);
-                d.Click("liebiao.png");
+                d.Click("收款记录");
                 d.Click("收款纪录");
                 Assert.True(d.WaitUntil(() => d.Top is YingShou_ShouKuanJiLuView));
                 Assert.Single(((YingShou_ShouKuanJiLuViewModel)d.Top.BindingContext).customerYingShous);

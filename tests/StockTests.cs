@@ -227,7 +227,7 @@ namespace Tests
                 var row = (QueryPanDianDetail)Items(d.Named<ListView>("listview")).Cast<object>().Single();
                 Assert.Equal(15m, row.盘点数量);
 
-                // Leaving saves the count; the menu's delete removes the whole count.
+                // Leaving saves the count; the title bar's 删除 removes the whole count.
                 Service_界面跳转.CloseWindows().Wait();
                 Assert.Equal(15m, (decimal)d.Records("PanDianDetail").Single()["盘点数量"]);
                 var counts = d.Named<ListView>("listview");
@@ -236,7 +236,7 @@ namespace Tests
                 Select(counts, Items(counts)[0]);
                 Select(d.Named<ListView>("listview", Dialog(d)), Items(d.Named<ListView>("listview", Dialog(d)))[0]);
                 Assert.True(d.WaitUntil(() => d.Top is PianDianEditorView));
-                d.Click("whitedelete.png");
+                d.Click("删除");
                 Assert.True(d.Showed("删除盘点单成功"));
                 Assert.Empty(d.Records("PanDian"));
             });

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.ObjectModel;
+using System.Linq;
 using System.Windows.Input;
 using Xamarin.Forms;
 
@@ -53,7 +54,8 @@ namespace Frame
             bar.Children.Add(ViewModelButton("编辑", "IsShowEdit", vm => vm.OnEvent_执行编辑命令()));
             bar.Children.Add(ViewModelButton("查询", "IsShowQuery", vm => vm.OnEvent_执行查询命令()));
             bar.Children.Add(ViewModelButton("扫描", "IsShowScan", vm => vm.OnEvent_执行扫描命令()));
-            var textMenu = ViewModelButton("", "IsShowTextMenu", vm => vm.OnEvent_请求弹出菜单列表());
+            // 文字菜单是本页菜单按钮的文字（liebiao.png 收款记录，whitedelete.png 删除）：点它执行该按钮的命令
+            var textMenu = ViewModelButton("", "IsShowTextMenu", vm => ItemsSource?.FirstOrDefault()?.选中事件?.Execute(null));
             textMenu.SetBinding(Button.TextProperty, "MenuText");
             bar.Children.Add(textMenu);
             bar.Children.Add(ViewModelButton("菜单", "IsShowMenu", vm => vm.OnEvent_请求弹出菜单列表()));
