@@ -75,7 +75,7 @@ namespace Tests
             {
                 OpenMenu(d, "开单", "报损管理");
                 Pause();
-                d.Click("新增报损单");
+                d.Click("新增");
                 Assert.True(d.WaitUntil(() => d.Top is EditLossView));
                 Pause();
                 d.Click("添加商品");
@@ -107,7 +107,7 @@ namespace Tests
             {
                 OpenMenu(d, "开单", "报损管理");
                 Pause();
-                d.Click("新增报损单");
+                d.Click("新增");
                 Assert.True(d.WaitUntil(() => d.Top is EditLossView));
                 d.Click("保存");
                 Assert.True(d.Showed("请添加商品"));
@@ -144,7 +144,10 @@ namespace Tests
             Run(d =>
             {
                 OpenMenu(d, "开单", "报溢管理");
-                Assert.True(d.Top is EditSpilloverView);
+                Assert.True(d.Top is ReportLossView);
+                Pause();
+                d.Click("新增");
+                Assert.True(d.WaitUntil(() => d.Top is EditSpilloverView));
                 Pause();
                 d.Click("添加商品");
                 Assert.True(d.WaitUntil(() => d.Top is LossOverFlowSelectGoodsView));
@@ -156,8 +159,20 @@ namespace Tests
                 d.Click("确定", Dialog(d));
                 d.Click("选好了");
                 Assert.True(d.WaitUntil(() => d.Top is EditSpilloverView));
+                d.Click("保存");
+                Assert.True(d.Showed("保存成功"));
+                Assert.True(d.WaitUntil(() => d.Top is ReportLossView));
+                Assert.Equal("新建", (string)Ticket(d, "报溢")["票状态"]);
+
+                // The saved draft is found in the list again and opens in the overflow editor.
+                var news = d.Named<ListView>("listview_News");
+                Assert.True(d.WaitUntil(() => Items(news).Count == 1));
+                Pause();
+                Select(news, Items(news)[0]);
+                Assert.True(d.WaitUntil(() => d.Top is EditSpilloverView));
                 d.Click("审核");
                 Assert.True(d.Showed("审核成功"));
+                Assert.True(d.WaitUntil(() => Items(d.Named<ListView>("listview_Olds")).Count == 1));
 
                 var piao = Ticket(d, "报溢");
                 Assert.Equal("收货完毕", (string)piao["票状态"]);

@@ -73,7 +73,7 @@ namespace Business
             菜单(43, "更多功能", "Stock.CustomerMenuViewModel, Stock", MenuButtonType.其他, MenuButtonType2.其他业务, 0),
             菜单(44, "采购入库", "Stock.PiaoInViewModel, Stock", MenuButtonType.制单, MenuButtonType2.采购单据, 184),
             菜单(45, "采购退货", "Stock.PiaoInTuiHuoViewModel, Stock", MenuButtonType.制单, MenuButtonType2.采购单据, 244),
-            菜单(50, "报溢管理", "Stock.EditSpilloverViewModel, Stock", MenuButtonType.制单, MenuButtonType2.库存管理, 230),
+            菜单(50, "报溢管理", "Stock.ReportLossViewModel, Stock", MenuButtonType.制单, MenuButtonType2.库存管理, 230),
         };
 
         static MenuButtonRight 菜单(int id, string title, string viewModel, MenuButtonType type, MenuButtonType2 type2, int serviceRightID)

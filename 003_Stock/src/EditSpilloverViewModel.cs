@@ -1,7 +1,7 @@
 namespace Stock
 {
     /// <summary>
-    /// 报溢单（菜单“报溢管理”）：新建一张报溢单
+    /// 报溢单（菜单“报溢管理”的列表）：新建或打开一张报溢单
     /// </summary>
     public class EditSpilloverViewModel : EditLossViewModel
     {

@@ -5,7 +5,7 @@ using Xamarin.Forms.Xaml;
 namespace Stock
 {
     /// <summary>
-    /// 报损单列表：新建的单据与按天列出的已审核单据
+    /// 报损单（报溢单）列表：新建的单据与按天列出的已审核单据
     /// </summary>
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ReportLossView : BaseContentPage

@@ -71,6 +71,10 @@ namespace Stock
 
 		#endregion
 
+		// 菜单“报溢管理”打开同一列表：列出报溢单，新增和打开的是报溢单
+		Enum_PiaoIn入库方式 入库方式 { get { return Title == "报溢管理" ? Enum_PiaoIn入库方式.报溢 : Enum_PiaoIn入库方式.报损; } }
+		Type 编辑界面 { get { return 入库方式 == Enum_PiaoIn入库方式.报溢 ? typeof(EditSpilloverViewModel) : typeof(EditLossViewModel); } }
+
 		#region 命令绑定
 		public ICommand AddPiao_Command
 		{
@@ -79,7 +83,7 @@ namespace Stock
 				// The string argument is not used; the editor opens with no data for a new slip.
 				return new Command<string>(async (msg) =>
 				{
-                    await Service_界面跳转.ShowWindows(typeof(EditLossViewModel), null, false, "报损单");
+                    await Service_界面跳转.ShowWindows(编辑界面, null, false, 入库方式 + "单");
 				});
 			}
 		}
@@ -146,7 +150,7 @@ namespace Stock
 
                         // If the status is neither new nor finished, result stays null and this
                         // line throws on result.Result_Data.
-                        await Service_界面跳转.ShowWindows(typeof(EditLossViewModel), result.Result_Data, false, "报损单");
+                        await Service_界面跳转.ShowWindows(编辑界面, result.Result_Data, false, 入库方式 + "单");
 					}
 				});
 			}
@@ -172,7 +176,7 @@ namespace Stock
                         QueryDateTime_old,
                         QueryDateTime_old,
                         Enum_PiaoInState.收货完毕,
-						Enum_PiaoIn入库方式.报损,
+						入库方式,
 						0,
                         PageNumber_Olds,
                         global_Set.Instance.页长);
@@ -226,7 +230,7 @@ namespace Stock
                         DateTime.MinValue,
                         DateTime.MinValue,
                         Enum_PiaoInState.新建,
-						Enum_PiaoIn入库方式.报损,
+						入库方式,
 						0,
                         PageNumber_News,
                         global_Set.Instance.页长);
