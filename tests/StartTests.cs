@@ -138,6 +138,7 @@ namespace Tests
 
             Assert.True(d.WaitUntil(() => d.Top is SelectLibView));
             var list = d.Find<ListView>();
+            Assert.True(d.WaitUntil(() => list.ItemsSource != null));
             list.SelectedItem = list.ItemsSource.Cast<Lib>().Single(l => l.仓库名称 == "门店仓");
 
             Assert.True(d.WaitUntil(() => Application.Current.MainPage is MainView));
