@@ -43,7 +43,8 @@ namespace Tests
         {
             var home = Main.Children[0];
             var wrap = d.Named<WrapLayout>("wrapLayout", home);
-            wrap.Children.Clear();
+            // A fill still running from an earlier appearing may hold the collection: clear again until it lets go.
+            d.WaitUntil(() => { wrap.Children.Clear(); return true; });
             Tab("首页");
             d.WaitUntil(() => wrap.Children.Count >= 9);
             Thread.Sleep(100);
