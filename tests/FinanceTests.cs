@@ -149,12 +149,12 @@ namespace Tests
                 Assert.Equal(2, (int)paid["顾客ID"]);
                 Assert.Equal(1150m, Balance(d, "现金"));
 
-                // the ticket owes what is left; 收款纪录 from the ticket window's menu
+                // the ticket owes what is left; 收款纪录 from the ticket window's menu, opened by the title bar's text menu
                 Pick(d, d.Find<ListView>(), c => c.顾客名称 == "张三超市");
                 Assert.True(d.WaitUntil(() => d.Top is YingShou_PiaoManagerView) && Rows(d, 1));
                 Assert.Equal(50m, ((YingShou_PiaoManagerViewModel)d.Top.BindingContext).piaoOuts.Single().欠款额);
                 Thread.Sleep(1100);
-                d.Click("liebiao.png");
+                d.Click("收款记录");
                 d.Click("收款纪录");
                 Assert.True(d.WaitUntil(() => d.Top is YingShou_ShouKuanJiLuView));
                 var record = ((YingShou_ShouKuanJiLuViewModel)d.Top.BindingContext).customerYingShous.Single();
@@ -212,11 +212,15 @@ namespace Tests
                 Assert.True(d.Showed("收款金额不能为零"));
 
                 d.Named<Entry>("txt_收款金额").Text = "500";
+                d.Find<Entry>(e => e.Placeholder == "付款人").Text = "张三";
+                d.Find<Entry>(e => e.Placeholder == "收款人").Text = "李四";
                 d.Click("收款");
                 Assert.True(d.WaitUntil(() => d.Top is YuShou_GukeManagerView));
                 var paid = d.Records("ShouFuKuan").Single();
                 Assert.Equal(500m, (decimal)paid["总金额"]);
                 Assert.Equal(2, (int)paid["顾客ID"]);
+                Assert.Equal("张三", (string)paid["付款人"]);
+                Assert.Equal("李四", (string)paid["收款人"]);
                 Assert.Equal(1500m, Balance(d, "现金"));
                 Assert.True(d.WaitUntil(() => list.customers.Single(c => c.顾客ID == 2).预收款 == 500));
             }

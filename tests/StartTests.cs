@@ -44,7 +44,8 @@ namespace Tests
         {
             var home = Main.Children[0];
             var wrap = d.Named<WrapLayout>("wrapLayout", home);
-            wrap.Children.Clear();
+            // A fill still running from an earlier appearing may hold the collection: clear again until it lets go.
+            d.WaitUntil(() => { wrap.Children.Clear(); return true; });
             Tab("首页");
             d.WaitUntil(() => wrap.Children.Count >= 9);
             Thread.Sleep(100);
@@ -158,6 +159,7 @@ namespace Tests
 
             Assert.True(d.WaitUntil(() => d.Top is SelectLibView));
             var list = d.Find<ListView>();
+            Assert.True(d.WaitUntil(() => list.ItemsSource != null));
             list.SelectedItem = list.ItemsSource.Cast<Lib>().Single(l => l.仓库名称 == "门店仓");
 
             Assert.True(d.WaitUntil(() => Application.Current.MainPage is MainView));
