@@ -174,6 +174,7 @@ namespace Tests
                 Assert.Equal(4m, (decimal)line["数量"]);
                 Assert.Equal(3m, (decimal)line["卖价"]);
                 Assert.Equal(12m, (decimal)Of(d, "ShouFuKuan", piao).Single()["收银"]);
+                Assert.Equal(1012m, (decimal)d.Records("FinanceZiChan").Single(r => (string)r["名称"] == "现金")["金额"]);
                 Assert.True(d.WaitUntil(() => Items(d.Named<ListView>("listview_Olds")).Count == 1));
             }
         }

@@ -10,14 +10,14 @@ namespace StandIn
     {
         // Payment endpoint>ticket collection>ticket ID>party ID>party collection>party's prepaid field>ticket's paid field>sign of the money into the accounts
         // (no ticket collection: a prepayment, which the party's prepaid field takes).
-        const string Payments = "shenHe_YingShou>PiaoOut>销售票ID>顾客ID>Customer>预收款>收款额>1,shenHe_YingFu>PiaoIn>入库票ID>供应商ID>Supplier>预付款>付款额>-1," +
+        const string Payments = "shenHe_PiaoOut>PiaoOut>销售票ID>顾客ID>Customer>预收款>收款额>1,shenHe_YingShou>PiaoOut>销售票ID>顾客ID>Customer>预收款>收款额>1,shenHe_YingFu>PiaoIn>入库票ID>供应商ID>Supplier>预付款>付款额>-1," +
             "shenHe_YuShou>>>顾客ID>Customer>预收款>>1";
         // Party collection>ticket collection>party ID>what the party still owes>filter parameter>state of an approved ticket
         const string Owed = "Customer>PiaoOut>顾客ID>应收额>yingYuShouType>已收款,Supplier>PiaoIn>供应商ID>应付额>yingYufuType>已审核";
 
         static string[] Row(string table, string key) => table.Split(',').Select(x => x.Split('>')).FirstOrDefault(x => x[0] == key);
 
-        /// <summary>Stores a receipt, supplier payment or prepayment; each of its tickets (票明细) owes less, the record carries their
+        /// <summary>Stores a receipt (also a sales ticket's, taken at its approval), supplier payment or prepayment; each of its tickets (票明细) owes less, the record carries their
         /// party, and its lines move their accounts, or the party's prepayment when they use it (使用预付款).</summary>
         JToken Pay(string name, JObject p)
         {

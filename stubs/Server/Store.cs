@@ -173,7 +173,7 @@ namespace StandIn
                 case "save_PanDianDetail": return SaveCounts(p);
                 case "cancel_ZiJinLiuShui": return Void(Find(Nouns["zijinliushui"], p["feiYongID"]));
                 case "save_JiShouRuFenvelioChu": case "save_JiLiuZhuan": return Post(name, p);
-                case "shenHe_YingShou": case "shenHe_YingFu": case "shenHe_YuShou": return Pay(name, p);
+                case "shenHe_PiaoOut": case "shenHe_YingShou": case "shenHe_YingFu": case "shenHe_YuShou": return Pay(name, p);
                 case "query_ZiJinMingXi": return Assets(p);
                 case "ClearData":
                     foreach (var t in S(p, "types").Split(','))
