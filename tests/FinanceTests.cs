@@ -252,8 +252,8 @@ namespace Tests
 
                 // the void gave the rent back; the detail is counted from the stock, the tickets' debts and the accounts
                 d.Click("资产");
-                Assert.True(Shows(d, "1300"));
-                AppDriver.Tap(d.Find<Label>(l => l.Text == "查看更多详细资金"));
+                Assert.True(Shows(d, "1300") && Shows(d, "查看更多详细资产"));
+                AppDriver.Tap(d.Find<Label>(l => l.Text == "查看更多详细资产"));
                 var stock = d.Records("NowLib").Sum(r => (decimal)r["数量"] * (decimal)r["进价"]);
                 Assert.True(Shows(d, stock.ToString("0.##")) && Shows(d, (1300 + 5000 + stock + 200 - 300).ToString("0.##")));
             }
