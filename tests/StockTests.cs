@@ -66,6 +66,16 @@ namespace Tests
         /// <summary>The one loss (报损) or overflow (报溢) ticket the server stored, and its lines.</summary>
         static JObject Ticket(AppDriver d, string kind) => d.Records("PiaoIn").Cast<JObject>().Single(p => (string)p["入库方式"] == kind);
 
+        /// <summary>On the loss/overflow list: opens its one draft (listview_News) in the editor T.</summary>
+        static void OpenDraft<T>(AppDriver d) where T : Page
+        {
+            var news = d.Named<ListView>("listview_News");
+            Assert.True(d.WaitUntil(() => Items(news).Count == 1));
+            Pause();
+            Select(news, Items(news)[0]);
+            Assert.True(d.WaitUntil(() => d.Top is T));
+        }
+
         static JObject[] Lines(AppDriver d, JObject piao) => d.Records("ZhangIn").Cast<JObject>().Where(l => (int)l["入库票ID"] == (int)piao["入库票ID"]).ToArray();
 
         [Fact]
@@ -129,11 +139,7 @@ namespace Tests
                 Assert.Equal("新建", (string)Ticket(d, "报损")["票状态"]);
 
                 // The draft opens again with its line, locked for this device.
-                var news = d.Named<ListView>("listview_News");
-                Assert.True(d.WaitUntil(() => Items(news).Count == 1));
-                Pause();
-                Select(news, Items(news)[0]);
-                Assert.True(d.WaitUntil(() => d.Top is EditLossView));
+                OpenDraft<EditLossView>(d);
                 Assert.Single(Items(d.Named<ListView>("listview_Zhang")));
                 Assert.Single(d.Records("Busy"));
             });
@@ -166,11 +172,7 @@ namespace Tests
                 Assert.Equal("新建", (string)Ticket(d, "报溢")["票状态"]);
 
                 // The saved draft is found in the list again and opens in the overflow editor.
-                var news = d.Named<ListView>("listview_News");
-                Assert.True(d.WaitUntil(() => Items(news).Count == 1));
-                Pause();
-                Select(news, Items(news)[0]);
-                Assert.True(d.WaitUntil(() => d.Top is EditSpilloverView));
+                OpenDraft<EditSpilloverView>(d);
                 d.Click("审核");
                 Assert.True(d.Showed("审核成功"));
                 Assert.True(d.WaitUntil(() => Items(d.Named<ListView>("listview_Olds")).Count == 1));
