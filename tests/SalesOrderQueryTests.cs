@@ -267,14 +267,18 @@ namespace Tests
         [Fact]
         public void J41_OwnSalesLines()
         {
-            using (var d = AppDriver.SignIn())
+            using (var d = AppDriver.SignIn("营业员", "123"))
             {
+                // 营业员 sells 2 绿茶 through the app; the query lists that line and data.json's 20240306-102, not 管理员's 20240305-101.
+                SalesTests.Sell(d, "LC", "2");
                 Assert.IsType<QueryZhangOutMingXiView>(d.Open<ChaXunView>("销售明细查询"));
-                March2024(d);
                 var list = d.Find<CustomListView>();
-                // 只列出本操作员（管理员）的销售明细，营业员的那张不在内
+                Assert.True(d.WaitUntil(() => Items(list).Count == 1));
+                Assert.Equal("绿茶", Items(list).Cast<ZhangOut_Mingxi>().Single().品名);
+                var dates = AppDriver.Descendants(d.Top).OfType<DatePicker>().ToList();
+                dates[0].Date = new System.DateTime(2024, 3, 1);
                 Assert.True(d.WaitUntil(() => Items(list).Count == 2));
-                Assert.All(Items(list).Cast<ZhangOut_Mingxi>(), l => Assert.Equal("20240305-101", l.票号));
+                Assert.DoesNotContain(Items(list).Cast<ZhangOut_Mingxi>(), l => l.票号 == "20240305-101");
             }
         }
 

@@ -300,6 +300,8 @@ namespace StandIn
             }
             else Merge(rec, obj);
             Join(rec, n.Id);
+            // A record that names its operator (操作员) only by name holds that operator's ID too; a ticket's lines inherit it.
+            if (rec["操作员ID"] == null && Get(C("Operator"), "姓名", rec["操作员"]) is JObject op) rec["操作员ID"] = op["操作员ID"].DeepClone();
             var arr = p.Properties().Select(x => x.Value).OfType<JArray>().FirstOrDefault();
             if (arr != null && n.Lines != null)
             {
