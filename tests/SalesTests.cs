@@ -128,8 +128,8 @@ namespace Tests
 
         static string State(AppDriver d, int id) => (string)d.Records("PiaoOut").Cast<JObject>().SingleOrDefault(p => (int)p["销售票ID"] == id)?["票状态"];
 
-        /// <summary>From MainView: a sales ticket for 张三超市 in 总仓 of one goods, approved and paid in full (else left as a draft), then back to MainView.</summary>
-        internal static void Sell(AppDriver d, string keyword, string quantity, bool approve = true)
+        /// <summary>From MainView: a new sales ticket for 张三超市 in 总仓 of one goods, open in its editor.</summary>
+        static void StartTicket(AppDriver d, string keyword, string quantity)
         {
             OpenMenu(d, "销售出库");
             Pause();
@@ -138,6 +138,12 @@ namespace Tests
             ChooseCustomer(d, "张三超市");
             d.Find<Picker>(p => p.Title == "请选择仓库").SelectedIndex = 0;
             AddGoods(d, keyword, quantity);
+        }
+
+        /// <summary>From MainView: a sales ticket for 张三超市 in 总仓 of one goods, approved and paid in full (else left as a draft), then back to MainView.</summary>
+        internal static void Sell(AppDriver d, string keyword, string quantity, bool approve = true)
+        {
+            StartTicket(d, keyword, quantity);
             if (approve)
             {
                 OpenPayment(d);
@@ -153,13 +159,7 @@ namespace Tests
         {
             using (var d = AppDriver.SignIn())
             {
-                OpenMenu(d, "销售出库");
-                Pause();
-                d.Click("新增");
-                Assert.True(d.WaitUntil(() => d.Top is EditPiaoOutView));
-                ChooseCustomer(d, "张三超市");
-                d.Find<Picker>(p => p.Title == "请选择仓库").SelectedIndex = 0;
-                AddGoods(d, "LC", "4");
+                StartTicket(d, "LC", "4");
                 Assert.Equal("金额：12", d.Find<Label>(l => l.Text != null && l.Text.StartsWith("金额")).Text);
                 OpenPayment(d);
                 Assert.Equal("应收金额：12", d.Named<Label>("lbl_应收").Text);
