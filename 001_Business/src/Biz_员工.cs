@@ -13,7 +13,7 @@ namespace Business
         /// <returns></returns>
         public BizResult<IList<Employee>> Query_员工(EmployeeType type)
         {
-            if (type.Equals("全部员工"))
+            if (type.ToString().Equals("全部员工"))
             {
                 // Sends an empty type to ask for all employees. Any other value is sent as given.
                 return myNetwork.request_BizResult<IList<Employee>>(
