@@ -112,7 +112,7 @@ namespace Business
                 联系电话 = supplier.联系电话,
                 期初应付额 = supplier.期初应付额,
                 已停用 = (supplier.已停用.Equals("是") ? 1 : 0),
-                默认供应商 = (supplier.Equals("是") ? 1 : 0),
+                默认供应商 = (supplier.默认供应商.Equals("是") ? 1 : 0),
                 供应商备注 = supplier.供应商备注,
                 账号 = supplier.账号,
                 税号 = supplier.税号,
