@@ -141,7 +141,7 @@ namespace Frame
 				unchecked
 				{
 					ushort N1 = (ushort)(oldCode[i] + 3); //获取字符原始值
-					char c = (char)((((HuanChong[i]) - 48) * 10) + (HuanChong[i + 1] - 48));//获取对应二次密钥
+					char c = (char)((((HuanChong[i % (HuanChong.Length - 1)]) - 48) * 10) + (HuanChong[i % (HuanChong.Length - 1) + 1] - 48));//获取对应二次密钥
 					x = (N1) ^ c; // 与二次密钥进行运算
 					string content2 = x.ToString("X");//转为十六进制字符串
 					if (content2.Length < 2) //如果该字符串长度不够2位则补充0
@@ -163,7 +163,7 @@ namespace Frame
 			{
 				string sq = oldCode.Substring(i * 2, 2);//截取相应位置的数据
 				int n1 = int.Parse(sq, System.Globalization.NumberStyles.HexNumber); // 将截取的十六进制数字符串转换成数字
-				char c = (char)(((HuanChong[i]) - 48) * 10 + ((HuanChong[i + 1]) - 48));//获取二次密匙
+				char c = (char)(((HuanChong[i % (HuanChong.Length - 1)]) - 48) * 10 + ((HuanChong[i % (HuanChong.Length - 1) + 1]) - 48));//获取二次密匙
 				k = (char)((n1 ^ c) - 3); //减去原先的加数
 				Phrase += Convert.ToString(k);
 			}
