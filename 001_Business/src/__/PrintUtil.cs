@@ -225,8 +225,8 @@ namespace Business.公共
 
                 string jiange1 = getJianGe(item1key, key1length) + ZHANWEIFU_string;
                 string text = item.getItem1().getKey() + jiange1 + item.getItem1().getValue();
-                // The minus-one widths together account for the 2 columns counted in jiange1end.
-                string jiange2_1 = getJianGe(item1value, value1length - 1) + jiange2;
+                // The separator spaces account for the 2 columns counted in jiange1end.
+                string jiange2_1 = getJianGe(item1value, value1length) + jiange2;
 
                 string jiange2_2 = getJianGe(item2key, key2length - 1) + ZHANWEIFU_string + getJianGe(item2value, value2length);
                 string text2 = item.getItem2().getKey() + jiange2_2 + item.getItem2().getValue();
