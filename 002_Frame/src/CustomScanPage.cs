@@ -66,7 +66,14 @@ namespace Frame {
 
             // Results arrive off the UI thread, so handling is marshalled to the main thread
             // before touching views or navigation.
-            zxing.OnScanResult += (result) => Device.BeginInvokeOnMainThread(async () => {
+            int scanHandled = 0;
+            zxing.OnScanResult += (result) => {
+                // In single-scan mode only the first result is handled; frames decoded before
+                // analysis stops are dropped here.
+                if (!IsContinue && System.Threading.Interlocked.Exchange(ref scanHandled, 1) == 1) {
+                    return;
+                }
+                Device.BeginInvokeOnMainThread(async () => {
                 // In single-scan mode analysis stops first, so further frames cannot fire more
                 // results while the page closes.
                 if (!IsContinue) {
@@ -86,6 +93,7 @@ namespace Frame {
                     Service_对话框.Toast("扫码异常:" + ex.Message);
                 }
             });
+            };
 
             overlay = new ZXingDefaultOverlay {
                 AutomationId = "zxingDefaultOverlay",
