@@ -103,12 +103,13 @@ namespace Frame
                     (byte)0x6b, (byte) 0x00, (byte) 0x00, (byte) 0x31,
                     (byte)0x50, (byte) 0x30};
             // Two-byte little-endian length of the data plus 3, split into pL and pH. For 300
-            // characters, 303 % 256 = 47 and 303 / 256 = 1.
-            storeQRCodeDatas[3] = (byte)((content.Length + 3) % 256);
-            storeQRCodeDatas[4] = (byte)((content.Length + 3) / 256);
+            // data bytes, 303 % 256 = 47 and 303 / 256 = 1.
+            int dataLength = Encoding.GetEncoding("GB2312").GetByteCount(content);
+            storeQRCodeDatas[3] = (byte)((dataLength + 3) % 256);
+            storeQRCodeDatas[4] = (byte)((dataLength + 3) / 256);
             addArrayToCommand(storeQRCodeDatas);
             // The data bytes must follow the header directly in the list.
-            addStrToCommand(content, content.Length);
+            addStrToCommand(content, dataLength);
         }
 
         /// <summary>
