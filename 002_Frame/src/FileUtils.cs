@@ -16,10 +16,10 @@ namespace Frame
         /// <returns></returns>
         public static string getFixedWidthString(string value, int width)
         {
-            // The byte count depends on Encoding.Default. At 2 bytes per Chinese character, "阿莫西林"
+            // Each non-ASCII character counts one extra column, as in GBK. At 2 bytes per Chinese character, "阿莫西林"
             // at width 10 pads to 6 characters. A negative width makes PadRight throw.
-            int length = value.Length;
-            int numberBytes = Encoding.Default.GetBytes(value).Length - length;
+            int numberBytes = 0;
+            foreach (char c in value) { if (c > 0x7F) numberBytes++; }
             if (numberBytes > 0)
             {
                 width = width - numberBytes;
