@@ -81,11 +81,13 @@ namespace Stock
 			};
 			switchGrid.SetBinding(VisualElement.IsVisibleProperty, "IsShowGouXuan");
 
+			var selectPanel = new StackLayout { Orientation = StackOrientation.Vertical };
+
 			var switchSelectButton = new Button { FontSize = 16, Text = "选择序列号" };
 			Grid.SetColumn(switchSelectButton, 0);
 			switchSelectButton.SetDynamicResource(VisualElement.StyleProperty, "UnSelectBtnStyle");
 			switchSelectButton.Clicked += SwitchSelect_Clicked;
-			switchSelectButton.Triggers.Add(CreateSwitchTrigger(SelectSerialLayout, true));
+			switchSelectButton.Triggers.Add(CreateSwitchTrigger(selectPanel, true));
 			switchSelectButton.Triggers.Add(CreateSwitchTrigger(AddSerialLayout, false));
 			switchGrid.Children.Add(switchSelectButton);
 
@@ -94,7 +96,7 @@ namespace Stock
 			switchAddButton.SetDynamicResource(VisualElement.StyleProperty, "UnSelectBtnStyle");
 			switchAddButton.Clicked += SwitchAdd_Clicked;
 			switchAddButton.Triggers.Add(CreateSwitchTrigger(AddSerialLayout, true));
-			switchAddButton.Triggers.Add(CreateSwitchTrigger(SelectSerialLayout, false));
+			switchAddButton.Triggers.Add(CreateSwitchTrigger(selectPanel, false));
 			switchGrid.Children.Add(switchAddButton);
 
 			SelectSerialLayout.Children.Add(switchGrid);
@@ -102,7 +104,6 @@ namespace Stock
 			GRLayout.RowDefinitions.Add(new RowDefinition { Height = GridLength.Star });
 			GRLayout.RowDefinitions.Add(new RowDefinition { Height = new GridLength(0.01) });
 
-			var selectPanel = new StackLayout { Orientation = StackOrientation.Vertical };
 			Grid.SetRow(selectPanel, 0);
 			selectPanel.SetBinding(VisualElement.IsVisibleProperty, "IsShowSelectSerialNumber");
 
