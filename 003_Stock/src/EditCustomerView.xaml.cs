@@ -348,10 +348,10 @@ namespace Stock
                         base.Toast(_result.ErrorMessage);
                         return;
                     }
-                    // Types are added and cached only when more than one is returned. With zero or
-                    // one, the list stays cleared and the previous selection cannot be matched
+                    // Types are added and cached only when at least one is returned. With none,
+                    // the list stays cleared and the previous selection cannot be matched
                     // below.
-                    if (_result.Result_Data != null && _result.Result_Data.Count > 1)
+                    if (_result.Result_Data != null && _result.Result_Data.Count > 0)
                     {
                         ToolHepler.AddRange(CustomerTypes, _result.Result_Data);
                         // From here on the cache and this screen share one collection instance, so
@@ -464,7 +464,7 @@ namespace Stock
 
                     // ID 0 means the customer was never saved, so there is nothing to delete. The
                     // window just closes, with no toast and no refresh message.
-                    if (customer.顾客ID != 0)
+                    if (customer != null && customer.顾客ID != 0)
                     {
                         var r = Biz_所有业务.doc_顾客.Delete_顾客(customer.顾客ID);
                         if (!string.IsNullOrEmpty(r.ErrorMessage))
