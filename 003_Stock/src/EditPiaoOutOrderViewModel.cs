@@ -786,7 +786,12 @@ namespace Stock
 
 
             BizResult<int> result_save = Biz_所有业务.libOut_订单.Save_票(item, saveZhangInOrderList, savetype, is是否新增, global_Set.Instance.benJiHao);
-            // After any save attempt, later saves count as updates and the menu is shown.
+            if (!string.IsNullOrEmpty(result_save.ErrorMessage) || result_save.Result_Data == 0)
+            {
+                return result_save;
+            }
+
+            // After a successful save, later saves count as updates and the menu is shown.
             Is_新增票 = false;
             foreach (var _item in MenubtnLists)
             {
@@ -826,7 +831,7 @@ namespace Stock
                 }
 
                 //清空忙状态
-                BizResult<bool> result_忙 = Biz_所有业务.sys_忙状态.Clear_票(BusyStatePiaoType.出库, global_Set.Instance.benJiHao, piaoOutOrder.订单票ID);
+                BizResult<bool> result_忙 = Biz_所有业务.sys_忙状态.Clear_票(BusyStatePiaoType.订单, global_Set.Instance.benJiHao, piaoOutOrder.订单票ID);
                 if (!string.IsNullOrEmpty(result_忙.ErrorMessage))
                 {
                     Toast(result_忙.ErrorMessage);
@@ -876,7 +881,7 @@ namespace Stock
         /// </summary>
         void SwitchCustomer()
         {
-            if (Customer == null)
+            if (Customer == null || Employes == null || Employes.Count == 0)
             {
                 return;
             }
