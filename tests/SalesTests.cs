@@ -243,7 +243,8 @@ namespace Tests
                     Assert.Contains("时间 " + time.Hour + ":" + time.Minute.ToString("00"), Phone.Printed[0]);
                     Assert.Contains("付款方式 现金", Phone.Printed[0]);
 
-                    // A return ticket prints the same way from its own editor (its missing 收款员 as empty).
+                    // A return ticket prints the same way from its own editor (its missing 收款员 as empty), with the customer's prepaid balance.
+                    d.Server.Store.Handle("shenHe_YuShou", new JObject { ["customerID"] = 2, ["yuShouKuan"] = new JObject { ["总金额"] = 88 } });
                     Seed(d, true, "销售退货", -1);
                     Service_界面跳转.CloseWindows().Wait();
                     Service_界面跳转.CloseWindows().Wait();
@@ -252,6 +253,7 @@ namespace Tests
                     Menu(d, "打印");
                     Assert.True(d.WaitUntil(() => Phone.Printed.Count == 2), string.Join(" | ", d.Shown));
                     Assert.Contains("-1", Phone.Printed[1]);
+                    Assert.Contains("预收款余额 88元", Phone.Printed[1]);
                 }
             }
             finally { global_Set.Instance.printerConfig = config; }

@@ -1139,12 +1139,13 @@ namespace Stock
         /// </summary>
         private bool show_票帐(PiaoOutZhangOutCustomerQuery piaoOutZhangOut)
         {
-            // The customer is rebuilt with only its ID and name. Other fields, such as 预收款 and
+            // The customer is rebuilt with its ID, name and 预收款. Other fields, such as
             // 默认业务员, are left at their defaults. Printing reads 预收款 from this object.
             PiaoOut piao = piaoOutZhangOut.piao;
             Customer = new CustomerQuery();
             Customer.顾客ID = piaoOutZhangOut.customer.顾客ID;
             Customer.顾客名称 = piaoOutZhangOut.customer.顾客名称;
+            Customer.预收款 = piaoOutZhangOut.customer.预收款;
 
             if (this.Employes != null && this.Employes.Count != 0)
             {
