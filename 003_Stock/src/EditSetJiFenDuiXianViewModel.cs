@@ -45,7 +45,7 @@ namespace Stock
             {
                 return new Command(async (obj) =>
                 {
-                    if (!(await ShowConfirmAsync("确认审核收款吗?", "提示", "确认", "取消")))
+                    if (!(await ShowConfirmAsync("确认删除积分设置吗?", "提示", "确认", "取消")))
                     {
                         return;
                     }
