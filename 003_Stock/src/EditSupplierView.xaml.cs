@@ -311,6 +311,12 @@ namespace Stock
             // Delete has no effect in create mode, because no supplier ID exists yet.
             if (!IsCreateNew)
             {
+                if (Supplier == null)
+                {
+                    Toast("供应商没有初始化,请重新打开窗口");
+                    return;
+                }
+
                 if (!await ShowConfirmAsync("确认删除吗?", "提示", "确认", "取消"))
                 {
                     return;
