@@ -112,6 +112,7 @@ namespace Stock
         public override void InitializeAsync(object obj)
         {
             this.InZhangInfo = null;
+            this.nowlib = null;
             this.is启用商品有效期 = Frame.global_Set.Instance.seriviceGlobalSet.is启用商品有效期;
 
             // Both the "SelectSerialNumber" and "AddSerialNumber" replies replace the serial list
