@@ -153,6 +153,7 @@ namespace Stock
                 if (obj.GetType() == typeof(Business.Query_ZhangIn))
                 {
                     this.InZhangInfo = (Business.Query_ZhangIn)obj;
+                    this.addZhangLossInitParameter = null;
                     // When editing, Goods is always rebuilt so that fields from an earlier line
                     // cannot carry over.
                     this.Goods = new Business.GoodsEdit();
