@@ -50,6 +50,11 @@ namespace Stock
                         this.JiFenBianHuas = new System.Collections.ObjectModel.ObservableCollection<JiFenBianHua_Query>();
                     }
 
+                    if (this.customer == null)
+                    {
+                        return;
+                    }
+
                     int i页号 = this._页号;
 
 
