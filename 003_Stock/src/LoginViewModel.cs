@@ -394,6 +394,7 @@ namespace Stock
                     }
                     catch (Exception ex)
                     {
+                        Toast(ex.Message);
                     }
                 }
             });
