@@ -432,7 +432,7 @@ namespace Stock
 
         /// <summary>
         /// Clears the search text so a category pick is not also filtered by the previous query.
-        /// The refresh runs on a started Task and this method does not await it, so it returns
+        /// The refresh is queued on the UI thread and this method does not await it, so it returns
         /// before loading finishes. The loading dialog is disposed when the inner work ends.
         /// </summary>
         private async Task RefreshGoodsFromClass(string 分类编号)
@@ -442,14 +442,13 @@ namespace Stock
             this.pinYiMa = "";
 
             IProgressDialog progress = UserDialogs.Instance.Loading("加载中···", null, null, true, null);
-            var task = new Task(async () =>
+            Device.BeginInvokeOnMainThread(async () =>
             {
                 using (progress)
                 {
                     await RefreshGoodsAsync(false);
                 }
             });
-            task.Start();
             await Task.FromResult(true);
         }
 
