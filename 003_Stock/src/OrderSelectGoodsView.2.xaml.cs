@@ -21,7 +21,7 @@ namespace Stock
 			global::Xamarin.Forms.Xaml.Extensions.LoadFromXaml(this, typeof(OrderSelectGoodsView));
 			// Each lookup's string must match an x:Name in the XAML, and its type argument must
 			// match that element's type. A misspelled name leaves the field null.
-			thislayout = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Frame.BaseContentPage>(this, "thislayout");
+			thislayout = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Stock.OrderSelectGoodsView>(this, "thislayout");
 			backlayout = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Xamarin.Forms.RelativeLayout>(this, "backlayout");
 			serchView = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Frame.SearchView>(this, "serchView");
 			goodstypeScroll = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Xamarin.Forms.ScrollView>(this, "goodstypeScroll");
