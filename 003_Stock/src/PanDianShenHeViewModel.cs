@@ -142,7 +142,7 @@ namespace Stock
 
                             // Only lines whose counted quantity differs from stock are kept, so
                             // the totals cover just these lines.
-                            list = list.Where(item => item.差异数量 != Decimal.Zero).ToList();
+                            list = list?.Where(item => item.差异数量 != Decimal.Zero).ToList();
 
                             if (list != null)
                                 PanDianDeails = new ObservableCollection<QueryPanDianDetail>(list);
