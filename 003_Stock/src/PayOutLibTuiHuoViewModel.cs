@@ -57,6 +57,11 @@ namespace Stock
                       }
 
                       BizResult<CustomerAndCustomerType> customerResult = Biz_所有业务.doc_顾客.Query_顾客(收付款窗口传参.关联单位ID);
+                      if (!string.IsNullOrEmpty(customerResult.ErrorMessage))
+                      {
+                          Toast(customerResult.ErrorMessage);
+                          return;
+                      }
 
                       // The debt-permission and debt-limit checks run only when a remainder is
                       // left. A limit of 0 skips both limit checks.
