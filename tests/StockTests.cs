@@ -186,11 +186,12 @@ namespace Tests
             });
         }
 
-        /// <summary>Creates a count for 总仓 from the stocktake list and opens its editor.</summary>
-        static void NewCount(AppDriver d)
+        /// <summary>Creates a count for 总仓 from the stocktake list (telling batches apart or not) and opens its editor.</summary>
+        static void NewCount(AppDriver d, bool byBatch = false)
         {
             OpenMenu(d, "开单", "库存盘点");
             d.Click("新增盘点");
+            d.Named<Switch>("sw_区分批号", Dialog(d)).IsToggled = byBatch;
             d.Click("确定", Dialog(d));
             var libs = d.Named<ListView>("listview", Dialog(d));
             Pause();
@@ -224,6 +225,32 @@ namespace Tests
                 Assert.Equal(95m, (decimal)d.Records("PanDianDetail").Single()["盘点数量"]);
                 Assert.Equal(95m, d.Stock(1, 1));
                 Assert.Empty(Items(d.Named<ListView>("listview")));
+            });
+        }
+
+        [Fact]
+        public void J35_盘点_区分批号_每个批号各记一行()
+        {
+            Run(d =>
+            {
+                // 7 矿泉水 of batch B2 come into 总仓 beside the 100 of no batch.
+                var zhang = new JObject { ["商品ID"] = 1, ["仓库ID"] = 1, ["批号"] = "B2", ["数量"] = 7, ["进价"] = 1 };
+                int id = (int)d.Server.Store.Handle("save_PiaoIn", new JObject { ["piao"] = new JObject { ["供应商ID"] = 2, ["仓库ID"] = 1 }, ["zhangs"] = new JArray(zhang) })["Result_Data"];
+                d.Server.Store.Handle("shenHe_PiaoIn", new JObject { ["piaoInID"] = id });
+                NewCount(d, byBatch: true);
+                var search = d.Find<SearchView>();
+                foreach (var (batch, count) in new[] { ("", "95"), ("B2", "6") })
+                {
+                    search.TextValue = "KQS";
+                    d.Click("搜索", search);
+                    var choices = d.Named<ListView>("listview", Dialog(d));
+                    Pause();
+                    Select(choices, Items(choices).Cast<QueryPanDianDetail>().Single(l => l.批号 == batch));
+                    Type(d, "txt_盘点数量", count, Dialog(d));
+                    d.Click("确定", Dialog(d));
+                }
+                var rows = Items(d.Named<ListView>("listview")).Cast<QueryPanDianDetail>();
+                Assert.Equal(new[] { ("", 95m), ("B2", 6m) }, rows.Select(l => (l.批号, l.盘点数量 ?? 0)));
             });
         }
 

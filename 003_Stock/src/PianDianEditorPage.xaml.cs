@@ -458,9 +458,8 @@ namespace Stock
                 //筛选出商品
                 for (int i = 0; i < PandianList.Count; i++)
                 {
-                    // Matching is by 商品ID only, so rows for the same goods with a different batch
-                    // or supplier all match the first one found.
-                    if (detail.商品ID == PandianList[i].商品ID)
+                    // Matching is by 商品ID, batch and supplier, so only the edited row matches.
+                    if (detail.商品ID == PandianList[i].商品ID && detail.批号 == PandianList[i].批号 && detail.供应商ID == PandianList[i].供应商ID)
                     {
                         // An edit replaces the count outright, while the ChoosePanDianDetail
                         // handler below adds to it.
@@ -490,7 +489,7 @@ namespace Stock
                 //筛选出商品
                 for (int i = 0; i < PandianList.Count; i++)
                 {
-                    if (detail.商品ID == PandianList[i].商品ID)
+                    if (detail.商品ID == PandianList[i].商品ID && detail.批号 == PandianList[i].批号 && detail.供应商ID == PandianList[i].供应商ID)
                     {
                         // A scan or search selection of goods already counted adds to the existing
                         // quantity instead of overwriting it. A null on either side makes the
