@@ -50,7 +50,7 @@ namespace Stock
                 if (goods.Count > 0)
                 {
                     goodslayout.IsVisible = true;
-                    lv_Goods.IsVisible = false;
+                    lv_Goods.IsVisible = true;
                 }
                 else
                 {
@@ -146,7 +146,7 @@ namespace Stock
                 // unparsable value lets the action go ahead.
                 if (!string.IsNullOrEmpty(backTime))
                     if (DateTime.TryParse(backTime, out DateTime time))
-                        if ((DateTime.Now - time).TotalSeconds > 15)
+                        if ((DateTime.Now - time).TotalSeconds < 15)
                         {
                             StockVersionManage.UnLogin(null, "退出登录", "15秒内返回上一界面时，又点击该界面不允许，请重试!");
                             return;
@@ -392,8 +392,8 @@ namespace Stock
                             },
                                 ColumnDefinitions =
                             {
-                                new ColumnDefinition { Width = Xamarin.Forms.Application.Current.MainPage.Width },
-                                new ColumnDefinition { Width = Xamarin.Forms.Application.Current.MainPage.Width },
+                                new ColumnDefinition { Width = Xamarin.Forms.Application.Current.MainPage.Width / 2 },
+                                new ColumnDefinition { Width = Xamarin.Forms.Application.Current.MainPage.Width / 2 },
                             }
                             };
 
@@ -439,7 +439,7 @@ namespace Stock
                                 Path = "ButtonHangEvent"
                             });
 
-                            grids.Children.Add(ticket, 0, 0);
+                            grids.Children.Add(ticket, 0, 2, 0, 1);
                             grids.Children.Add(Hanging, 0, 1);
                             grids.Children.Add(WithHang, 1, 1);
 
