@@ -441,17 +441,16 @@ namespace Stock
             }
 
             IProgressDialog progress = UserDialogs.Instance.Loading("加载中···");
-            // The first load runs off the UI thread behind the loading dialog. Execute(true) keeps
-            // 页号 at 1 and the empty list created above. The dialog is disposed when the async
-            // lambda reaches its first await, which may be before the data arrives.
-            Task task = new Task(async () =>
+            // The first load is queued to the UI thread behind the loading dialog. Execute(true) keeps
+            // 页号 at 1 and the empty list created above. The dialog is disposed when Execute
+            // returns.
+            Device.BeginInvokeOnMainThread(() =>
             {
                 using (progress)
                 {
                     RefreshNowLib_Command.Execute(true);
                 }
             });
-            task.Start();
             //添加订阅---选择商品分类
             MessagingCenter.Subscribe<SelectGoodsClassViewModel, GoodsTypeQuery>(this, "SelectGoodsClassInNowLib", async (sender, arg) =>
             {
