@@ -19,6 +19,7 @@ namespace Stock
             // comma-separated list of chosen column names.
             Xamarin.Forms.MessagingCenter.Subscribe<SelectedColumn, string>(this, "SelectDgvColumn", (sender, arg) =>
             {
+                if (sender.parentWindowType != typeof(QueryPiaoOutViewModel)) return;
                 // Names must match exactly; 欠款额, 优惠额 and the courier labels never change here.
                 var selecteds = arg.Split(',');
                 txt_票号.IsVisible = selecteds.Contains("票号");
