@@ -82,7 +82,7 @@ namespace Stock
             // flag so later opens keep whatever the user chose.
             if (global_Set.Instance.NoFirstOpenPiaoOutDetail == false)
             {
-                Base_GlobalSet._instant.AddOrUpdateValue(GetType().ToString(), "数量,单位,卖价,销售金额");
+                Base_GlobalSet._instant.AddOrUpdateValue(GetType().ToString(), "数量,单位,卖价,销售额");
             }
             SelectedColumnNames = Base_GlobalSet._instant.GetValueOrDefault(GetType().ToString(), AllColumnNames);
             // Static column lists are copied into the base properties before base initialization
