@@ -117,7 +117,7 @@ namespace Stock
             {
                 // Only on first use: seeds a default column set for this page. After line 132 sets
                 // the flag, later opens read whatever the user saved instead.
-                Base_GlobalSet._instant.AddOrUpdateValue(GetType().ToString(), "数量,单位,售价,订单金额");
+                Base_GlobalSet._instant.AddOrUpdateValue(GetType().ToString(), "数量,单位,售价,订单总额");
 
             }
             SelectedColumnNames = Base_GlobalSet._instant.GetValueOrDefault(GetType().ToString(), AllColumnNames);
