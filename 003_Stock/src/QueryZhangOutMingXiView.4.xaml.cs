@@ -75,7 +75,7 @@ namespace Stock
                 wrapLayout.Behaviors.Add(columnSetBehavior);
 
                 AddDetailLabel(wrapLayout, nameScope, "日期", "日期", "日期：{0:yyyy-MM-dd}");
-                AddDetailLabel(wrapLayout, nameScope, "时间", "时间", "时间：{0:yyyy-MM-dd}");
+                AddDetailLabel(wrapLayout, nameScope, "时间", "时间", "时间：{0:HH:mm:ss}");
                 AddDetailLabel(wrapLayout, nameScope, "票号", "票号", "票号：{0}");
                 // The 0.### format keeps up to three decimals and drops trailing zeros, so 3.14159
                 // shows as 3.142 and 2.0 shows as 2.
