@@ -320,7 +320,7 @@ namespace Stock
             // This has to happen before the read below, which would otherwise fall back to every
             // column.
             if (!global_Set.Instance.NoFirstOpenZhangOut)
-                Base_GlobalSet._instant.AddOrUpdateValue(this.GetType().ToString(), "日期,单位,数量,销售金额");
+                Base_GlobalSet._instant.AddOrUpdateValue(this.GetType().ToString(), "日期,单位,数量,销售额");
 
             IsEnabled仓库 = true;//查询－仓库是标可用
 
