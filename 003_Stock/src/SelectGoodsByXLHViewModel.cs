@@ -119,8 +119,7 @@ namespace Stock {
             var newZhangOut = new ZhangOutQuery();
             newZhangOut.数量 = 1;
             newZhangOut.卖价 = sell;
-            // A lookup error makes the price 0, which passes this check, so the line is still sent
-            // at a price of zero after the error toast.
+            // A lookup error makes the price -1, which fails this check, so no line is sent.
             if (newZhangOut.卖价 < 0) {
                 Toast("卖价不能小于零");
                 return;
@@ -179,7 +178,7 @@ namespace Stock {
             var res = Biz_所有业务.libOut_查询.Query_售价(global_Set.Instance.IsHistoryPrice, CustomerId, 商品ID);
             if (!String.IsNullOrEmpty(res.ErrorMessage)) {
                 Toast(res.ErrorMessage);
-                return 0;
+                return -1;
             }
             else
                 return res.Result_Data;
