@@ -37,8 +37,13 @@ namespace Stock
             // The toolbar item stays disabled while the search runs, so repeated taps can't add
             // duplicate rows.
             ToolbarItem仓库搜索.IsEnabled = false;
-          // First throws InvalidOperationException when the search finds nothing.
-          var 商品 = new 商品库BLL().按模糊名称搜索(ToolbarItem仓库搜索.Text).First();
+          // FirstOrDefault yields null when the search finds nothing.
+          var 商品 = new 商品库BLL().按模糊名称搜索(ToolbarItem仓库搜索.Text).FirstOrDefault();
+            if (商品 == null)
+            {
+                ToolbarItem仓库搜索.IsEnabled = true;
+                return;
+            }
 
             Guid guid = Guid.NewGuid();
             // A new row starts with quantity 1 and the warehouse item's cost price, under a fresh
@@ -68,7 +73,7 @@ namespace Stock
                 var 采购清单bll= new 采购清单BLL { Guid = Guid.Parse(((Entry)sender).StyleId), 创建时间=Utils.当前时间, amount = 进货数量 };
                 if(采购清单bll.Load())
                 {
-                    var 采购清单Model = new 采购清单Model { amount = 采购清单bll.amount };
+                    var 采购清单Model = new 采购清单Model { amount = 进货数量 };
                     采购清单Model.UpdateBy("Guid", 采购清单bll.Guid.ToGuid());
                 }
             }
@@ -108,6 +113,11 @@ namespace Stock
 
         public 商品展示(采购清单BLL 清单)
         {
+            Guid = 清单.Guid;
+            商品Guid = 清单.商品Guid;
+            进价 = 清单.进价;
+            创建时间 = 清单.创建时间;
+            amount = 清单.amount;
             LoadWithoutBusyView();
             // A stored quantity of zero is shown as 1, so a row never starts empty.
             if (0 == 清单.amount)
