@@ -514,13 +514,14 @@ namespace Stock
             str分类编号 = 分类编号;
             pinYiMa = "";
             IProgressDialog progress = UserDialogs.Instance.Loading("加载中···");
-            // The load runs on a separate task while the loading dialog shows; the dialog is
-            // disposed when the load ends, and this method returns before the list is filled.
+            // The load is started from a separate task and runs on the main thread while the
+            // loading dialog shows; the dialog is disposed when the load ends, and this method
+            // returns before the list is filled.
             Task task = new Task(async () =>
             {
                 using (progress)
                 {
-                    await RefreshGoodsAsync(false);
+                    await Device.InvokeOnMainThreadAsync(() => RefreshGoodsAsync(false));
                 }
             });
             task.Start();
