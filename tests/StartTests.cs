@@ -44,6 +44,12 @@ namespace Tests
         {
             var home = Main.Children[0];
             var wrap = d.Named<WrapLayout>("wrapLayout", home);
+            // No renderer lays the page out: the tile area gets a phone's width, and its first fill is awaited.
+            if (wrap.Width <= 0)
+            {
+                wrap.Layout(new Rectangle(0, 0, 360, 640));
+                d.WaitUntil(() => wrap.Children.Count >= 9);
+            }
             // A fill still running from an earlier appearing may hold the collection: clear again until it lets go.
             d.WaitUntil(() => { wrap.Children.Clear(); return true; });
             Tab("首页");

@@ -23,6 +23,14 @@ namespace Stock
         {
             InitializeComponent();
 
+            wrapLayout.SizeChanged += (s, e) =>
+            {
+                if (wrapLayout.Width > 0)
+                {
+                    Task.Run(() => RefreshButton());
+                }
+            };
+
             do_注册消息();
         }
 
@@ -58,9 +66,15 @@ namespace Stock
 
             IList<Menubutton> addList = new List<Menubutton>();
 
-            // The width is read once on a worker thread. If layout has not run yet it can still be
-            // unset, and every tile size below comes from this one value.
+            // The width is read once on a worker thread. If layout has not run yet it is still
+            // unset, and the grid is built later when the layout's size changes. Every tile size
+            // below comes from this one value.
             double width = wrapLayout.Width;
+
+            if (width <= 0)
+            {
+                return;
+            }
 
             MainThread.BeginInvokeOnMainThread(() =>
             {
