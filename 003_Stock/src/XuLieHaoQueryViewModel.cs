@@ -42,8 +42,11 @@ namespace Stock
                             // A new collection is assigned rather than cleared, so the setter
                             // raises the change notification and results of an earlier search are
                             // replaced, not appended.
-                            this.SerialLiuTongs = new System.Collections.ObjectModel.ObservableCollection<SerialLiuTong>();
-                            ToolHepler.AddRange(SerialLiuTongs, r.Result_Data);
+                            Device.BeginInvokeOnMainThread(() =>
+                            {
+                                this.SerialLiuTongs = new System.Collections.ObjectModel.ObservableCollection<SerialLiuTong>();
+                                ToolHepler.AddRange(SerialLiuTongs, r.Result_Data);
+                            });
                         }
                     });
                     task.Start();
