@@ -81,6 +81,11 @@ namespace Stock
                     }
 
 
+                    if (this.付款方式_Now == null)
+                    {
+                        this.Toast("请选择付款方式");
+                        return;
+                    }
                     mingxi = new ShouFuKuan_MingXi();
                     mingxi.资产分类ID = this.付款方式_Now.资产分类ID;
                     mingxi.付款方式 = this.付款方式_Now.名称;
