@@ -3,6 +3,7 @@ namespace Stock
     using System;
     using System.Collections.Generic;
     using System.Collections.ObjectModel;
+    using System.Linq;
     using System.Windows.Input;
     using Acr.UserDialogs;
     using Business;
@@ -25,7 +26,12 @@ namespace Stock
                     }
                     // Totals are recomputed first because the per-invoice amounts may have been
                     // edited since the last refresh, and every check below reads the totals.
+                    bool 收款额有误 = piaoOuts.Any(item => Math.Abs(item.收款额) > Math.Abs(item.欠款额));
                     refreshHeJi();
+                    if (收款额有误)
+                    {
+                        return;
+                    }
                     if (付款方式_Now == null)
                     {
                         this.Toast("请选择付款方式");
@@ -109,11 +115,16 @@ namespace Stock
                     bill.票明细 =票明细;
 
                     // The receipt is posted first; the busy state is cleared only if posting
-                    // reported no error, so a failed post leaves the customer busy.
+                    // succeeded, so a failed post leaves the customer busy.
                     BizResult<bool> bizresult = Biz_所有业务.finance_应收应付.顾客应收审核(Biz_操作员和权限.Instance.nowOperator.操作员ID, bill, global_Set.Instance.benJiHao);
                     if (!string.IsNullOrEmpty(bizresult.ErrorMessage))
                     {
                         this.Toast(bizresult.ErrorMessage);
+                        return;
+                    }
+                    if (bizresult.Result_Data == false)
+                    {
+                        this.Toast("审核收款失败");
                         return;
                     }
 
