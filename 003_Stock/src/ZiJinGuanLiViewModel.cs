@@ -81,28 +81,26 @@ namespace Stock
                     {
                         using (progress)
                         {                       
-                            if (Is更改)
-                            {
-                                IsShowMore = !IsShowMore;
-                            }
+                            bool show = Is更改 ? !IsShowMore : IsShowMore;
+                            Device.BeginInvokeOnMainThread(() => IsShowMore = show);
                             // When collapsed, only the label changes. No query runs, and the last
                             // loaded details stay in zijinmingxi.
-                            if (!IsShowMore)
+                            if (!show)
                             {
-                                this.显示文字 = "查看更多详细资产";
+                                Device.BeginInvokeOnMainThread(() => this.显示文字 = "查看更多详细资产");
                                 return;
                             }
-                            this.显示文字 = "收起详细资产";
+                            Device.BeginInvokeOnMainThread(() => this.显示文字 = "收起详细资产");
                             BizResult<ZiJinMingXi> result = Biz_所有业务.finance_资金管理.Query_资金明细();
                             if (!string.IsNullOrEmpty(result.ErrorMessage))
                             {
-                                Toast(result.ErrorMessage);
+                                Device.BeginInvokeOnMainThread(() => Toast(result.ErrorMessage));
                                 return;
                             }
                             // Null data leaves the previously loaded details unchanged.
                             if (result.Result_Data != null)
                             {
-                                zijinmingxi = result.Result_Data;
+                                Device.BeginInvokeOnMainThread(() => zijinmingxi = result.Result_Data);
                             }
                         }
                     });
