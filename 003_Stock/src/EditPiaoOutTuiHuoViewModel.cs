@@ -1312,14 +1312,14 @@ namespace Stock
         /// </summary>
         private void SwitchCustomer()
         {
-            if (Customer == null)
+            if (Customer == null || Employes == null || Employes.Count == 0)
             {
                 return;
             }
             // The default salesperson is matched by name against the loaded employee list.
             Employee emploeNow = Biz_所有业务.doc_员工.get_员工_By_姓名(this.Employes, Customer.默认业务员);
             // The customer named "默认顾客" always gets the first salesperson, even if it has a
-            // default salesperson of its own. This assumes Employes is not empty.
+            // default salesperson of its own.
             if (emploeNow == null || Customer.顾客名称.Equals("默认顾客"))
             {
                 this.EmployeNow = this.Employes[0];
