@@ -92,7 +92,7 @@ namespace Stock
                 // trailing zeros. For example, 2.5000 shows as "2.5", 3 shows as "3", and 1.23456
                 // shows as "1.235".
                 wrapLayout.Children.Add(CreateDetailLabel<Label>(nameScope, "日期", "日期", "日期：{0:yyyy-MM-dd}"));
-                wrapLayout.Children.Add(CreateDetailLabel<Label>(nameScope, "时间", "时间", "时间：{0:yyyy-MM-dd}"));
+                wrapLayout.Children.Add(CreateDetailLabel<Label>(nameScope, "时间", "时间", "时间：{0:HH:mm:ss}"));
                 wrapLayout.Children.Add(CreateDetailLabel<Label>(nameScope, "票号", "票号", "票号：{0}"));
                 wrapLayout.Children.Add(CreateDetailLabel<Label>(nameScope, "利润", "利润", "利润：{0:0.###}"));
                 wrapLayout.Children.Add(CreateDetailLabel<Label>(nameScope, "商家编码", "商家编码", "商家编码：{0}"));
