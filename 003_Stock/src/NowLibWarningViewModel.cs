@@ -49,14 +49,13 @@ namespace Stock
 
 
 			IProgressDialog progress = UserDialogs.Instance.Loading("加载中···", null, null, true, null);
-			// Loading runs off the UI thread behind a progress dialog; disposing the dialog when
-			// the refresh returns closes it.
-			Task task = new Task(async delegate
+			// Loading is queued on the UI thread behind a progress dialog; disposing the dialog
+			// when the refresh returns closes it.
+			Device.BeginInvokeOnMainThread(delegate
 			{
 				using (progress)
 					RefreshWarnings_Command.Execute(false);
 			});
-			task.Start();
 
 
 

@@ -268,16 +268,15 @@ namespace Stock
             str分类编号 = 分类编号;
             pinYiMa = "";
             var progress = UserDialogs.Instance.Loading("加载中···");
-            // The loading dialog is disposed inside the task, so it stays up until the query has
-            // finished rather than until this method returns.
-            var task = new Task(async () =>
+            // The load is queued on the UI thread; the loading dialog is disposed when the query
+            // has finished rather than when this method returns.
+            Device.BeginInvokeOnMainThread(async () =>
             {
                 using (progress)
                 {
                     await RefreshGoodsAsync(false);
                 }
             });
-            task.Start();
             await Task.FromResult(true);
         }
         /// <summary>
