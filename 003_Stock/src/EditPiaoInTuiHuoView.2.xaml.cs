@@ -9,7 +9,7 @@ namespace Stock
 {
 		public partial class EditPiaoInTuiHuoView : BaseContentPage
 		{
-        private sealed partial class hc
+        private sealed partial class ZhangItemTemplate
         {
             internal EditPiaoInTuiHuoView root;
 

@@ -81,7 +81,7 @@ namespace Stock
             totalLayoutStyle.Triggers.Add(shownTrigger);
             resources.Add("Total_LayoutStyle", totalLayoutStyle);
 
-            var zhangCellTemplate = new hc { root = this };
+            var zhangCellTemplate = new ZhangItemTemplate { root = this };
             resources.Add("ZhangListViewCell", new DataTemplate(zhangCellTemplate.LoadDataTemplate));
 
             Resources = resources;

@@ -16,7 +16,7 @@ namespace Stock
         public EditPiaoOutOrderView()
         {
             InitializeComponent();
-            listview_Zhang.ItemTemplate = new DataTemplate(new ol { root = this }.LoadDataTemplate);
+            listview_Zhang.ItemTemplate = new DataTemplate(new ZhangItemTemplate { root = this }.LoadDataTemplate);
         }
 
         EditPiaoOutOrderViewModel vm { get { return BindingContext as EditPiaoOutOrderViewModel; } }
@@ -41,7 +41,7 @@ namespace Stock
             vm.DeleteGoods_Command.Execute(Biz_所有业务.libOut_订单.get_By_GUID(vm.OutZhangInfos, (sender as MenuItem).CommandParameter as string));
         }
 
-        private sealed partial class ol
+        private sealed partial class ZhangItemTemplate
         {
             internal EditPiaoOutOrderView root;
 

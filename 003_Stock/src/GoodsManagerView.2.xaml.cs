@@ -166,7 +166,7 @@ namespace Stock
             FooterLayout.Children.Add(LoadAllLabel);
             Goods_listView.Footer = FooterLayout;
 
-            Goods_listView.ItemTemplate = new DataTemplate(new xi { root = this }.LoadDataTemplate);
+            Goods_listView.ItemTemplate = new DataTemplate(new GoodsItemTemplate { root = this }.LoadDataTemplate);
             ListLayout.Children.Add(Goods_listView);
             #endregion
 

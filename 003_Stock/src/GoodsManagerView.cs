@@ -12,7 +12,7 @@ namespace Stock
 {
     public partial class GoodsManagerView : BaseContentPage
     {
-        private sealed partial class xi
+        private sealed partial class GoodsItemTemplate
         {
             internal GoodsManagerView root;
             IEnumerable<object> parentValues { get { return new object[] { root }; } }

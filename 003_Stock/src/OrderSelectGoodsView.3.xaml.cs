@@ -5,7 +5,7 @@ namespace Stock
 {
 	public partial class OrderSelectGoodsView : Frame.BaseContentPage
 	{
-		private sealed partial class ke
+		private sealed partial class GoodsItemTemplate
 		{
 			internal OrderSelectGoodsView root;
 			/// <summary>

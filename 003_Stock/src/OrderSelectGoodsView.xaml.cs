@@ -49,7 +49,7 @@ namespace Stock
             var labelStyle = new Style(typeof(Label));
             labelStyle.Setters.Add(new Setter { Property = Label.FontSizeProperty, Value = 14d });
             Resources.Add(labelStyle);
-            Resources.Add("Goods_ListTemplate", new DataTemplate(new ke { root = this }.LoadDataTemplate));
+            Resources.Add("Goods_ListTemplate", new DataTemplate(new GoodsItemTemplate { root = this }.LoadDataTemplate));
 
             var root = new RelativeLayout();
 

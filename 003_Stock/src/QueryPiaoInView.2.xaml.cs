@@ -108,7 +108,7 @@ namespace Stock
             footer.Children.Add(loadAllLabel);
             myListView.Footer = footer;
 
-            var itemTemplateLoader = new iy { root = this };
+            var itemTemplateLoader = new PiaoItemTemplate { root = this };
             var itemTemplate = new DataTemplate(itemTemplateLoader.LoadDataTemplate);
             itemTemplateLoader.parentValues = new object[] { itemTemplate, myListView, mainGrid, rootLayout, this };
             myListView.ItemTemplate = itemTemplate;

@@ -7,7 +7,7 @@ namespace Stock;
 
 public partial class QueryPiaoInView : BaseContentPage {
 
-	private sealed partial class iy {
+	private sealed partial class PiaoItemTemplate {
 		internal QueryPiaoInView root;
 		internal object[] parentValues;
 

@@ -114,7 +114,7 @@ namespace Stock
             footerLayout.Children.Add(loadAllLabel);
             ZhangInListView.Footer = footerLayout;
 
-            ZhangInListView.ItemTemplate = new DataTemplate(new jj { root = this }.LoadDataTemplate);
+            ZhangInListView.ItemTemplate = new DataTemplate(new ZhangInItemTemplate { root = this }.LoadDataTemplate);
             BackLayout.Children.Add(ZhangInListView);
 
             // Search side panel

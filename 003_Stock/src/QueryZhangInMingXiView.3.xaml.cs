@@ -12,7 +12,7 @@ namespace Stock
 {
     public partial class QueryZhangInMingXiView : BaseContentPage
     {
-        private sealed partial class jj
+        private sealed partial class ZhangInItemTemplate
         {
             internal QueryZhangInMingXiView root;
             internal object[] parentValues;

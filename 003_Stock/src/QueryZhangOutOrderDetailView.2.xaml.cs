@@ -7,7 +7,7 @@ namespace Stock
 {
     public partial class QueryZhangOutOrderDetailView : Frame.BaseContentPage
     {
-        private sealed partial class sx
+        private sealed partial class DetailItemTemplate
         {
             internal QueryZhangOutOrderDetailView root;
             internal object[] parentValues;

@@ -39,7 +39,7 @@ namespace Stock
 		{
 			var detailTemplate = new DataTemplate();
 			var resources = new ResourceDictionary();
-			var templateLoader = new sx
+			var templateLoader = new DetailItemTemplate
 			{
 				root = this,
 				parentValues = new object[] { detailTemplate, resources, this }
