@@ -409,7 +409,7 @@ namespace Tests
         public void J23_BankAccounts_AddAndDelete()
         {
             using var d = AppDriver.SignIn();
-            Assert.IsType<BankManagerView>(d.Open<SheFenvelioView>("银行设置"));
+            Assert.IsType<BankManagerView>(d.Open<SheZhiView>("银行设置"));
             var list = d.Named<ListView>("listView");
             int n = N(d, "FinanceZiChan", r => (string)r["资产类别"] == "银行");
             Assert.True(d.WaitUntil(() => Rows(list).Length == n));
@@ -435,7 +435,7 @@ namespace Tests
         public void J24_IncomeExpenseCategories_AddAndDelete()
         {
             using var d = AppDriver.SignIn();
-            Assert.IsType<JingYingFenLeiView>(d.Open<SheFenvelioView>("经营分类"));
+            Assert.IsType<JingYingFenLeiView>(d.Open<SheZhiView>("经营分类"));
             var list = d.Named<ListView>("listView");
             int income = N(d, "JingYingFenLei", r => (string)r["收入或支出"] == "收入"), n = N(d, "JingYingFenLei", r => (string)r["收入或支出"] == "支出");
             Assert.True(d.WaitUntil(() => Rows(list).Length == income && Rows(list).Cast<JingYingFenLei>().All(c => c.收入或支出 == "收入")));

@@ -108,7 +108,7 @@ namespace Business
                 new object[] { 费用ID });
         }
 
-        public BizResult<bool> Save_记收入支出(JiShouRuFenvelioChu 收入支出)
+        public BizResult<bool> Save_记收入支出(JiShouRuZhiChu 收入支出)
         {
             if (收入支出 == null) return new BizResult<bool>("传入参数为空");
             return myNetwork.request_BizResult<bool>("save_JiShouRuFenvelioChu",

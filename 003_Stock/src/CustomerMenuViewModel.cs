@@ -21,7 +21,7 @@ namespace Stock
         private ObservableCollection<MenuButtonRight> _ZiLiaoGroup;
         private ObservableCollection<MenuButtonRight> _KaidanGroup;
         private ObservableCollection<MenuButtonRight> _ChaxunGroup;
-        private ObservableCollection<MenuButtonRight> _SheFenvelioGroup;
+        private ObservableCollection<MenuButtonRight> _SheZhiGroup;
 
         #endregion
 
@@ -37,7 +37,7 @@ namespace Stock
             // settings, then master data, each keeping its load order.
             list.AddRange(KaidanGroup);
             list.AddRange(ChaxunGroup);
-            list.AddRange(SheFenvelioGroup);
+            list.AddRange(SheZhiGroup);
             list.AddRange(ZiLiaoGroup);
 
 
@@ -85,9 +85,9 @@ namespace Stock
                    if (ChaxunGroup == null)
                        ChaxunGroup = new ObservableCollection<MenuButtonRight>();
                    ChaxunGroup.Clear();
-                   if (SheFenvelioGroup == null)
-                       SheFenvelioGroup = new ObservableCollection<MenuButtonRight>();
-                   SheFenvelioGroup.Clear();
+                   if (SheZhiGroup == null)
+                       SheZhiGroup = new ObservableCollection<MenuButtonRight>();
+                   SheZhiGroup.Clear();
 
                    //- 读取本地分组菜单信息
 
@@ -138,7 +138,7 @@ namespace Stock
                                 }
                                else
                                {
-                                   SheFenvelioGroup.Add(item);
+                                   SheZhiGroup.Add(item);
                                }
                               
                                break;
@@ -191,16 +191,16 @@ namespace Stock
                 OnPropertyChanged(nameof(ChaxunGroup));
             }
         }
-        public ObservableCollection<MenuButtonRight> SheFenvelioGroup
+        public ObservableCollection<MenuButtonRight> SheZhiGroup
         {
             get
             {
-                return _SheFenvelioGroup;
+                return _SheZhiGroup;
             }
             set
             {
-                _SheFenvelioGroup = value;
-                OnPropertyChanged(nameof(SheFenvelioGroup));
+                _SheZhiGroup = value;
+                OnPropertyChanged(nameof(SheZhiGroup));
             }
         }
         #endregion

@@ -40,7 +40,7 @@ namespace Stock
                 Toast("金额不能为零");
                 return;
             }
-            var item = new JiShouRuFenvelioChu
+            var item = new JiShouRuZhiChu
             {
                 经营分类ID = 经营分类.经营分类ID,
                 资产分类ID = 资产_Now.资产分类ID,

@@ -12,7 +12,7 @@ namespace Stock
         private ObservableCollection<JingYingFenLei> _JYFLitemlist;
         private JingYingFenLeiType _JYFLType;
         private bool _IsShouRu;
-        private bool _IsFenvelioChu;
+        private bool _IsZhiChu;
         private string _str名称;
 
         public ICommand Refresh收入_Command
@@ -121,13 +121,13 @@ namespace Stock
         /// <summary>
         /// 是否显示支出分类
         /// </summary>
-        public bool IsFenvelioChu
+        public bool IsZhiChu
         {
-            get { return _IsFenvelioChu; }
+            get { return _IsZhiChu; }
             set
             {
-                _IsFenvelioChu = value;
-                this.OnPropertyChanged(nameof(IsFenvelioChu));
+                _IsZhiChu = value;
+                this.OnPropertyChanged(nameof(IsZhiChu));
             }
         }
 
@@ -158,19 +158,19 @@ namespace Stock
             // 显示经营分类中的选项
             if ((JingYingFenLeiType)obj == JingYingFenLeiType.经营分类)
             {
-                IsShouRu = IsFenvelioChu = true;
+                IsShouRu = IsZhiChu = true;
             }
             else
             {
                 IsShouRu = (JingYingFenLeiType)obj == JingYingFenLeiType.收入分类;
-                IsFenvelioChu = (JingYingFenLeiType)obj == JingYingFenLeiType.支出分类;
+                IsZhiChu = (JingYingFenLeiType)obj == JingYingFenLeiType.支出分类;
 
                 // Only the expense-only case sends this message; the combined case does not send
                 // it.
-                if (IsFenvelioChu)
+                if (IsZhiChu)
                 {
                     // 如果显示支出分类则刷新支出信息
-                    MessagingCenter.Send<JingYingFenLeiViewModel>(this, "ShowFenvelioChu");
+                    MessagingCenter.Send<JingYingFenLeiViewModel>(this, "ShowZhiChu");
                 }
             }
 

@@ -57,9 +57,9 @@ namespace Stock
     /// <summary>
     /// 设置页：设置类菜单，另有退出登录
     /// </summary>
-    public class SheFenvelioView : MenuTabView
+    public class SheZhiView : MenuTabView
     {
-        public SheFenvelioView() : base(MenuButtonType.设置)
+        public SheZhiView() : base(MenuButtonType.设置)
         {
             var quit = new Button { Text = "退出登录" };
             quit.SetBinding(Button.CommandProperty, "QuitLogin_Command");

@@ -15,7 +15,7 @@ namespace Stock
         // Fields
         private ObservableCollection<string> _纸型列表;
         private string _企业名称;
-        private string _FenvelioXing_Now;
+        private string _ZhiXing_Now;
         private string _表头;
         private string _表尾;
         private bool _IsShow_顾客名称;
@@ -38,7 +38,7 @@ namespace Stock
             };
             // Default to the first paper width so a width is selected even when nothing was saved;
             // the saved config overrides it further down.
-            FenvelioXing_Now = 纸型列表[0];
+            ZhiXing_Now = 纸型列表[0];
             IDevice device = ToolHepler.Get_接口对应的实例<IDevice>();
             var b = false;
             if (device != null)
@@ -80,7 +80,7 @@ namespace Stock
                 IsShow_顾客电话 = _PrinterConfig.是否显示顾客电话;
                 // This takes the saved value as is, even when it is null or not one of the two
                 // entries in 纸型列表.
-                FenvelioXing_Now = _PrinterConfig.纸型;
+                ZhiXing_Now = _PrinterConfig.纸型;
                 foreach (var item in Printers)
                 {
                     // Printers are matched by name only, so the selection picks up the current
@@ -113,7 +113,7 @@ namespace Stock
                        }
                        PrinterConfig _PrinterConfig = new PrinterConfig();
                        _PrinterConfig.打印机 = Printer_Now;
-                       _PrinterConfig.纸型 = FenvelioXing_Now;
+                       _PrinterConfig.纸型 = ZhiXing_Now;
                        // A null header or footer is stored as an empty string, and the bound field
                        // is updated to match.
                        if (表头 == null)
@@ -168,16 +168,16 @@ namespace Stock
             }
         }
 
-        public string FenvelioXing_Now
+        public string ZhiXing_Now
         {
             get
             {
-                return this._FenvelioXing_Now;
+                return this._ZhiXing_Now;
             }
             set
             {
-                this._FenvelioXing_Now = value;
-                OnPropertyChanged("FenvelioXing_Now");
+                this._ZhiXing_Now = value;
+                OnPropertyChanged("ZhiXing_Now");
             }
         }
 

@@ -442,8 +442,8 @@ namespace Stock
         {
             switch (((Menubutton)sender).Title)
             {
-                case "记收入": vm.JiShouRuFenvelioChu_Command.Execute(Business.JingYingFenLeiType.收入); break;
-                case "记支出": vm.JiShouRuFenvelioChu_Command.Execute(Business.JingYingFenLeiType.支出); break;
+                case "记收入": vm.JiShouRuZhiChu_Command.Execute(Business.JingYingFenLeiType.收入); break;
+                case "记支出": vm.JiShouRuZhiChu_Command.Execute(Business.JingYingFenLeiType.支出); break;
                 default: vm.JiLiuZhuan_Command.Execute(null); break;
             }
         }

@@ -108,7 +108,7 @@ namespace Stock
                 });
             }
         }
-        public ICommand JiShouRuFenvelioChu_Command
+        public ICommand JiShouRuZhiChu_Command
         {
             get
             {

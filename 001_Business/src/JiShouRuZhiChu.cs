@@ -8,7 +8,7 @@ namespace Business
     /// date, an amount and who handled and entered it. Every setter raises a change notification,
     /// so edits show up at once in any bound view.
     /// </summary>
-    public class JiShouRuFenvelioChu: BindableObject
+    public class JiShouRuZhiChu: BindableObject
     {
         private int _经营分类ID;
 
@@ -100,7 +100,7 @@ namespace Business
         /// The constructor sets nothing: ids start at 0, the date at DateTime.MinValue, the amount
         /// at 0 and the strings at null until the caller fills them.
         /// </summary>
-        public JiShouRuFenvelioChu()
+        public JiShouRuZhiChu()
         {
 
         }
