@@ -11,7 +11,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// Customers and suppliers (issue 6: J12–J15), goods and catalogues (issue 7: J16–J20, J23, J24).
+    /// Customers and suppliers (J12–J15), goods and catalogues (J16–J20, J23, J24).
     /// </summary>
     public class MasterDataTests
     {

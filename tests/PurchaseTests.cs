@@ -11,7 +11,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// Purchase (issue 11): purchase-in and returns (J31, J32), purchase queries (J44–J46).
+    /// Purchase: purchase-in and returns (J31, J32), purchase queries (J44–J46).
     /// </summary>
     public class PurchaseTests
     {

@@ -10,7 +10,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// Sales orders and the sales queries (issue 10: J29, J39–J43).
+    /// Sales orders and the sales queries (J29, J39–J43).
     /// </summary>
     public class SalesOrderQueryTests
     {

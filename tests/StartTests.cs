@@ -13,7 +13,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>The start, sign-in and home (issue 5: J1–J6, J9–J11 and the main tabs).</summary>
+    /// <summary>The start, sign-in and home (J1–J6, J9–J11 and the main tabs).</summary>
     public class StartTests
     {
         static readonly int[] 默认首页 = { 8, 9, 22, 20, 1, 3, 5, 18, 43 };
