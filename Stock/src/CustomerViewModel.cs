@@ -349,17 +349,14 @@ namespace Stock
             do_注册消息();
 
             var progress = Acr.UserDialogs.UserDialogs.Instance.Loading("加载中···");
-            // The first page is loaded on the UI thread, queued from a worker task; disposing the
+            // The first page is loaded on the UI thread, queued behind this call; disposing the
             // progress dialog when the command returns hides the loading indicator.
-            var task = new Task(async () => {
-                Device.BeginInvokeOnMainThread(() => {
-                    using (progress)
-                    {
-                        this.RefreshCustomers_Command.Execute(true);
-                    }
-                });
+            Device.BeginInvokeOnMainThread(() => {
+                using (progress)
+                {
+                    this.RefreshCustomers_Command.Execute(true);
+                }
             });
-            task.Start();
         }
         /// <summary>
         /// 表头高度

@@ -427,21 +427,17 @@ namespace Stock
             }
 
             var progress = UserDialogs.Instance.Loading("加载中···");
-            // The first load is posted from a background task to the UI thread while the loading
+            // The first load is posted to the UI thread while the loading
             // dialog shows; the using block disposes the dialog once Execute returns.
-            var t = new Task(async () =>
+            Device.BeginInvokeOnMainThread(() =>
             {
-                Device.BeginInvokeOnMainThread(() =>
+                using (progress)
                 {
-                    using (progress)
-                    {
-                        // Passes true (append) so the list and page just reset above are kept,
-                        // starting the load at page 1.
-                        RefreshGoods_Command.Execute(true);
-                    }
-                });
+                    // Passes true (append) so the list and page just reset above are kept,
+                    // starting the load at page 1.
+                    RefreshGoods_Command.Execute(true);
+                }
             });
-            t.Start();
 
 
         }

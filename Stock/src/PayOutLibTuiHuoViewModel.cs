@@ -92,13 +92,6 @@ namespace Stock
                           }
                       }
 
-
-                      if (!string.IsNullOrEmpty(customerResult.ErrorMessage))
-                      {
-                          Toast(customerResult.ErrorMessage);
-                          return;
-                     
-                      }
                       // A default customer may not settle from the prepayment balance.
                       if (customerResult.Result_Data.customer.是否默认顾客 == 1)
                       {
