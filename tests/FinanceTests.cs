@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading;
 using Business;
 using Frame;
+using Newtonsoft.Json.Linq;
 using Stock;
 using Xamarin.Forms;
 using Xunit;
@@ -196,6 +197,28 @@ namespace Tests
                 Assert.Equal(2, (int)paid["供应商ID"]);
                 Assert.Equal(700m, Balance(d, "现金"));
                 Assert.True(d.WaitUntil(() => list.suppliers.Count == 0));
+            }
+        }
+
+        [Fact]
+        public void J49_J50_without_the_payment_history_right_the_ticket_lists_offer_no_history_button()
+        {
+            using (var d = AppDriver.OnLoginView())
+            {
+                d.Server.Store.Handle("save_OperatorRight", new JObject { ["operatorID"] = 2, ["rights"] = new JArray(new JObject { ["权限ID"] = 309, ["Is是否有权限"] = false }) });
+                d.Login("营业员", "123");
+                Assert.True(d.WaitUntil(() => Application.Current.MainPage is MainView));
+
+                Open<YingShou_GuKeManagerView>(d, "应收管理");
+                Pick(d, d.Find<ListView>(), c => c.顾客名称 == "张三超市");
+                Assert.True(d.WaitUntil(() => d.Top is YingShou_PiaoManagerView) && Rows(d, 1));
+                Assert.False(d.Find<Button>(b => b.StyleId == "liebiao.png").IsVisible);
+
+                d.Home();
+                Open<YingFu_SupplierManagerView>(d, "应付管理");
+                Pick(d, d.Find<ListView>(), s => s.名称 == "清泉饮品批发");
+                Assert.True(d.WaitUntil(() => d.Top is YingFu_PiaoManagerView) && Rows(d, 1));
+                Assert.False(d.Find<Button>(b => b.StyleId == "liebiao.png").IsVisible);
             }
         }
 

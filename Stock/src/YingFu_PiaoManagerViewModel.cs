@@ -118,9 +118,8 @@ namespace Stock
 
         public override void InitializeAsync(object navigationData)
         {
-            // The menu button is added on every initialization, whatever the user's rights; the
-            // right only controls whether the text menu shows.
-            MenubtnLists.Add(new Menubtn("liebiao.png", true, ShouKuanJiLu_Command));
+            // The menu button and the text menu show only with the payment-history right.
+            MenubtnLists.Add(new Menubtn("liebiao.png", Biz_所有业务.sys_操作员.isHaveRight_菜单_收款记录查询(), ShouKuanJiLu_Command));
 
             if (Biz_所有业务.sys_操作员.isHaveRight_菜单_收款记录查询())
             {

@@ -118,11 +118,10 @@ namespace Stock
         #region 逻辑
         public override void InitializeAsync(object navigationData)
         {
-            MenubtnLists.Add(new Menubtn("liebiao.png", true, ShouKuanJiLu_Command));
+            MenubtnLists.Add(new Menubtn("liebiao.png", Biz_所有业务.sys_操作员.isHaveRight_菜单_收款记录查询(), ShouKuanJiLu_Command));
             if (Biz_所有业务.sys_操作员.isHaveRight_菜单_收款记录查询())
             {
-                // The text menu is shown only with the payment-history right; the icon button is
-                // added either way.
+                // The icon button and the text menu show only with the payment-history right.
                 IsShowTextMenu = true;
             }
             MenuText = "收款记录";
