@@ -222,6 +222,12 @@ namespace Tests
             // filter panel: category 日用品, then brand 清泉
             search.Text = "";
             vm.SearchGoods_Command.Execute(null);
+            // the brand and state drop-downs open their pickers with no error tip
+            int tips = d.Shown.Count;
+            var drops = AppDriver.Descendants(page).OfType<Image>().Where(i => i.Source is FileImageSource f && f.File == "dropdown.png").ToList();
+            Assert.Equal(2, drops.Count);
+            drops.ForEach(AppDriver.Tap);
+            Assert.False(d.WaitUntil(() => d.Shown.Count > tips, 500), string.Join(" | ", d.Shown));
             vm.SelectGoodsClass_Command.Execute(null);
             var dialog = Dialog<SelectGoodsClassView>(d);
             Pick(d.Named<ListView>("list_上级分类"), c => ((GoodsType上级)c).父级分类.名称 == "日用品");

@@ -183,10 +183,10 @@ namespace Stock
             {
                 Picker_品牌.Focus();
                 // Focus alone may not open the picker on Android, so the picker's OnClicked is
-                // found by name and invoked. If that lookup finds nothing, the exception is shown
+                // found by name and invoked where the picker has one. Any other failure is shown
                 // as a tip.
                 if (Device.RuntimePlatform == Device.Android)
-                    Picker_品牌.GetType().GetRuntimeMethod("OnClicked", null).Invoke(Picker_品牌, null);
+                    Picker_品牌.GetType().GetRuntimeMethod("OnClicked", Type.EmptyTypes)?.Invoke(Picker_品牌, null);
             }
             catch (Exception exception) { Service_对话框.Toast(exception.Message); }
 
@@ -203,7 +203,7 @@ namespace Stock
             {
                 Picker_下架状态.Focus();
                 if (Device.RuntimePlatform == Device.Android)
-                    Picker_下架状态.GetType().GetRuntimeMethod("OnClicked", null).Invoke(Picker_下架状态, null);
+                    Picker_下架状态.GetType().GetRuntimeMethod("OnClicked", Type.EmptyTypes)?.Invoke(Picker_下架状态, null);
             }
             catch (Exception exception) { Service_对话框.Toast(exception.Message); }
 
