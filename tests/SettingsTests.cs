@@ -68,7 +68,7 @@ namespace Tests
             Tap(list, o => ((Operator)o).姓名 == name);
             Assert.True(d.WaitUntil(() => d.Top is EditOperatorView));
             var vm = (EditOperatorViewModel)d.Top.BindingContext;
-            // The operator's rights load in the background as the editor opens (营业员 holds some).
+            // The operator's rights load as the editor opens (营业员 holds some).
             Assert.True(d.WaitUntil(() => vm.List初始数据.Any(m => m.IsShowMain)));
             return vm;
         }

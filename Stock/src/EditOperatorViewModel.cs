@@ -44,8 +44,8 @@ namespace Stock
 
                     // Rights are only compared and saved for an existing operator; a new one has
                     // no loaded rights lists, and Switch_RightManager_Command refuses to open
-                    // them.
-                    if (IsCreateNew == false)
+                    // them. A failed operator save is reported below and the rights are not sent.
+                    if (IsCreateNew == false && (result == null || result.Result_Data))
                     {
                         ObservableCollection<MenuButtonRight> AlertList = new ObservableCollection<MenuButtonRight>();
                         AlertList.AddRange(List_业务);
@@ -64,7 +64,7 @@ namespace Stock
                         var Changeed = List初始数据.GroupJoin(AlertList, AllListItem => AllListItem.ServiceRightID,
                         NewAllListItem => NewAllListItem.ServiceRightID, (AllListItem, tt) => new { AllListItem, tt })
                         .SelectMany(e => e.tt.DefaultIfEmpty(), (e, NewAllListItem) => new { e, NewAllListItem })
-                        .Where(e => e.NewAllListItem.IsShowMain != e.e.AllListItem.IsShowMain).Select(e => e.NewAllListItem).ToList();
+                        .Where(e => e.NewAllListItem != null && e.NewAllListItem.IsShowMain != e.e.AllListItem.IsShowMain).Select(e => e.NewAllListItem).ToList();
                         if (Changeed != null && Changeed.Count > 0)
                         {
                             // When anything changed, the whole right set is sent, not just the
@@ -78,8 +78,8 @@ namespace Stock
                                 new_Save_OperatorRight.权限ID = item.ServiceRightID;
                                 Lists.Add(new_Save_OperatorRight);
                             }
-                            // This overwrites any result from the operator save above, so the
-                            // outcome checks below only see the rights save when both ran.
+                            // The operator save, if any, succeeded; the checks below now see the
+                            // rights save.
                             result = Biz_所有业务.sys_操作员.Save_操作员权限(OperatorData.操作员ID, Lists);
                             Message = "修改的权限下次登录后生效";
                         }
@@ -308,9 +308,8 @@ namespace Stock
                 List初始数据 = new ObservableCollection<MenuButtonRight>();
                 IsCreateNew = false;
                 IsHaveOperatorRight = Biz_所有业务.sys_操作员.isHaveRight_菜单_操作员权限管理();
-                // The menu list copy and the rights query run off the UI thread. Until this
-                // finishes the List_ collections are null, and a save in that window fails on
-                // AddRange.
+                // The menu list copy and the rights query are queued on the UI thread, which
+                // the bound List_ collections belong to.
                 var 初始化Task = new Task(() =>
                 {
 
@@ -355,7 +354,7 @@ namespace Stock
                     InitRightList();
                 });
 
-                初始化Task.Start();
+                Device.BeginInvokeOnMainThread(初始化Task.RunSynchronously);
             }
             else
             {
