@@ -39,7 +39,8 @@ namespace Frame
             try
             {
                 //先找到当前页面的基类TopTitleButtonView对象
-                Layout layout = (Layout)((BaseContentPage)Application.Current.MainPage.Navigation.ModalStack.Last()).Content;
+                IReadOnlyList<Page> stackPages = Application.Current.MainPage.Navigation.ModalStack;
+                Layout layout = (Layout)((BaseContentPage)(stackPages.Count > 0 ? stackPages.Last() : (Application.Current.MainPage as NavigationPage)?.CurrentPage ?? Application.Current.MainPage)).Content;
                 for (int i = 0; i < layout.Children.Count; i++)
                 {
 
@@ -95,10 +96,9 @@ namespace Frame
             {
                 //先找到当前页面的基类TopTitleButtonView对象
                 IReadOnlyList<Page> stackPages = Application.Current.MainPage.Navigation.ModalStack;
-                // Unlike the other ShowDialog, this falls back to MainPage when no modal page is
-                // open. MainPage must then be a BaseContentPage, not the NavigationPage used on
-                // iOS.
-                Layout layout = (Layout)(stackPages.Count > 0 ? (BaseContentPage)stackPages.Last() : (BaseContentPage)Application.Current.MainPage).Content;
+                // With no modal page open this falls back to the root page, which on iOS sits
+                // inside MainPage's NavigationPage.
+                Layout layout = (Layout)(stackPages.Count > 0 ? (BaseContentPage)stackPages.Last() : (BaseContentPage)((Application.Current.MainPage as NavigationPage)?.CurrentPage ?? Application.Current.MainPage)).Content;
                 for (int i = 0; i < layout.Children.Count; i++)
                 {
 
@@ -220,7 +220,7 @@ namespace Frame
                 TopTitleButtonView topTitleView = null;
                 // Same lookup as ShowDialog(Type): the root page when the modal stack is empty.
                 IReadOnlyList<Page> stackPages = Application.Current.MainPage.Navigation.ModalStack;
-                Layout layout = (Layout)((BaseContentPage)(stackPages.Count > 0 ? stackPages.Last() : Application.Current.MainPage)).Content;
+                Layout layout = (Layout)((BaseContentPage)(stackPages.Count > 0 ? stackPages.Last() : (Application.Current.MainPage as NavigationPage)?.CurrentPage ?? Application.Current.MainPage)).Content;
                 for (int i = 0; i < layout.Children.Count; i++)
                 {
                     if (layout.Children[i].GetType() == typeof(TopTitleButtonView))
