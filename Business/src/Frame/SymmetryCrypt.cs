@@ -148,6 +148,10 @@ namespace Frame
 					{
 						content2 = "0" + content2;
 					}
+					if (content2.Length > 2) //超出两位（编码大于252的字符）则写成Z加四位
+					{
+						content2 = "Z" + x.ToString("X4");
+					}
 					Phrase = Phrase + content2;
 				}
 			}
@@ -159,9 +163,11 @@ namespace Frame
 			string Phrase = "";
 			string HuanChong = "01234567890123456789012345678901234567890123456789012345678901";
 			char k = '0';
-			for (int i = 0; i < oldCode.Length / 2; i++)
+			for (int i = 0, p = 0; p + 1 < oldCode.Length; i++)
 			{
-				string sq = oldCode.Substring(i * 2, 2);//截取相应位置的数据
+				bool isLong = oldCode[p] == 'Z'; //Z开头的占四位
+				string sq = isLong ? oldCode.Substring(p + 1, 4) : oldCode.Substring(p, 2);//截取相应位置的数据
+				p += isLong ? 5 : 2;
 				int n1 = int.Parse(sq, System.Globalization.NumberStyles.HexNumber); // 将截取的十六进制数字符串转换成数字
 				char c = (char)(((HuanChong[i % (HuanChong.Length - 1)]) - 48) * 10 + ((HuanChong[i % (HuanChong.Length - 1) + 1]) - 48));//获取二次密匙
 				k = (char)((n1 ^ c) - 3); //减去原先的加数
