@@ -48,8 +48,7 @@ namespace Frame
             TopTitleButtonView tb = null;
             // With no modal page open the root page is used. The page must be a
             // BaseContentPage whose Content is a Layout, or the casts throw.
-            System.Collections.Generic.IReadOnlyList<Page> stackPages = Application.Current.MainPage.Navigation.ModalStack;
-            Layout lay = (Layout)((BaseContentPage)(stackPages.Count > 0 ? stackPages.Last() : (Application.Current.MainPage as NavigationPage)?.CurrentPage ?? Application.Current.MainPage)).Content; //获取当前界面对象
+            Layout lay = (Layout)Service_界面跳转.当前页面().Content; //获取当前界面对象
             for (int i = 0; i < lay.Children.Count; i++) //从当前界面对象中，检索到界面上的快捷菜单
             {
                 // Only direct children are searched, and the match is on the exact type, so

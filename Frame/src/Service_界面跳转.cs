@@ -39,8 +39,7 @@ namespace Frame
             try
             {
                 //先找到当前页面的基类TopTitleButtonView对象
-                IReadOnlyList<Page> stackPages = Application.Current.MainPage.Navigation.ModalStack;
-                Layout layout = (Layout)((BaseContentPage)(stackPages.Count > 0 ? stackPages.Last() : (Application.Current.MainPage as NavigationPage)?.CurrentPage ?? Application.Current.MainPage)).Content;
+                Layout layout = (Layout)当前页面().Content;
                 for (int i = 0; i < layout.Children.Count; i++)
                 {
 
@@ -95,10 +94,7 @@ namespace Frame
             try
             {
                 //先找到当前页面的基类TopTitleButtonView对象
-                IReadOnlyList<Page> stackPages = Application.Current.MainPage.Navigation.ModalStack;
-                // With no modal page open this falls back to the root page, which on iOS sits
-                // inside MainPage's NavigationPage.
-                Layout layout = (Layout)(stackPages.Count > 0 ? (BaseContentPage)stackPages.Last() : (BaseContentPage)((Application.Current.MainPage as NavigationPage)?.CurrentPage ?? Application.Current.MainPage)).Content;
+                Layout layout = (Layout)当前页面().Content;
                 for (int i = 0; i < layout.Children.Count; i++)
                 {
 
@@ -218,9 +214,7 @@ namespace Frame
             {
                 //先找到当前页面的基类TopTitleButtonView对象
                 TopTitleButtonView topTitleView = null;
-                // Same lookup as ShowDialog(Type): the root page when the modal stack is empty.
-                IReadOnlyList<Page> stackPages = Application.Current.MainPage.Navigation.ModalStack;
-                Layout layout = (Layout)((BaseContentPage)(stackPages.Count > 0 ? stackPages.Last() : (Application.Current.MainPage as NavigationPage)?.CurrentPage ?? Application.Current.MainPage)).Content;
+                Layout layout = (Layout)当前页面().Content;
                 for (int i = 0; i < layout.Children.Count; i++)
                 {
                     if (layout.Children[i].GetType() == typeof(TopTitleButtonView))
@@ -243,6 +237,16 @@ namespace Frame
                 Service_对话框.Toast("弹出小型自定义输入框失败", 3000, Color.Red);
                 await Task.Delay(3000);
             }
+        }
+
+        /// <summary>
+        /// The top modal page; with none open, the root page, which on iOS sits inside MainPage's
+        /// NavigationPage.
+        /// </summary>
+        internal static BaseContentPage 当前页面()
+        {
+            IReadOnlyList<Page> stackPages = Application.Current.MainPage.Navigation.ModalStack;
+            return (BaseContentPage)(stackPages.Count > 0 ? stackPages.Last() : (Application.Current.MainPage as NavigationPage)?.CurrentPage ?? Application.Current.MainPage);
         }
 
         /// <summary>
